@@ -1,0 +1,89 @@
+using UnityEngine;
+
+/// <summary>
+/// Progress panel for the crop on the selected soil tile. It hides itself once the crop finishes.
+/// </summary>
+public class CropProgress : MonoBehaviour 
+{
+    public ButtonHandler speedupButton;
+
+    public tk2dTextMesh speedupLabel;
+
+    public tk2dTextMesh timeLeftLabel;
+
+    public tk2dUIProgressBar progressBar;
+
+    int diamondSpeedupCost;
+
+    Crop cropComponent;
+
+    MapController mapController;
+	// Use this for initialization
+	void Start () 
+    {
+        speedupButton.buttonClickEvent += SpeedupButton;
+	}
+
+    void SpeedupButton(object sender, System.EventArgs e)
+    {
+        if (cropComponent.isFinished == false)
+        {
+            if (LevelUpSystem.Instance().ShowDiamondsBox(diamondSpeedupCost))
+            {
+                cropComponent.Finish();
+            }
+            else
+            {
+                AnalayticManager.lastTransactionLocationGems = cropComponent.originalType.ToString() + "CropSpeedup";
+            }
+        }
+    }
+	
+	// Update is called once per frame
+	void Update () 
+    {
+        // Seconds left, rounded, e.g. 60 - 22.4 gives 38.
+        float remainingTime = Mathf.Round((float)cropComponent.timer.maxTime - (float)cropComponent.timer.timePassed);
+
+        timeLeftLabel.text = TimeCalculator.GetDayHourSecTime(remainingTime);
+        
+        // The fraction grown, e.g. 22.4 / 60 ≈ 0.37.
+        float progress = (float)cropComponent.timer.timePassed / (float)cropComponent.timer.maxTime;
+
+        progressBar.Value = progress;
+
+        diamondSpeedupCost = ObjectValues.Instance().GetDiamondSpeedUpCost(remainingTime); 
+
+        speedupLabel.text = diamondSpeedupCost.ToString();
+
+        if (cropComponent.isFinished == true)
+        {
+            gameObject.SetActive(false);
+        }
+	}
+
+    /// <summary>
+    /// The crop is looked up on each enable, so the panel and speed-up button follow the tile at
+    /// the current grid position.
+    /// </summary>
+    void OnEnable()
+    {
+        mapController = MapController.Instance();
+        mapController.isInGrid();
+        // The soil object name is "Soil" followed by the rounded x and then y, with nothing
+        // between them.
+        GameObject soilTile = GameObject.Find("Soil" + mapController.roundedX.ToString() + mapController.roundedY.ToString());
+        GameObject cropTile = soilTile.transform.FindChild("SoilBuilding").gameObject;
+        
+        
+        // Displays some details if not found
+
+         if (soilTile == null && cropTile == null)
+         {
+            Debug.Log("Not Found CropTime: " + mapController.mapOffset);
+        }
+
+        cropComponent = cropTile.GetComponent<Crop>();
+
+    }
+}

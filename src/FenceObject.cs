@@ -1,0 +1,190 @@
+using UnityEngine;
+using System.Text.RegularExpressions;
+
+/// <summary>
+/// A fence cell picks its sprite pieces from same-type orthogonal neighbours on the map grid, and
+/// re-dresses those neighbours when it appears.
+/// </summary>
+public class FenceObject : MonoBehaviour {
+
+	public MapController.ObjectTypes fenceType;
+
+	private MapController mapController;
+
+	private bool hasBeenInilized = false;
+	private string initalName = string.Empty;
+
+	private MapController.ObjectTypes GetFenceType(int xOffset, int yOffset, Vector2 cellOffset){
+		float travelDistance = mapController.mapWidth * mapController.mapHeight;
+		// Row-major flat index. Example: width 20, cell (3,2), offset (1,0) gives 2*20+4 = 44. An
+		// index outside the grid reads as Netural.
+		int placeInGrid = ((int)cellOffset.y + yOffset) * (int)mapController.mapWidth + ((int)cellOffset.x + xOffset);
+		if (placeInGrid >= 0 && placeInGrid < travelDistance) {
+			return mapController.mapGrid [placeInGrid];
+		} else {
+			return MapController.ObjectTypes.Netural;
+		}
+	}
+
+	private int GetNeighbourCount(Vector2 neighbourOffset){
+		int count = 0;
+		if (GetFenceType (1, 0, neighbourOffset) == fenceType) {
+			count++;
+		}
+		if (GetFenceType (-1, 0, neighbourOffset) == fenceType) {
+			count++;
+		}
+		if (GetFenceType (0, 1, neighbourOffset) == fenceType) {
+			count++;
+		}
+		if (GetFenceType (0, -1, neighbourOffset) == fenceType) {
+			count++;
+		}
+		return count;
+	}
+
+	private void SetFence(int neighbourCount, Vector2 cellOffset){
+		// Fences are found by base name plus x then y, the same form OnEnable gives its parent.
+		GameObject fence = GameObject.Find (initalName + cellOffset.x.ToString () + cellOffset.y.ToString ());
+		if (fence != null) {
+			// Neighbour order: 0 is +y, 1 is -y, 2 is +x, 3 is -x.
+			bool[] isNeighbours = new bool[4];
+			isNeighbours [0] = GetFenceType (0, 1, cellOffset) == fenceType;
+			isNeighbours [1] = GetFenceType (0, -1, cellOffset) == fenceType;
+			isNeighbours [2] = GetFenceType (1, 0, cellOffset) == fenceType;
+			isNeighbours [3] = GetFenceType (-1, 0, cellOffset) == fenceType;
+
+			Transform fanceScale = fence.transform.FindChild ("MapObjects");
+			GameObject corner1 = fanceScale.FindChild ("Right").gameObject;
+			GameObject corner2 = fanceScale.FindChild ("Left").gameObject;
+			GameObject corner3 = fanceScale.FindChild ("Bottom").gameObject;
+			GameObject corner4 = fanceScale.FindChild ("Top").gameObject;
+			GameObject single = fanceScale.FindChild ("Single").gameObject;
+			GameObject straight = fanceScale.FindChild ("Straight").gameObject;
+			tk2dSprite straightsprite = straight.GetComponent<tk2dSprite> ();
+
+			// Every piece is hidden first, so only the ones chosen below remain.
+			corner1.SetActive (false);
+			corner2.SetActive (false);
+			corner3.SetActive (false);
+			corner4.SetActive (false);
+			single.SetActive (false);
+			straight.SetActive (false);
+
+			// 0 neighbours shows a single post. 1 shows a straight piece, flipped when the
+			// neighbour is vertical. 2 opposite neighbours also give a straight piece. Other cases
+			// show a corner pair for each adjacent neighbour pair.
+			if (neighbourCount <= 0) {
+				single.SetActive (true);
+			} else if (neighbourCount == 1) {
+				straight.SetActive (true);
+				if (isNeighbours [0] || isNeighbours [1]) {
+					straightsprite.FlipX = true;
+				} else {
+					straightsprite.FlipX = false;
+				}
+			} else if (neighbourCount == 2) {
+				if (isNeighbours [0] && isNeighbours [1] || isNeighbours [2] && isNeighbours [3]) {
+					straight.SetActive (true);
+					if (isNeighbours [0] || isNeighbours [1]) {
+						straightsprite.FlipX = true;
+					} else {
+						straightsprite.FlipX = false;
+					}
+				} else {
+					if (isNeighbours [3] && isNeighbours [0]) {
+						corner1.SetActive (true);
+						corner3.SetActive (true);
+					}
+					if (isNeighbours [0] && isNeighbours [2]) {
+						corner4.SetActive (true);
+						corner1.SetActive (true);
+						Vector3 placement = corner1.transform.localPosition;
+						corner1.transform.localPosition = new Vector3(placement.x,placement.y,-0.54f);
+					}
+					if (isNeighbours [2] && isNeighbours [1]) {
+						corner2.SetActive (true);
+						corner4.SetActive (true);
+					}
+					if (isNeighbours [1] && isNeighbours [3]) {
+						corner3.SetActive (true);
+						corner2.SetActive (true);
+						Vector3 placement = corner3.transform.localPosition;
+						corner3.transform.localPosition = new Vector3(placement.x,placement.y,-0.54f);
+					}
+				}
+			} else {
+				if (isNeighbours [3] && isNeighbours [0]) {	
+					corner1.SetActive (true);
+					corner3.SetActive (true);
+				}
+				if (isNeighbours [0] && isNeighbours [2]) {
+					corner4.SetActive (true);
+					corner1.gameObject.SetActive (true);
+					Vector3 placement = corner1.transform.localPosition;
+					corner1.transform.localPosition = new Vector3(placement.x,placement.y,-0.54f);
+				}
+				if (isNeighbours [2] && isNeighbours [1]) {
+					corner2.SetActive (true);
+					corner4.SetActive (true);
+				}
+				if (isNeighbours [1] && isNeighbours [3]) {
+					corner3.SetActive (true);
+					corner2.SetActive (true);
+					Vector3 placement = corner3.transform.localPosition;
+					corner3.transform.localPosition = new Vector3(placement.x,placement.y,-0.54f);
+				}
+			}
+		}
+
+	}
+
+	// Use this for initialization
+	void Start () {
+		hasBeenInilized = true;
+		// Digits are stripped so the base name can be rejoined with the current cell coordinates.
+		initalName = Regex.Replace (transform.parent.name, "[0-9]", string.Empty);
+		// Unity calls OnEnable before Start, while hasBeenInilized is still false, so the first
+		// layout runs from here.
+		OnEnable ();
+	}
+
+	private void OnEnable () {
+		if (hasBeenInilized) {
+			mapController = MapController.Instance ();
+
+			Vector3 worldPosition = transform.parent.FindChild("MapObjects").position * mapController.scaleValue;
+			Vector2 cell = mapController.GetWorldToTile ((Vector2)worldPosition);
+			int neighbourCount = 0;
+			transform.parent.name = initalName + cell.x.ToString () + cell.y.ToString ();
+			// Records this fence's name at its tile so it can be found later.
+			mapController.buildingNames[mapController.GetWorldToTileOffset((Vector2)worldPosition)] = transform.parent.name;
+		
+			// Each matching neighbour is re-dressed with its own count first, since this fence
+			// changes it; then this cell.
+			if (GetFenceType (1, 0, cell) == fenceType) {
+				neighbourCount++;
+				Vector2 cellOffset = cell + new Vector2 (1, 0);
+				SetFence (GetNeighbourCount (cellOffset), cellOffset);
+			}
+			if (GetFenceType (-1, 0, cell) == fenceType) {
+				neighbourCount++;
+				Vector2 cellOffset = cell + new Vector2 (-1, 0);
+				SetFence (GetNeighbourCount (cellOffset), cellOffset);
+			}
+			if (GetFenceType (0, 1, cell) == fenceType) {
+				neighbourCount++;
+				Vector2 cellOffset = cell + new Vector2 (0, 1);
+				SetFence (GetNeighbourCount (cellOffset), cellOffset);
+			}
+			if (GetFenceType (0, -1, cell) == fenceType) {
+				neighbourCount++;
+				Vector2 cellOffset = cell + new Vector2 (0, -1);
+				SetFence (GetNeighbourCount (cellOffset), cellOffset);
+			}
+			SetFence (neighbourCount, cell);
+		}
+	}
+
+
+}

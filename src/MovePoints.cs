@@ -1,0 +1,68 @@
+using UnityEngine;
+using System;
+
+public delegate void AnimationComplete();
+
+
+public class MovePoints : MonoBehaviour {
+
+	public event AnimationComplete animationCompleteEvent;
+
+	public Vector3 localPosition0;
+	public Vector3 localPosition1;
+	public double moveTime;
+	
+	private double lastTime;
+	
+	
+	void Start () {
+	
+	}
+
+	/// <summary>
+	/// Every enable restarts from localPosition0.
+	/// </summary>
+	void OnEnable()
+	{
+		StartAnimation();
+	}
+	
+	protected virtual void OnChanged(EventArgs e)
+	{
+		if(animationCompleteEvent !=null)
+		{
+			animationCompleteEvent();
+		}
+	}
+	
+	public void StartAnimation()
+	{
+		lastTime = Time.time;
+		transform.localPosition = localPosition0;
+	}
+
+	public void EndAnimation()
+	{
+		transform.localPosition = localPosition1;
+		OnChanged(EventArgs.Empty);
+	}
+	
+	void Update () {
+		
+		if(Time.time-lastTime <moveTime)
+		{
+			// temp runs from 0 to 1 over moveTime.
+			float temp =(Time.time-(float)lastTime)/(float)moveTime;
+			transform.localPosition = Vector3.Lerp(localPosition0, localPosition1,temp);
+			
+		}
+		else
+		{
+
+			// Once moveTime has passed this runs every frame, so animationCompleteEvent fires each
+			// frame until disabled.
+			EndAnimation();
+		}
+		
+	}
+}
