@@ -187,7 +187,7 @@ public class Animal : MonoBehaviour {
 				animalSpeedupObject.SetActive(true);
 			}
 			
-			ForegroundMenus.Instance().PushMenuOnList(new ForegroundMenus.PushMenu(ForegroundMenus.PushMenu.PushMenuType.Tutorial, TutorialManager.TutorialType.CowBrush, null));
+			ForegroundMenus.Instance().PushMenuOnList(new ForegroundMenus.PushMenu(ForegroundMenus.PushMenu.PushMenuType.Tutorial, TutorialManager.TutorialType.CowBrush, null, false));
 			break;
 		case AnimalStates.FoodWaiting:
 			alertObject.SetActive(false);
@@ -205,7 +205,7 @@ public class Animal : MonoBehaviour {
 			alertObject.SetActive(true);
 			stateButtons[2].SetActive(true);
 			animalSpeedupObject.SetActive(false);
-			ForegroundMenus.Instance().PushMenuOnList(new ForegroundMenus.PushMenu(ForegroundMenus.PushMenu.PushMenuType.Tutorial, TutorialManager.TutorialType.CowCollect, null));
+			ForegroundMenus.Instance().PushMenuOnList(new ForegroundMenus.PushMenu(ForegroundMenus.PushMenu.PushMenuType.Tutorial, TutorialManager.TutorialType.CowCollect, null, false));
 			break;
 		}
 		// Runs after the switch so the level rule can override the speedup object the cases just
@@ -345,7 +345,7 @@ public class Animal : MonoBehaviour {
 	public void Feed() {
 		// Asks first only when exactly one unit is left, it is a crop, and none of that crop is
 		// planted. Food is consumed only on Yes.
-		if(objectAmounts.GetObject(animalFoodType) == 1 && objectValues.GetObjectGroup(animalFoodType) == ObjectValues.ObjectGroup.Crop && !Crop.CheckIfCropsPlanted(animalFoodType))
+		if(objectAmounts.GetObject(animalFoodType) == 1 && objectValues.GetObjectGroup(animalFoodType) == ObjectValues.ObjectGroupType.Crop && !Crop.CheckIfCropsPlanted(animalFoodType))
 		{
 			AVMsgBox.Show("Warning Last Crop", "Are you sure you want to use last crop?", AVMsgBoxType.YES_NO, (AVMsgBoxResponse response) =>   {
 				if(response == AVMsgBoxResponse.Yes)
@@ -432,7 +432,7 @@ public class Animal : MonoBehaviour {
 	public void CollectItem()
 	{
 		//Update Amounts
-		objectAmounts.AddObject(animalOutputType, foodAmount);
+		objectAmounts.AddObject(animalOutputType, foodAmount, false);
 		
 		//Update GUI
 		ObjectFlySpawner.Instance().SpawnObject(cowMap.transform.position, animalOutputType);
@@ -470,7 +470,7 @@ public class Animal : MonoBehaviour {
 				&& foodAmount >= 2 && Random.Range(0, 100) <= GlobalConstants.animalSpecialItemChance 
 				&& barnBuilding.canAddProduce(1))
 			{
-				objectAmounts.AddObject(animalCollectDropType, 1);
+				objectAmounts.AddObject(animalCollectDropType, 1, false);
 				AchivementManager.Instance().AddObjectToList(animalCollectDropType, AchivementManager.AchivementTypes.Animals, 1);
 				Vector3 offset = new Vector3(0.5f, 0, 0)*MapController.GetScaleZoomRaw();
 				ObjectFlySpawner.Instance().SpawnObject(cowMap.transform.position + offset, animalCollectDropType, 10);
@@ -689,7 +689,7 @@ public class Animal : MonoBehaviour {
 			if(Time.time - lastTime >= eatingTime){
 				FinishEating();
 				TutorialManager.Instance().HideAllTutorial();
-				ForegroundMenus.Instance().PushMenuOnList(new ForegroundMenus.PushMenu(ForegroundMenus.PushMenu.PushMenuType.Tutorial, TutorialManager.TutorialType.CowBrush, null));
+				ForegroundMenus.Instance().PushMenuOnList(new ForegroundMenus.PushMenu(ForegroundMenus.PushMenu.PushMenuType.Tutorial, TutorialManager.TutorialType.CowBrush, null, false));
 			}
 			break;
 		case AnimalStates.Brush:
@@ -701,7 +701,7 @@ public class Animal : MonoBehaviour {
 			if(Time.time - lastTime >= brushTime){
 				FinishBrush();
 				TutorialManager.Instance().HideAllTutorial();
-				ForegroundMenus.Instance().PushMenuOnList(new ForegroundMenus.PushMenu(ForegroundMenus.PushMenu.PushMenuType.Tutorial, TutorialManager.TutorialType.CowCollect, null));
+				ForegroundMenus.Instance().PushMenuOnList(new ForegroundMenus.PushMenu(ForegroundMenus.PushMenu.PushMenuType.Tutorial, TutorialManager.TutorialType.CowCollect, null, false));
 			}
 			break;
 		case AnimalStates.FoodWaiting:
@@ -712,7 +712,7 @@ public class Animal : MonoBehaviour {
 			if(Time.time - lastTime >= brushTime){
 				FinishBrush();
 				TutorialManager.Instance().HideAllTutorial();
-				ForegroundMenus.Instance().PushMenuOnList(new ForegroundMenus.PushMenu(ForegroundMenus.PushMenu.PushMenuType.Tutorial, TutorialManager.TutorialType.CowCollect, null));
+				ForegroundMenus.Instance().PushMenuOnList(new ForegroundMenus.PushMenu(ForegroundMenus.PushMenu.PushMenuType.Tutorial, TutorialManager.TutorialType.CowCollect, null, false));
 			}
 			break;
 		case AnimalStates.Collection:

@@ -340,7 +340,7 @@ public class BugBuilding : MonoBehaviour {
 			LevelUpSystem.Instance ().addCoin (rewardAmount);
 			SoundManager.Instance.PlayOnShotClip(SoundManager.SoundClips.COIN_REWARD);
 		} else {
-			ObjectAmounts.Instance ().AddObject ((MapController.ObjectTypes)rewardType, rewardAmount);
+			ObjectAmounts.Instance ().AddObject ((MapController.ObjectTypes)rewardType, rewardAmount, false);
 			SoundManager.Instance.PlayOnShotClip(SoundManager.SoundClips.BUG_RESEARCH_COMPLETE);
 		}
 

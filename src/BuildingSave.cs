@@ -122,7 +122,7 @@ public class BuildingSave : MonoBehaviour {
 							// Only these three states restore the timer, and they do so after
 							// Start() has already run. In every other state, lastTime keeps
 							// whatever Start() left.
-							if (int.Parse(xmlInfo[0]) == (int)Animal.AnimalStates.NoFood || int.Parse(xmlInfo[0]) == (int)Animal.AnimalStates.Hungry || int.Parse(xmlInfo[0]) == (int)Animal.AnimalStates.Farming) {
+							if (int.Parse(xmlInfo[0]) == (int)Animal.AnimalStates.Eating || int.Parse(xmlInfo[0]) == (int)Animal.AnimalStates.Brush || int.Parse(xmlInfo[0]) == (int)Animal.AnimalStates.FoodWaiting) {
 								currentBuilding.lastTime = Time.time - double.Parse(xmlInfo[2]);
 							}
 							currentBuilding.LoadAnimal();

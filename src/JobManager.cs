@@ -89,8 +89,8 @@ public class JobManager : MonoBehaviour
 	
 	public void CompleteJob(int jobID,bool giveReward,bool setToWaiting,bool forceComplete)
 	{
-		// Rewards are paid only while the plane is hidden, unless forceComplete is set.
-		if(airPlane.currentState == AirPlane.AirPlaneState.Hidden || forceComplete)
+		// Rewards are paid only while the plane is ready at its base, unless forceComplete is set.
+		if(airPlane.currentState == AirPlane.PlaneState.ReadyForFly || forceComplete)
 		{
 			if(giveReward)
 			{

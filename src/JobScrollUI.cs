@@ -117,7 +117,7 @@ public class JobScrollUI : MonoBehaviour
 				}
 			
 			
-		}else if(JobManager.Instance().airPlane.currentState == AirPlane.AirPlaneStates.Waiting)
+		}else if(JobManager.Instance().airPlane.currentState == AirPlane.PlaneState.ReadyForFly)
 		{
 			// Only shortfalls are charged; surplus gives a negative count and is skipped. Needing
 			// 5 and holding 2 at 3 gems each costs 9.
@@ -158,7 +158,7 @@ public class JobScrollUI : MonoBehaviour
 			if(response == AVMsgBoxResponse.YES)
 			{
 				// The plane state is checked again because it can change while the dialog is open.
-				if(JobManager.Instance().airPlane.currentState == AirPlane.AirPlaneStates.Waiting)
+				if(JobManager.Instance().airPlane.currentState == AirPlane.PlaneState.ReadyForFly)
 				{
 					if(LevelUpSystem.Instance().ShowDiamondsBox(gemCost))
 					{

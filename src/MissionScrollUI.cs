@@ -145,7 +145,7 @@ public class MissionScrollUI : MonoBehaviour
 					objectivesUI[i].collectObject.transform.localScale = new Vector3(newScale,newScale,newScale);
 				}
 				else if(ObjectValues.Instance().GetObjectGroup((MapController.ObjectTypes)subMission.objectTypeGraphic) == ObjectValues.ObjectGroupType.Produce || 
-					ObjectValues.Instance().GetObjectGroup((MapController.ObjectTypes)subMission.objectTypeGraphic) == ObjectValues.ObjectGroupType.Mine)
+					ObjectValues.Instance().GetObjectGroup((MapController.ObjectTypes)subMission.objectTypeGraphic) == ObjectValues.ObjectGroupType.Crop)
 				{
 					objectivesUI[i].collectObject.Collection = produceCollection;
 					objectivesUI[i].collectObject.SetSprite(ObjectValues.Instance().GetSpriteName((MapController.ObjectTypes)subMission.objectTypeGraphic));

@@ -67,7 +67,7 @@ public class NetButton : DragButton
                     if (allInsects[i].bugBuilding.IsBugCapacityFull(bugType))
                     {
                         ObjectFlySpawner.Instance().SpawnObject(dragSprite.transform.position, bugType);
-                        ObjectAmounts.Instance().AddObject(bugType, 1);
+                        ObjectAmounts.Instance().AddObject(bugType, 1, false);
                         AchivementManager.Instance().AddObjectToList(bugType, AchivementManager.AchivementTypes.Bugs, 1);
 
                         GiveSpecialBugItem();
@@ -119,7 +119,7 @@ public class NetButton : DragButton
     private void SpawnItem(MapController.ObjectTypes objectType)
     {
         ObjectFlySpawner.Instance().SpawnObject(dragSprite.transform.position, objectType, 10);
-        ObjectAmounts.Instance().AddObject(objectType, 1);
+        ObjectAmounts.Instance().AddObject(objectType, 1, false);
         AchivementManager.Instance().AddObjectToList(objectType, AchivementManager.AchivementTypes.Bugs, 1);
     }
 	

@@ -53,7 +53,7 @@ public class PlantCrop : DragButton
                         // A true result is taken as the gems being spent.
                         if (LevelUpSystem.Instance().ShowDiamondsBox(objectValues.GetGemCost(cropType)))
                         {
-                            objectAmounts.AddObject(cropType, 1);
+                            objectAmounts.AddObject(cropType, 1, false);
                             cropMenuUpdater.UpdateCrops();
                         }
                         else

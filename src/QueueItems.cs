@@ -126,7 +126,7 @@ public class QueueItems : DragButton
                             if (objectAmounts.GetObject(buyObjectTypes[j]) < buyObjectAmount[j])
                             {
                                 showOptionToUseLastCrop = false;
-                                if (objectValues.GetObjectGroup(buyObjectTypes[j]) == ObjectValues.ObjectGroups.Lumber_Crop && 
+                                if (objectValues.GetObjectGroup(buyObjectTypes[j]) == ObjectValues.ObjectGroupType.Crop && 
                                     objectAmounts.GetObject(buyObjectTypes[j]) >= 1 && !Crop.CheckIfCropsPlanted(buyObjectTypes[j]))
                                 {
                                     showUseLastCropPrompt = true;
@@ -134,7 +134,7 @@ public class QueueItems : DragButton
                             }
                             else
                             {
-                                if (objectValues.GetObjectGroup(buyObjectTypes[j]) == ObjectValues.ObjectGroups.Lumber_Crop &&
+                                if (objectValues.GetObjectGroup(buyObjectTypes[j]) == ObjectValues.ObjectGroupType.Crop &&
                                     objectAmounts.GetObject(buyObjectTypes[j]) - buyObjectAmount[j] <= 0 && !Crop.CheckIfCropsPlanted(buyObjectTypes[j]))
                                 {
                                     showUseLastCropPrompt = true;

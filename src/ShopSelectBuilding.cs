@@ -174,7 +174,7 @@ public class ShopSelectBuilding : MonoBehaviour {
             bool alertNotice = false;
             // Asks first when this sale would leave none of a crop in stock and none of it is
             // planted.
-            if (objectValues.GetObjectGroup (objectType) == ObjectValues.ObjectGroupType.CROP &&
+            if (objectValues.GetObjectGroup (objectType) == ObjectValues.ObjectGroupType.Crop &&
                 objectAmounts.GetObject (objectType) - objectAmount <= 0 && !Crop.CheckIfCropsPlanted (objectType)) {
                 alertNotice = true;
             } else {

@@ -37,7 +37,7 @@ public class ThrowButton : DragButton
                     {
                         if (LevelUpSystem.Instance().ShowDiamondsBox(ObjectValues.Instance().GetGemCost(objectType)))
                         {
-                            ObjectAmounts.Instance().AddObject(objectType, 1);
+                            ObjectAmounts.Instance().AddObject(objectType, 1, false);
                             isHolding = false;
                         }
                         else

@@ -259,7 +259,7 @@ public class TutorialManager : MonoBehaviour {
                             }
                             if (animalObject != null)
                             {
-                                if ((animalObject.animalState == Animal.AnimalStates.Ready))
+                                if ((animalObject.animalState == Animal.AnimalStates.Waiting))
                                 {
                                     ForegroundMenus.Instance().PushMenuOnList(new ForegroundMenus.PushMenu(ForegroundMenus.PushMenu.PushMenuType.Tutorial, objective.tutorialID, null, true));
                                 }

@@ -1,0 +1,4 @@
+public interface TestInterface
+{
+	void TestInterfaceMethod();
+}
