@@ -413,7 +413,7 @@ public class Character : MonoBehaviour
 		XmlNodeList characterNodeA =  xmlDoc.GetElementsByTagName("cH"+characterID);
 		foreach(XmlNode node in characterNodeA)
 		{
-			if(node.Name == "cHI")
+			if(node.Name == "cH"+characterID)
 			{
 				string[] splitTime = node.InnerText.Split(","[0]);
 				lastMoneyGiven = Time.time-double.Parse(splitTime[0]);
