@@ -42,6 +42,8 @@ public class DragButton : MonoBehaviour
 		}
 
 		if(isHolding){
+			// The map stays still under a drag.
+			MoveController.isScrolling = true;
 			FollowPointer();
 			if(Input.GetMouseButton(0)){
 				OnButtonHold();
@@ -53,11 +55,25 @@ public class DragButton : MonoBehaviour
 
 		// The drag is over, whether by release or by the subclass: the sprite goes back.
 		if(isDragging && !isHolding){
-			isDragging = false;
-			TileMenus.isHoldingDragButton = false;
-			dragSprite.transform.localPosition = dragStartPosition;
-			dragSprite.transform.localScale = dragStartScale;
+			EndDrag();
 		}
+	}
+
+	// A button switched off mid-drag (its menu closed) ends the drag.
+	void OnDisable()
+	{
+		if(isDragging){
+			isHolding = false;
+			EndDrag();
+		}
+	}
+
+	void EndDrag()
+	{
+		isDragging = false;
+		TileMenus.isHoldingDragButton = false;
+		dragSprite.transform.localPosition = dragStartPosition;
+		dragSprite.transform.localScale = dragStartScale;
 	}
 
 	// Keeps the sprite's depth; over the map it takes the map's zoom when shouldScaleSprite is set.

@@ -192,9 +192,12 @@ namespace UnityEngine
 
 	public class AudioClip : Object
 	{
-		public AudioClip() { }
-		public AudioClip(string name) { this.name = name; }
-		public float length { get { return 1; } }
+		public float length { get; private set; }
+		// A clip with no samples behind it (nothing is heard).
+		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+		{
+			return new AudioClip { name = name, length = frequency > 0 ? (float)lengthSamples / frequency : 0 };
+		}
 	}
 
 	public class AudioSource : Behaviour

@@ -1,0 +1,256 @@
+using UnityEngine;
+using UnityStandIn;
+using System.Collections.Generic;
+
+/// <summary>
+/// The building prefabs the game loads by path (the soil tile, the cow pen and its thrown feed, the
+/// feed mill, the construction site), and the soil tiles' shared crop menus, which the scene builds
+/// under the map: no prefab registers a soil tile's own menu with TileMenus.
+/// </summary>
+public class BuildingPrefabs
+{
+	static readonly MapController.ObjectTypes[] crops = { MapController.ObjectTypes.Wheat, MapController.ObjectTypes.Corn };
+	static readonly MapController.ObjectTypes[] feeds = { MapController.ObjectTypes.CowFeed, MapController.ObjectTypes.ChickenFeed, MapController.ObjectTypes.PigFeed };
+
+	public static void Register()
+	{
+		PlayerLoop.RegisterPrefab("Buildings/Soil", BuildSoil);
+		PlayerLoop.RegisterPrefab("Buildings/CowBuilding", BuildCowBuilding);
+		PlayerLoop.RegisterPrefab("Animal/CowFoodThrow", BuildCowFoodThrow);
+		PlayerLoop.RegisterPrefab("Buildings/FeedingBuilding", BuildFeedingBuilding);
+		PlayerLoop.RegisterPrefab("Other/BuildingConstruction", BuildConstructionSite);
+	}
+
+	public static GameObject CropMenus(Transform map, TileMenus tileMenus)
+	{
+		Transform cropMenus = SceneBuilder.Child(map, "CropMenus").transform;
+		GameObject plantMenu = SceneBuilder.Inactive(SceneBuilder.Child(cropMenus, "PlantMenu"));
+		CropMenuUpdater updater = plantMenu.AddComponent<CropMenuUpdater>();
+		updater.cropLabelTypes = crops;
+		updater.cropLabels = new tk2dTextMesh[crops.Length];
+		for(int i = 0; i < crops.Length; i++){
+			PlantCrop plantCrop = Tool<PlantCrop>(plantMenu.transform, crops[i].ToString(), Icon(crops[i]), -0.2f + 0.4f * i, 0.3f);
+			plantCrop.cropType = crops[i];
+			plantCrop.cropMenuUpdater = updater;
+			plantCrop.cropLabel = updater.cropLabels[i] = SceneBuilder.Text(plantCrop.transform, "Amount", "0", 0.08f, -0.08f, -0.02f);
+		}
+
+		GameObject progressMenu = SceneBuilder.Inactive(SceneBuilder.Child(cropMenus, "CropProgress"));
+		CropProgress progress = progressMenu.AddComponent<CropProgress>();
+		progress.timeLeftLabel = SceneBuilder.Text(progressMenu.transform, "TimeLeft", "", 0f, 0.4f);
+		progress.progressBar = SceneBuilder.Bar(progressMenu.transform, "ProgressBar", 0f, 0.3f);
+		progress.speedupButton = SceneBuilder.Button(progressMenu.transform, "SpeedupButton", 0f, 0.15f, 0.3f, 0.12f);
+		progress.speedupLabel = SceneBuilder.Text(progress.speedupButton.transform, "Label", "", 0f, 0f, -0.01f);
+
+		AddCropMenu(tileMenus, plantMenu, MapController.ObjectTypes.Soil, cropMenus);
+		foreach(MapController.ObjectTypes crop in crops){
+			AddCropMenu(tileMenus, progressMenu, crop, cropMenus);
+		}
+		return cropMenus.gameObject;
+	}
+
+	static void AddCropMenu(TileMenus tileMenus, GameObject menu, MapController.ObjectTypes type, Transform cropMenus)
+	{
+		tileMenus.menuObjects.Add(menu);
+		tileMenus.objectTileIDs.Add(type);
+		tileMenus.menuCenterCam.Add(cropMenus);
+		tileMenus.isBuildingMenu.Add(false);
+		tileMenus.buildingNames.Add(cropMenus.name);
+	}
+
+	static GameObject BuildSoil()
+	{
+		GameObject soil = new GameObject("Soil");
+		tk2dSprite sprite = SceneBuilder.Sprite(soil.transform, "Soil", "soil");
+		GameObject soilBuilding = SceneBuilder.Child(soil.transform, "SoilBuilding");
+		Crop crop = soilBuilding.AddComponent<Crop>();
+		crop.timer = soilBuilding.AddComponent<Timer>();
+		crop.tileSprite = sprite;
+		return soil;
+	}
+
+	static GameObject BuildCowBuilding()
+	{
+		GameObject root = new GameObject("CowBuilding");
+		Transform mapObjects = MapObjects(root.transform, "cowBuilding", 3);
+		Animal animal = SceneBuilder.Component<Animal>(root.transform, "Animal");
+		animal.buildingType = MapController.ObjectTypes.CowHouse;
+		animal.animalFoodType = MapController.ObjectTypes.CowFeed;
+		animal.animalOutputType = MapController.ObjectTypes.Milk;
+		animal.animalCollectDropType = MapController.ObjectTypes.Leather;
+		animal.walk0 = SceneBuilder.Child(mapObjects, "Walk0", -0.1f, 0.02f).transform;
+		animal.walk1 = SceneBuilder.Child(mapObjects, "Walk1", 0.1f, -0.02f).transform;
+		tk2dSprite cowMap = SceneBuilder.Sprite(mapObjects, "CowMap", "cow", -0.1f, 0.02f, -0.001f);
+		cowMap.scale = new Vector3(64f, 48f, 1f);
+		animal.cowMap = cowMap.gameObject.AddComponent<tk2dSpriteAnimator>();
+		animal.alertObject = SceneBuilder.Sprite(mapObjects, "Alert", "alert", 0f, 0.4f, -0.01f).gameObject;
+
+		Transform menu = SceneBuilder.Inactive(SceneBuilder.Child(root.transform, "Menu")).transform;
+		tk2dSprite cowMenu = SceneBuilder.Sprite(menu, "CowMenu", "cowMenu", 0f, 0.15f);
+		cowMenu.scale = new Vector3(192f, 144f, 1f);
+		animal.cowMenu = cowMenu.gameObject.AddComponent<tk2dSpriteAnimator>();
+
+		// The feed is thrown toward the pen's centre, inside the MapSprite box it has to hit.
+		ThrowButton feed = Tool<ThrowButton>(menu, "FeedButton", "cowFeedIcon", -0.7f, -0.35f);
+		feed.prefabName = "CowFoodThrow";
+		feed.collisionName = "MapSprite";
+		feed.objectType = MapController.ObjectTypes.CowFeed;
+		feed.ballFirePos = mapObjects.FindChild("CenterCamera");
+		feed.ballArrow = SceneBuilder.Inactive(SceneBuilder.Sprite(feed.transform, "Arrow", "arrow", 0f, 0f, -0.02f).gameObject);
+		animal.foodAmountGUI = SceneBuilder.Text(feed.transform, "Amount", "0", 0.08f, -0.08f, -0.02f);
+
+		AnimalBrush brush = Tool<AnimalBrush>(menu, "BrushButton", "brush", -0.7f, -0.35f);
+		brush.animal = animal;
+		brush.sprite = cowMap;
+		brush.bigSprite = cowMenu;
+		brush.brushStars = SceneBuilder.Component<ParticleSystem>(brush.dragSprite.transform, "BrushStars");
+
+		AnimalCollect collect = Tool<AnimalCollect>(menu, "CollectButton", "bucket", -0.7f, -0.35f);
+		collect.animal = animal;
+		collect.sprite = cowMap;
+		collect.bigSprite = cowMenu;
+		animal.stateButtons = new GameObject[] { feed.gameObject, SceneBuilder.Inactive(brush.gameObject), SceneBuilder.Inactive(collect.gameObject) };
+
+		brush.heart = SceneBuilder.Bar(menu, "Heart", 0f, 0.45f);
+		animal.heart = SceneBuilder.Inactive(brush.heart.gameObject);
+		animal.timeBackdrop = SceneBuilder.Inactive(SceneBuilder.Sprite(menu, "TimeBackdrop", "timeBackdrop", 0.6f, -0.2f).gameObject);
+		animal.timeRemaining = SceneBuilder.Text(animal.timeBackdrop.transform, "TimeRemaining", "", 0f, 0f, -0.01f);
+		animal.animalSpeedupObject = SceneBuilder.Inactive(SceneBuilder.Child(menu, "Speedup", 0.6f, -0.4f));
+		animal.speedupButton = SceneBuilder.Button(animal.animalSpeedupObject.transform, "SpeedupButton", 0f, 0f, 0.3f, 0.12f);
+		animal.animalSpeedupDiamonds = SceneBuilder.Text(animal.speedupButton.transform, "Label", "", 0f, 0f, -0.01f);
+		tk2dUITextInput nameInput = SceneBuilder.Component<tk2dUITextInput>(menu, "NameInput", 0f, 0.6f);
+		nameInput.inputLabel = SceneBuilder.Text(nameInput.transform, "Label", "", 0f, 0f, -0.01f);
+		animal.animalNameInput = nameInput.gameObject;
+		return root;
+	}
+
+	static GameObject BuildCowFoodThrow()
+	{
+		GameObject food = SceneBuilder.Sprite(null, "CowFoodThrow", "cowFeedIcon").gameObject;
+		SceneBuilder.Box(food, 40f, 40f).isTrigger = true;
+		food.AddComponent<Rigidbody>().useGravity = false;
+		return food;
+	}
+
+	static GameObject BuildFeedingBuilding()
+	{
+		const int startSlots = 2, maxSlots = 5;
+		GameObject root = new GameObject("FeedingBuilding");
+		Transform mapObjects = MapObjects(root.transform, "feedBuilding", 4);
+		BuildQueue buildQueue = SceneBuilder.Component<BuildQueue>(root.transform, "BuildQueue");
+		buildQueue.queueTimer = buildQueue.gameObject.AddComponent<Timer>();
+		buildQueue.currentQueueButtonSize = startSlots - 1;
+		// Awake sizes the other slot lists but not this one.
+		buildQueue.objectTypes = new List<MapController.ObjectTypes>();
+		for(int i = 0; i < startSlots + 1; i++){
+			buildQueue.objectTypes.Add(MapController.ObjectTypes.Netural);
+		}
+		buildQueue.particleBuilding = SceneBuilder.Sprite(mapObjects, "Working", "smoke", 0f, 0.45f, -0.01f).gameObject;
+		buildQueue.finishedIngredientButtons = new GameObject[feeds.Length];
+		for(int i = 0; i < feeds.Length; i++){
+			ButtonHandler finished = SceneBuilder.Button(mapObjects, feeds[i] + "Finished", -0.15f + 0.15f * i, 0.55f, 0.12f, 0.12f, Icon(feeds[i]));
+			finished.transform.localPosition += new Vector3(0f, 0f, -0.02f);
+			CollectionButton collection = finished.gameObject.AddComponent<CollectionButton>();
+			collection.objectType = feeds[i];
+			collection.amountLabel = SceneBuilder.Text(finished.transform, "AmountLabel", "0", 0.05f, -0.05f, -0.01f);
+			buildQueue.finishedIngredientButtons[i] = SceneBuilder.Inactive(finished.gameObject);
+		}
+
+		Transform menu = SceneBuilder.Inactive(SceneBuilder.Child(root.transform, "Menu")).transform;
+		BuildQueueUpdater updater = menu.gameObject.AddComponent<BuildQueueUpdater>();
+		updater.buildQueue = buildQueue;
+		updater.objectType = feeds[0];
+		updater.title = SceneBuilder.Text(menu, "Title", "", 0f, 0.7f);
+		updater.growTime = SceneBuilder.Text(menu, "GrowTime", "", 0.6f, 0.05f);
+		buildQueue.buildQueueUpdater = updater;
+		buildQueue.buildTimeLabels = SceneBuilder.Text(menu, "BuildTime", "", -0.6f, 0.55f);
+		buildQueue.speedupButton = SceneBuilder.Button(menu, "SpeedupButton", 0.6f, 0.55f, 0.3f, 0.12f);
+		buildQueue.queueSpeedupLabel = SceneBuilder.Text(buildQueue.speedupButton.transform, "Label", "", 0f, 0f, -0.01f);
+		SceneBuilder.Inactive(buildQueue.speedupButton.gameObject);
+		buildQueue.ingredientSprites = new tk2dSprite[2];
+		buildQueue.ingredientLabels = new tk2dTextMesh[2];
+		for(int i = 0; i < 2; i++){
+			buildQueue.ingredientSprites[i] = SceneBuilder.Sprite(menu, "Ingredient" + i, "", -0.25f + 0.5f * i, 0.1f);
+			buildQueue.ingredientLabels[i] = SceneBuilder.Text(buildQueue.ingredientSprites[i].transform, "Amount", "", 0f, -0.1f, -0.01f);
+		}
+
+		tk2dSprite[] slots = new tk2dSprite[maxSlots];
+		tk2dSprite[] items = new tk2dSprite[maxSlots];
+		for(int i = 0; i < maxSlots; i++){
+			slots[i] = SceneBuilder.Sprite(menu, "Slot" + i, "queueSlot", -0.6f + 0.3f * i, 0.35f);
+			slots[i].scale = new Vector3(160f, 160f, 1f);
+			items[i] = SceneBuilder.Sprite(slots[i].transform, "Item", "", 0f, 0f, -0.01f);
+			items[i].color = new Color(1f, 1f, 1f, 0f);
+			if(i >= startSlots){
+				SceneBuilder.Inactive(slots[i].gameObject);
+			}
+		}
+		buildQueue.buildSprites = new List<tk2dSprite>(items).GetRange(0, startSlots);
+		GameObject dropZone = SceneBuilder.Child(menu, "DropZone", 0f, 0.35f, 0.01f);
+		SceneBuilder.Box(dropZone, 1.5f, 0.3f);
+
+		Transform addQueue = SceneBuilder.Child(menu, "AddQueue", slots[startSlots].transform.localPosition.x, 0.35f, -0.02f).transform;
+		AddQueueButton addQueueButton = SceneBuilder.Button(addQueue, "AddQueueButton", 0f, 0f, 0.2f, 0.2f, "addSlot").gameObject.AddComponent<AddQueueButton>();
+		addQueueButton.queueButton = addQueueButton.GetComponent<ButtonHandler>();
+		addQueueButton.gemCostLabel = SceneBuilder.Text(addQueue, "GemCost", "", 0f, -0.12f, -0.01f);
+		addQueueButton.buildQueue = buildQueue;
+		addQueueButton.buildSprites = items;
+		addQueueButton.buildIconSprites = slots;
+		addQueueButton.maximumQueueButtons = maxSlots;
+		addQueueButton.objectButtons = new QueueItems[feeds.Length];
+		buildQueue.addQueueButton = addQueueButton;
+
+		for(int i = 0; i < feeds.Length; i++){
+			QueueItems queueItem = Tool<QueueItems>(menu, feeds[i].ToString(), Icon(feeds[i]), -0.4f + 0.4f * i, -0.35f);
+			queueItem.objectType = feeds[i];
+			queueItem.buttonTypeID = i;
+			queueItem.buildQueue = buildQueue;
+			queueItem.buildQueueUpdater = updater;
+			queueItem.buildQueueBackground = new List<tk2dSprite>(slots).GetRange(0, startSlots);
+			queueItem.buildQueueObjects = new List<tk2dSprite>(items).GetRange(0, startSlots);
+			queueItem.dropZone = dropZone;
+			addQueueButton.objectButtons[i] = queueItem;
+		}
+		return root;
+	}
+
+	static GameObject BuildConstructionSite()
+	{
+		GameObject root = new GameObject("BuildingConstruction");
+		root.transform.localScale = Vector3.one / 320f;
+		GameObject mapObjects = SceneBuilder.Child(root.transform, "MapObjects");
+		BuildingConstruction construction = mapObjects.AddComponent<BuildingConstruction>();
+		construction.animationFrameCount = 3;
+		construction.buildingSprite = SceneBuilder.Sprite(mapObjects.transform, "BuildingConstruction", "construction0");
+		ButtonHandler speedup = SceneBuilder.Button(mapObjects.transform, "ConstructSpeedUpButton", 0f, 80f, 64f, 40f, "speedup");
+		speedup.gameObject.AddComponent<BuildConstructionSpeedup>().constructSpeedup = speedup;
+		construction.speedupLabel = SceneBuilder.Text(speedup.transform, "Label", "", 0f, 0f, -1f);
+		construction.timeRemaining = SceneBuilder.Text(mapObjects.transform, "TimeRemaining", "", 0f, 120f);
+		return root;
+	}
+
+	static Transform MapObjects(Transform root, string spriteName, int size)
+	{
+		Transform mapObjects = SceneBuilder.Child(root, "MapObjects").transform;
+		tk2dSprite sprite = SceneBuilder.Sprite(mapObjects, "MapSprite", spriteName, 0f, 0.05f * size);
+		sprite.gameObject.tag = "Building";
+		SceneBuilder.Box(sprite.gameObject, 0.2f * size, 0.1f * size + 0.1f);
+		SceneBuilder.Child(mapObjects, "CenterCamera");
+		return mapObjects;
+	}
+
+	static T Tool<T>(Transform parent, string name, string spriteName, float x, float y) where T : DragButton
+	{
+		tk2dSprite sprite = SceneBuilder.Sprite(parent, name, spriteName, x, y);
+		SceneBuilder.Box(sprite.gameObject, 0.25f, 0.25f);
+		T tool = sprite.gameObject.AddComponent<T>();
+		tool.dragSprite = SceneBuilder.Sprite(sprite.transform, "DragSprite", spriteName, 0f, 0f, -0.01f);
+		return tool;
+	}
+
+	static string Icon(MapController.ObjectTypes type)
+	{
+		string name = type.ToString();
+		return char.ToLower(name[0]) + name.Substring(1) + "Icon";
+	}
+}
