@@ -34,7 +34,7 @@ public class SceneryObject : MonoBehaviour {
 					// text other than True or False.
 					if(!bool.Parse(destroyList[x]))
 					{
-						SceneryDestroy destroyScript = sceneryObjects[x].GetComponentInChildren<SceneryDestroy>();
+						SceneryDestroy destroyScript = sceneryObjects[x].GetComponentInChildren<SceneryDestroy>(true);
                         if (destroyScript != null)
                         {
                             destroyScript.DestroyBuilding(true);
