@@ -45,7 +45,9 @@ public class SceneHud
 		buildButton = foregroundMenus.openMenuButton[3].gameObject;
 		farmButton = foregroundMenus.openMenuButton[4].gameObject;
 		missionManager.alertObject = SceneBuilder.Inactive(SceneBuilder.Sprite(farmButton.transform, "Alert", "alert", 0.1f, 0.1f, -0.01f).gameObject);
+		// In the build button's place while building, in front of it.
 		buildCancelButton = SceneBuilder.Inactive(SceneBuilder.Button(buttons, "BuildCancelButton", 1.35f, -0.55f, 0.25f, 0.2f).gameObject);
+		buildCancelButton.transform.localPosition += new Vector3(0f, 0f, -0.01f);
 		buildModeLabel = SceneBuilder.Inactive(SceneBuilder.Text(buttons, "BuildModeLabel", "Build Mode", 0f, 0.7f).gameObject);
 		hudController.hudObjects = new GameObject[] { topBar.gameObject, buttons.gameObject };
 

@@ -16,6 +16,7 @@ public class SceneMap
 
 	static TileMenus tileMenus;
 	static Transform map;
+	static Transform farm;
 
 	// The world position of tile (x, y) at zoom 1.
 	public static Vector3 TileToWorld(float x, float y, float z = 0)
@@ -34,6 +35,9 @@ public class SceneMap
 		SceneBuilder.Child(map, "AI Characters");
 		BuildingPrefabs.CropMenus(map, tileMenus);
 		BuildPaths(levelUpSystem);
+		// Not the map itself: TileMenus takes a menu whose grandparent holds "CropMenus" for a
+		// soil tile's.
+		farm = SceneBuilder.Child(map, "Farm").transform;
 
 		BarnBuilding barn = BuildBarn();
 		SiloBuilding silo = BuildSilo();
@@ -87,7 +91,7 @@ public class SceneMap
 	// with a box tagged Building, and CenterCamera), the inactive "Menu", registered with TileMenus.
 	static Transform StartingBuilding(string name, MapController.ObjectTypes type, int size, int tileX, int tileY, out GameObject menu)
 	{
-		Transform root = SceneBuilder.Child(map, name).transform;
+		Transform root = SceneBuilder.Child(farm, name).transform;
 		Transform mapObjects = SceneBuilder.Child(root, "MapObjects").transform;
 		mapObjects.position = TileToWorld(tileX, tileY) + new Vector3((size - 1) * 0.1f, 0f, 0f);
 		tk2dSprite sprite = SceneBuilder.Sprite(mapObjects, "MapSprite", name, 0f, 0.05f * size);
@@ -401,13 +405,16 @@ public class SceneMap
 		GameObject cursor = SceneBuilder.Inactive(SceneBuilder.Child(map, "CreateBuilding"));
 		CreateBuilding create = cursor.AddComponent<CreateBuilding>();
 		Transform buildingsParent = SceneBuilder.Child(cursor.transform, "BuildingsParent").transform;
-		tk2dSprite image = SceneBuilder.Sprite(cursor.transform, "BuildingImage", "buildingPlacer");
+		tk2dSprite image = SceneBuilder.Sprite(cursor.transform, "BuildingImage", "buildingPlacer", 0f, 0f, -0.5f);
 		create.buildingImage = image.transform;
 		create.buildingsParent = buildingsParent;
 		create.buildingButton = image.gameObject.AddComponent<ButtonHandler>();
 		SceneBuilder.Box(image.gameObject, 0.6f, 0.4f);
 		create.buildOkButton = SceneBuilder.Button(cursor.transform, "OkButton", 0.3f, 0.3f, 0.15f, 0.15f, "ok");
 		create.buildCancelButton = SceneBuilder.Button(cursor.transform, "CancelButton", -0.3f, 0.3f, 0.15f, 0.15f, "cancel");
+		// The cursor and its buttons sit in front of the map, at menu depth.
+		create.buildOkButton.transform.localPosition += new Vector3(0f, 0f, -0.5f);
+		create.buildCancelButton.transform.localPosition += new Vector3(0f, 0f, -0.5f);
 		create.okButton = create.buildOkButton.gameObject;
 		create.cancelButton = create.buildCancelButton.gameObject;
 		create.buildCancelButton02 = SceneHud.buildCancelButton.GetComponent<ButtonHandler>();
@@ -423,13 +430,14 @@ public class SceneMap
 			create.buildingSprites[i] = SceneBuilder.Inactive(SceneBuilder.Sprite(buildingsParent, previews[i].ToString(), previews[i].ToString()).gameObject);
 		}
 		tutorialManager.createBuilding = create;
+		SceneHud.buildMenu.createBuilding = create;
 	}
 
 	// MoveBuilding's ghost of the building being moved, with its OK and Cancel buttons, and the
 	// bar that fills while a building is held.
 	static void BuildMoveBuilding(MoveBuilding moveBuilding)
 	{
-		GameObject ghost = SceneBuilder.Inactive(SceneBuilder.Child(map, "BuildingMoveObject"));
+		GameObject ghost = SceneBuilder.Inactive(SceneBuilder.Child(map, "BuildingMoveObject", 0f, 0f, -0.5f));
 		moveBuilding.buildingMoveObject = ghost;
 		moveBuilding.buildingMoveSprite = SceneBuilder.Sprite(ghost.transform, "BuildingMove", "buildingPlacer");
 		moveBuilding.buildingButton = moveBuilding.buildingMoveSprite.gameObject.AddComponent<ButtonHandler>();
