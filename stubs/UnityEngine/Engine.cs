@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's runtime (the host's part): the scene's object lists, the
 // lifecycle messages (Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy...) found
-// by reflection, coroutines, Invoke, end-of-frame Destroy, Instantiate as a deep copy, and Find.
+// by reflection, coroutines, end-of-frame Destroy, Instantiate as a deep copy, and Find.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,7 +16,6 @@ namespace UnityEngine
 		internal static readonly List<Component> components = new List<Component>();
 		static readonly List<Routine> routines = new List<Routine>();
 		static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
-		static readonly List<Invocation> invocations = new List<Invocation>();
 		static long counter;
 		// While templates are built (prefabs), new objects stay out of the scene.
 		internal static int buildingTemplates;
@@ -29,7 +28,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			roots.Clear(); created.Clear(); components.Clear(); routines.Clear();
-			destroyQueue.Clear(); invocations.Clear(); frameCount = 0; errors.Clear(); exceptions.Clear();
+			destroyQueue.Clear(); frameCount = 0; errors.Clear(); exceptions.Clear();
 		}
 
 		internal static void Register(GameObject go)
@@ -140,7 +139,7 @@ namespace UnityEngine
 			return !c.destroyed && c.gameObjectValue.activeInHierarchy && (!(c is Behaviour) || ((Behaviour)c).enabled);
 		}
 
-		// One frame of the scripts: Start, Update, coroutines, Invoke, LateUpdate, then Destroy.
+		// One frame of the scripts: Start, Update, coroutines, LateUpdate, then Destroy.
 		internal static void Frame()
 		{
 			frameCount++;
@@ -150,7 +149,6 @@ namespace UnityEngine
 			foreach (Component c in list)
 				if (c.startCalled && Live(c)) Send(c, "Update");
 			RunRoutines();
-			RunInvocations();
 			foreach (Component c in list)
 				if (c.startCalled && Live(c)) Send(c, "LateUpdate");
 			ProcessDestroys();
@@ -175,7 +173,6 @@ namespace UnityEngine
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator body)
 		{
 			Routine r = new Routine { owner = owner, body = body, handle = new Coroutine() };
-			r.handle.source = body;
 			if (!owner.gameObject.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
@@ -232,27 +229,6 @@ namespace UnityEngine
 		{
 			foreach (Routine r in routines.ToArray())
 				if (r.owner.transform.IsChildOf(go.transform)) { r.handle.done = true; routines.Remove(r); }
-		}
-
-		// Invoke and InvokeRepeating.
-		class Invocation { public MonoBehaviour owner; public string method; public float at, repeat; }
-		internal static void Invoke(MonoBehaviour owner, string method, float time, float repeat)
-		{
-			invocations.Add(new Invocation { owner = owner, method = method, at = Time.time + time, repeat = repeat });
-		}
-		internal static void CancelInvoke(MonoBehaviour owner, string method)
-		{
-			invocations.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-		}
-		static void RunInvocations()
-		{
-			foreach (Invocation i in invocations.ToArray())
-			{
-				if (i.owner.destroyed) { invocations.Remove(i); continue; }
-				if (Time.time < i.at - 1e-4f || !i.owner.isActiveAndEnabled) continue;
-				if (i.repeat > 0) i.at += i.repeat; else invocations.Remove(i);
-				Send(i.owner, i.method);
-			}
 		}
 
 		// Destroy takes effect at the end of the frame (or after a delay).
@@ -461,7 +437,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal bool done;
-		internal IEnumerator source;
 	}
 	public sealed class WaitForSeconds : YieldInstruction
 	{
