@@ -76,6 +76,7 @@ public class ChestManager : MonoBehaviour
 		closebutton.buttonClickEventCustom += CloseChest;
 		LoadChestContents();
 		LoadDailyChest();
+		LoadTimeValues();
 		openChestPanel.SetActive(false);
 	}
 

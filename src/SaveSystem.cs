@@ -111,6 +111,10 @@ public class SaveSystem : MonoBehaviour
 			double secondsAway = (DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - Int64.Parse(timeStamp)) / 1000.0;
 			objectTimeUpdater.UpdateTimes(secondsAway);
 		}
+		else{
+			// A new farm has no time away: the chests still load their timers and show.
+			objectTimeUpdater.UpdateChestTimes(0);
+		}
 		hasUpdateTimeDiff = true;
 
 		SaveGame();

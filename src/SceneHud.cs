@@ -260,6 +260,7 @@ public class SceneHud
 			item.rewardSprite = SceneBuilder.Sprite(item.transform, "Sprite", "", 0f, 0.1f);
 			item.amountLabel = SceneBuilder.Text(item.transform, "Amount", "", 0f, -0.1f);
 			item.descriptionLabel = SceneBuilder.Text(item.transform, "Description", "", 0f, -0.2f);
+			chestManager.chestRewardItem[i] = item;
 		}
 		chestManager.intervalChestTakeButton = SceneBuilder.Button(panel.transform, "TakeButton", 0f, -0.5f, 0.4f, 0.2f);
 		chestManager.closebutton = SceneBuilder.Button(panel.transform, "CloseButton", 0.6f, 0.6f, 0.2f, 0.2f);
