@@ -68,6 +68,8 @@ public class SceneHud
 		GameObject gemMenu = SceneBuilder.Inactive(SceneBuilder.Child(menus, "IAPGemsMenu"));
 		GameObject optionsMenu = SceneBuilder.Inactive(SceneBuilder.Child(menus, "OptionsMenu"));
 		optionsMenu.AddComponent<RestorePurchaseButton>().restorePurchaseButton = SceneBuilder.Button(optionsMenu.transform, "RestorePurchases", 0f, 0f, 0.6f, 0.2f);
+		FacebookManager facebookManager = managers.FindChild("FacebookManager").GetComponent<FacebookManager>();
+		facebookManager.signInButton = SceneBuilder.Button(optionsMenu.transform, "SignIn", 0f, 0.3f, 0.6f, 0.2f);
 		GameObject buildMenuObject = SceneBuilder.Inactive(SceneBuilder.Child(menus, "BuildMenu"));
 		BuildBuildMenu(buildMenuObject);
 		farmHouseMenu = SceneBuilder.Inactive(SceneBuilder.Child(menus, "FarmHouseMenu"));
@@ -135,6 +137,7 @@ public class SceneHud
 		serverLoadMenu.currentCoinLabel = currentLabels[1];
 		serverLoadMenu.currentGemLabel = currentLabels[2];
 		serverLoadMenu.currentXPLabel = currentLabels[3];
+		facebookManager.serverLoadMenu = serverLoadMenu;
 	}
 
 	// Four tabs (production, animals, trees, decorations: GlobalConstants.GetTabIndex), each a

@@ -6,5 +6,5 @@ using System;
 /// </summary>
 public class ServerFiles
 {
-	public static string filePath = Environment.GetEnvironmentVariable("FARM_SERVER") ?? "http://127.0.0.1:8080/";
+	public static string filePath { get { return Environment.GetEnvironmentVariable("FARM_SERVER") ?? "http://127.0.0.1:8080/"; } }
 }
