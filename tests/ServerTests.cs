@@ -1,0 +1,80 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using UnityEngine;
+using UnityStandIn;
+using Xunit;
+
+public class ServerTests
+{
+	const string prompt = "Panel(Hud)/Popups/ServerLoadMenu";
+
+	// Runs frames until done, giving the server real time to answer.
+	static void Until(PlayerLoop loop, Func<bool> done)
+	{
+		for(int i = 0; i < 300 && !done(); i++){
+			Thread.Sleep(10);
+			loop.Frame();
+		}
+		Assert.True(done());
+	}
+
+	static void SignIn(PlayerLoop loop)
+	{
+		loop.Tap("Panel(Hud)/Buttons/OptionsButton");
+		loop.Tap("Panel(Hud)/Menus/OptionsMenu/SignIn");
+	}
+
+	[Fact]
+	public void ASignedInFarmIsKeptOnTheServerAndOfferedToTheSameUserOnANewFarm()
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		string address = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+		probe.Stop();
+		string store = Farm.NewFolder();
+		HttpListener server = FarmServer.Start(address, store);
+		Environment.SetEnvironmentVariable("FARM_SERVER", address);
+		TextWriter stderr = Console.Error;
+		StringWriter log = new StringWriter();
+		Console.SetError(TextWriter.Synchronized(log));
+		try{
+			PlayerLoop loop = Farm.Start(Farm.NewFolder());
+			loop.Wait(2);
+			SignIn(loop);
+			// The first save after the 30 s window creates the unknown user with it.
+			loop.Wait(31);
+			LevelUpSystem.Instance().addCoin(250);
+			string saved = Path.Combine(store, Facebook.FB.UserId + ".xml");
+			Until(loop, () => File.Exists(saved));
+			Assert.Contains("<lVl>750,", File.ReadAllText(saved));
+
+			loop = Farm.Start(Farm.NewFolder());
+			loop.Wait(2);
+			SignIn(loop);
+			Until(loop, () => GameObject.Find(prompt) != null);
+			Assert.Equal("Coins: 750", Farm.Text(prompt + "/ServerCoin"));
+			Assert.Equal("Coins: 500", Farm.Text(prompt + "/CurrentCoin"));
+			loop.Tap(prompt + "/NoButton");
+			Assert.Null(GameObject.Find(prompt));
+			Assert.Equal("500", Farm.Text("Panel(Hud)/TopBar/CoinsLabel"));
+			SignIn(loop);
+			Until(loop, () => GameObject.Find(prompt) != null);
+			loop.Tap(prompt + "/YesButton");
+			loop.Wait(1);
+			Assert.Equal("750", Farm.Text("Panel(Hud)/TopBar/CoinsLabel"));
+
+			server.Stop();
+			SignIn(loop);
+			Until(loop, () => log.ToString().Contains("Could not load from server"));
+			loop.Wait(1);
+			Farm.NoExceptions();
+		}finally{
+			Console.SetError(stderr);
+			Environment.SetEnvironmentVariable("FARM_SERVER", null);
+			server.Close();
+		}
+	}
+}
