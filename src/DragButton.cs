@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
 /// Base of the drag tools. Pressing on this button's collider starts a drag (OnButtonClick), the
@@ -59,13 +60,23 @@ public class DragButton : MonoBehaviour
 		}
 	}
 
-	// A button switched off mid-drag (its menu closed) ends the drag.
+	// A tool whose press closes its own menu (the scenery tools, the bug net) keeps its drag until
+	// release: the tile menus' manager runs it while the button is switched off.
 	void OnDisable()
 	{
-		if(isDragging){
-			isHolding = false;
+		if(isHolding){
+			TileMenus.Instance().StartCoroutine(HiddenDrag());
+		}else if(isDragging){
 			EndDrag();
 		}
+	}
+
+	IEnumerator HiddenDrag()
+	{
+		do{
+			yield return null;
+			DragUpdate();
+		}while(isDragging && !gameObject.activeInHierarchy);
 	}
 
 	void EndDrag()

@@ -160,7 +160,7 @@ public class LandArea : MonoBehaviour
         int y = pos / (int)mapController.mapHeight;
         Vector2 currentPos = new Vector2(x, y);
 
-        if (startLandTile.x < currentPos.x && startLandTile.x + landSizeX > currentPos.x  && startLandTile.y < currentPos.y && startLandTile.y + landSizeY > currentPos.y)
+        if (startLandTile.x <= currentPos.x && startLandTile.x + landSizeX > currentPos.x  && startLandTile.y <= currentPos.y && startLandTile.y + landSizeY > currentPos.y)
         {
             return true;
         }

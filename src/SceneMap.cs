@@ -343,11 +343,12 @@ public class SceneMap
 		land.camObject = SceneBuilder.Child(land.transform, "CamPoint").transform;
 		land.camObject.position = TileToWorld(33, 9);
 		land.menuObject = SceneBuilder.Inactive(SceneBuilder.Child(land.transform, "Menu"));
-		UnlockLand unlockLand = land.menuObject.AddComponent<UnlockLand>();
+		// UnlockLand hides its grandparent, the menu, once the land is bought.
+		UnlockLand unlockLand = SceneBuilder.Component<UnlockLand>(SceneBuilder.Child(land.menuObject.transform, "Panel").transform, "Unlock");
 		unlockLand.landArea = land;
-		unlockLand.costMenu = SceneBuilder.Text(land.menuObject.transform, "Cost", "", 0f, 0.1f);
-		unlockLand.unlockMenu = SceneBuilder.Text(land.menuObject.transform, "UnlockLevel", "", 0f, -0.05f);
-		unlockLand.buttonHandler = SceneBuilder.Button(land.menuObject.transform, "BuyButton", 0f, -0.2f, 0.4f, 0.15f);
+		unlockLand.costMenu = SceneBuilder.Text(unlockLand.transform, "Cost", "", 0f, 0.1f);
+		unlockLand.unlockMenu = SceneBuilder.Text(unlockLand.transform, "UnlockLevel", "", 0f, -0.05f);
+		unlockLand.buttonHandler = SceneBuilder.Button(unlockLand.transform, "BuyButton", 0f, -0.2f, 0.4f, 0.15f);
 		tileMenus.unlockLand = unlockLand;
 
 		Transform sceneries = SceneBuilder.Child(land.transform, "Sceneries").transform;
@@ -355,7 +356,7 @@ public class SceneMap
 			Scenery(sceneries, "BigTree1", MapController.ObjectTypes.BigTree, MapController.ObjectTypes.Axe, 30, 6),
 			Scenery(sceneries, "BigRock1", MapController.ObjectTypes.BigRock, MapController.ObjectTypes.Pickaxe, 34, 10) };
 		DestroyableScenery farmRock = Scenery(SceneBuilder.Child(map, "FarmScenery").transform, "SmallRock1", MapController.ObjectTypes.SmallRock, MapController.ObjectTypes.Pickaxe, 22, 18);
-		farmRock.gameObject.AddComponent<Obstacle>();
+		farmRock.gameObject.AddComponent<Obstacle>().buildingSize = 3;
 
 		sceneryObject = SceneBuilder.Component<SceneryObject>(map, "SceneryObject");
 		sceneryObject.sceneryObjects = new GameObject[] { land.landSceneryObjects[0].transform.parent.gameObject,
