@@ -60,6 +60,8 @@ public class SandPile : MonoBehaviour
 
 	public void GenerateReward(int findItemsAmount)
 	{
+		// Called as the pile is spawned, before its Start.
+		objectValues = ObjectValues.Instance();
 		// Roll 0–99: 75–99 is super rare (25%), 55–74 is rare (20%), and the rest is normal (55%).
 		int tempReward = Random.Range(0,100);
 

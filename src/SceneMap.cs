@@ -310,7 +310,7 @@ public class SceneMap
 		return lab;
 	}
 
-	// The metal detector: its map sprite toggles the dig menu.
+	// The metal detector: its map sprite toggles the dig menu, and dragged onto the map it digs.
 	static MetalDetectorMenu BuildMetalDetector()
 	{
 		Transform root = SceneBuilder.Child(map, "MetalDetector").transform;
@@ -320,9 +320,16 @@ public class SceneMap
 		detector.centerCamera = SceneBuilder.Child(root, "CenterCamera");
 		detector.menuObject = SceneBuilder.Inactive(SceneBuilder.Child(root, "Menu", 0f, 0.3f, -0.3f));
 		detector.tryRemainingLabel = SceneBuilder.Text(detector.menuObject.transform, "TriesLeft", "", 0f, 0.1f);
+		// The timer and the speed-up show only while the detector waits.
 		detector.timerLabel = SceneBuilder.Text(detector.menuObject.transform, "Timer", "", 0f, 0f);
+		detector.timerLabel.gameObject.SetActive(false);
 		detector.speedupButton = SceneBuilder.Button(detector.menuObject.transform, "SpeedupButton", 0f, -0.12f, 0.3f, 0.12f);
+		detector.speedupButton.gameObject.SetActive(false);
 		detector.diamondSpeedupLabel = SceneBuilder.Text(detector.speedupButton.transform, "Label", "", 0f, 0f, -0.01f);
+		MetalDetectorUse use = detector.menuButton.gameObject.AddComponent<MetalDetectorUse>();
+		use.metalDetector = detector;
+		use.dragSprite = SceneBuilder.Sprite(detector.menuButton.transform, "DragSprite", "metalDetector", 0f, 0f, -0.01f);
+		use.dragSprite.gameObject.SetActive(false);
 		return detector;
 	}
 
