@@ -310,7 +310,7 @@ public class SceneMap
 		return lab;
 	}
 
-	// The metal detector: its map sprite toggles the dig menu.
+	// The metal detector: its map sprite toggles the dig menu, and dragged onto the map it digs.
 	static MetalDetectorMenu BuildMetalDetector()
 	{
 		Transform root = SceneBuilder.Child(map, "MetalDetector").transform;
@@ -320,9 +320,16 @@ public class SceneMap
 		detector.centerCamera = SceneBuilder.Child(root, "CenterCamera");
 		detector.menuObject = SceneBuilder.Inactive(SceneBuilder.Child(root, "Menu", 0f, 0.3f, -0.3f));
 		detector.tryRemainingLabel = SceneBuilder.Text(detector.menuObject.transform, "TriesLeft", "", 0f, 0.1f);
+		// The timer and the speed-up show only while the detector waits.
 		detector.timerLabel = SceneBuilder.Text(detector.menuObject.transform, "Timer", "", 0f, 0f);
+		detector.timerLabel.gameObject.SetActive(false);
 		detector.speedupButton = SceneBuilder.Button(detector.menuObject.transform, "SpeedupButton", 0f, -0.12f, 0.3f, 0.12f);
+		detector.speedupButton.gameObject.SetActive(false);
 		detector.diamondSpeedupLabel = SceneBuilder.Text(detector.speedupButton.transform, "Label", "", 0f, 0f, -0.01f);
+		MetalDetectorUse use = detector.menuButton.gameObject.AddComponent<MetalDetectorUse>();
+		use.metalDetector = detector;
+		use.dragSprite = SceneBuilder.Sprite(detector.menuButton.transform, "DragSprite", "metalDetector", 0f, 0f, -0.01f);
+		use.dragSprite.gameObject.SetActive(false);
 		return detector;
 	}
 
@@ -343,11 +350,12 @@ public class SceneMap
 		land.camObject = SceneBuilder.Child(land.transform, "CamPoint").transform;
 		land.camObject.position = TileToWorld(33, 9);
 		land.menuObject = SceneBuilder.Inactive(SceneBuilder.Child(land.transform, "Menu"));
-		UnlockLand unlockLand = land.menuObject.AddComponent<UnlockLand>();
+		// UnlockLand hides its grandparent, the menu, once the land is bought.
+		UnlockLand unlockLand = SceneBuilder.Component<UnlockLand>(SceneBuilder.Child(land.menuObject.transform, "Panel").transform, "Unlock");
 		unlockLand.landArea = land;
-		unlockLand.costMenu = SceneBuilder.Text(land.menuObject.transform, "Cost", "", 0f, 0.1f);
-		unlockLand.unlockMenu = SceneBuilder.Text(land.menuObject.transform, "UnlockLevel", "", 0f, -0.05f);
-		unlockLand.buttonHandler = SceneBuilder.Button(land.menuObject.transform, "BuyButton", 0f, -0.2f, 0.4f, 0.15f);
+		unlockLand.costMenu = SceneBuilder.Text(unlockLand.transform, "Cost", "", 0f, 0.1f);
+		unlockLand.unlockMenu = SceneBuilder.Text(unlockLand.transform, "UnlockLevel", "", 0f, -0.05f);
+		unlockLand.buttonHandler = SceneBuilder.Button(unlockLand.transform, "BuyButton", 0f, -0.2f, 0.4f, 0.15f);
 		tileMenus.unlockLand = unlockLand;
 
 		Transform sceneries = SceneBuilder.Child(land.transform, "Sceneries").transform;
@@ -355,7 +363,7 @@ public class SceneMap
 			Scenery(sceneries, "BigTree1", MapController.ObjectTypes.BigTree, MapController.ObjectTypes.Axe, 30, 6),
 			Scenery(sceneries, "BigRock1", MapController.ObjectTypes.BigRock, MapController.ObjectTypes.Pickaxe, 34, 10) };
 		DestroyableScenery farmRock = Scenery(SceneBuilder.Child(map, "FarmScenery").transform, "SmallRock1", MapController.ObjectTypes.SmallRock, MapController.ObjectTypes.Pickaxe, 22, 18);
-		farmRock.gameObject.AddComponent<Obstacle>();
+		farmRock.gameObject.AddComponent<Obstacle>().buildingSize = 3;
 
 		sceneryObject = SceneBuilder.Component<SceneryObject>(map, "SceneryObject");
 		sceneryObject.sceneryObjects = new GameObject[] { land.landSceneryObjects[0].transform.parent.gameObject,
