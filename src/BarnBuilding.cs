@@ -60,7 +60,7 @@ public class BarnBuilding : MonoBehaviour {
 		totalLimit = ObjectValues.Instance().GetBarnUpgradeLimit(currentLevel);
 		levelCost = ObjectValues.Instance().GetBarnUpgradeAmount(currentLevel);
 
-		int nextUpgrade = ObjectValues.Instance().GetSiloUpgradeLimit(currentLevel+1);
+		int nextUpgrade = ObjectValues.Instance().GetBarnUpgradeLimit(currentLevel+1);
 
 		SaveSystem.Instance().SaveGame();
 
@@ -79,7 +79,7 @@ public class BarnBuilding : MonoBehaviour {
 	{
 		// Labels read as hammers owned against cost, such as "3 / 5", and current against next
 		// limit, such as "60 to 80".
-		int nextUpgrade = ObjectValues.Instance().GetSiloUpgradeLimit(currentLevel+1);
+		int nextUpgrade = ObjectValues.Instance().GetBarnUpgradeLimit(currentLevel+1);
 
 		StringBuilder buildString = new StringBuilder(ObjectAmounts.Instance().GetObject(MapController.ObjectTypes.Hammer).ToString());
 		buildString.Append(" / ");

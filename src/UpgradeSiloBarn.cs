@@ -75,7 +75,7 @@ public class UpgradeSiloBarn : MonoBehaviour {
 					// Gem shortfall is the upgrade amount times the gem cost per item, minus the
 					// owned items at that rate: needing 5, owning 3 at 2 gems each gives 10 - 6 =
 					// 4 gems.
-					int hammerCost = ObjectValues.Instance().GetBarnUpgradeAmount(buildingLevel)*ObjectValues.Instance().GetGemCost(upgradeItem);
+					int hammerCost = levelCost*ObjectValues.Instance().GetGemCost(upgradeItem);
 					int amountOfUpgradeItems = objectAmounts.GetObject(upgradeItem);
 					int amountOfValidHammerAmount = ObjectValues.Instance().GetGemCost(upgradeItem)*amountOfUpgradeItems;
 					hammerCost = hammerCost - amountOfValidHammerAmount;
