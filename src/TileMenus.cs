@@ -420,9 +420,11 @@ public class TileMenus : MonoBehaviour
 		}
 		AVMsgBox.Show(title, desc, AVMsgBoxType.YES_NO, delegate(AVMsgBoxResponse response2) 
 		{
-			// RIGHT_BUTTON is the Yes answer. It opens the first Barn or Silo entry.
+			// RIGHT_BUTTON is the Yes answer. It opens the first Barn or Silo entry, timed from
+			// this answer rather than from the last press on the map.
 			if (response2 == AVMsgBoxResponse.RIGHT_BUTTON) 
 			{
+				timeSinceTouch = Time.time;
 				MapController.ObjectTypes checkObject;
 				if(isBarn){
 					checkObject = MapController.ObjectTypes.Barn;
