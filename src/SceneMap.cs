@@ -179,6 +179,10 @@ public class SceneMap
 			slotUI.emptyObject = SceneBuilder.Sprite(slot.transform, "Empty", "emptySlot", 0f, 0f, -0.01f).gameObject;
 			slotUI.speedupObject = SceneBuilder.Inactive(SceneBuilder.Child(slot.transform, "Locked", 0f, 0f, -0.01f));
 			slotUI.speedupCost = SceneBuilder.Text(slotUI.speedupObject.transform, "Cost", "");
+			// The last two slots start locked, to be unlocked for gems.
+			slotUI.isSpeedUp = i > 1;
+			slotUI.emptyObject.SetActive(!slotUI.isSpeedUp);
+			slotUI.speedupObject.SetActive(slotUI.isSpeedUp);
 			shop.queueButtons[i] = slot;
 			shop.shopQueueButtons[i] = slotUI;
 		}
@@ -191,6 +195,8 @@ public class SceneMap
 
 		ShopSelectBuilding select = SceneBuilder.Component<ShopSelectBuilding>(shop.objectSelectMenu.transform, "SelectItem");
 		select.shopBuilding = shop;
+		// The screen's backdrop takes the taps that miss its controls, so they don't close it.
+		SceneBuilder.Box(select.gameObject, 2.4f, 1.6f).center = new Vector3(0.1f, 0.1f, 0.01f);
 		select.shopObject = front;
 		select.shopBackButton = shop.shopBackButton;
 		select.centerCamera = root.FindChild("MapObjects/CenterCamera").gameObject;
