@@ -8,15 +8,22 @@ public class StorageTests
 	const string Barn = "Panel(Map)/Farm/BarnBuilding/";
 	const string Silo = "Panel(Map)/Farm/SiloBuilding/";
 
-	[Fact]
-	public void TheBarnListsItsItemsByCountAndBothUpgradeForTheirToolsOrShowTheGemBox()
+	// A new farm, past the level 1 popup and the welcome message.
+	public static PlayerLoop NewFarm(string folder)
 	{
-		string folder = Farm.NewFolder();
 		PlayerLoop loop = Farm.Start(folder);
 		loop.Wait(2);
 		loop.Tap("Panel(Hud)/Popups/LevelUpPopup/CloseButton");
 		loop.Wait(1);
 		loop.Tap("Panel(Hud)/Popups/MessageBox/CloseButton");
+		return loop;
+	}
+
+	[Fact]
+	public void TheBarnListsItsItemsByCountAndBothUpgradeForTheirToolsOrShowTheGemBox()
+	{
+		string folder = Farm.NewFolder();
+		PlayerLoop loop = NewFarm(folder);
 		ObjectAmounts amounts = ObjectAmounts.Instance();
 		ObjectValues values = ObjectValues.Instance();
 		amounts.AddObject(MapController.ObjectTypes.Milk, 3, true);
