@@ -65,6 +65,7 @@ public class ShopTests
 		Assert.Equal("x4", Farm.Text(Front + "Slot0/Full/Amount"));
 		Assert.NotNull(GameObject.Find(Front + "Slot2/Empty"));
 		Assert.NotNull(GameObject.Find(Front + "Slot3/Locked"));
+		Assert.Equal(4, SaveSystem.Instance().characters.FindAll(c => c.gameObject.activeSelf).Count);
 		Farm.NoExceptions();
 	}
 }
