@@ -30,7 +30,7 @@ public class LevelUpPopup : MonoBehaviour
 		unlockedLabel.text = unlocked.ToString();
 	}
 
-	void Close(int buttonID)
+	public void Close(int buttonID)
 	{
 		gameObject.SetActive(false);
 		ForegroundMenus.Instance().isPopupOpen = false;

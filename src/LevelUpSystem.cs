@@ -128,9 +128,8 @@ public class LevelUpSystem : MonoBehaviour
 
     public void addXp(int xp)
     {
-        // Only one level is gained per call. With a threshold of 100, xpAmount 90 and xp 30, the
-        // player reaches the next level with 20 carried over, even if that exceeds the new
-        // threshold.
+        // With a threshold of 100, xpAmount 90 and xp 30, the player reaches the next level with
+        // 20 carried over; what still reaches the new threshold raises the next level too.
         if (xpAmount + xp < levelTotalXp)
         {
             xpAmount += xp;
@@ -172,6 +171,10 @@ public class LevelUpSystem : MonoBehaviour
             // currentLevel - 1.
             ForegroundMenus.Instance().PushMenuOnList(new ForegroundMenus.PushMenu(ForegroundMenus.PushMenu.PushMenuType.LevelPopup, TutorialManager.TutorialType.BugCatch, null, false));
             buildMenu.CheckUnlockedBuildings(currentLevel);
+            if (xpAmount >= levelTotalXp)
+            {
+                addXp(0);
+            }
         }
         else
         {

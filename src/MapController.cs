@@ -350,6 +350,11 @@ public class MapController : MonoBehaviour
 	/// </summary>
 	void OpenApplicationQuit () {
 	
+		if(LevelUpSystem.Instance().levelUpObject.activeSelf){
+			LevelUpSystem.Instance().levelUpObject.GetComponent<LevelUpPopup>().Close(0);
+			return;
+		}
+
 		if(TileMenus.Instance().isInMenu){
 			TileMenus.Instance().HideMenus();
 			return;
