@@ -350,11 +350,6 @@ public class MapController : MonoBehaviour
 	/// </summary>
 	void OpenApplicationQuit () {
 	
-		if(LevelUpSystem.Instance().levelUpObject.activeSelf){
-			LevelUpSystem.Instance().levelUpObject.GetComponent<LevelUpPopup>().Close(0);
-			return;
-		}
-
 		if(TileMenus.Instance().isInMenu){
 			TileMenus.Instance().HideMenus();
 			return;
@@ -365,6 +360,11 @@ public class MapController : MonoBehaviour
 			return;
 		}
 		
+		if(LevelUpSystem.Instance().levelUpObject.activeSelf){
+			LevelUpSystem.Instance().levelUpObject.GetComponent<LevelUpPopup>().Close(0);
+			return;
+		}
+
 		if(TutorialManager.Instance().isMenuIsOpen()){
 			TutorialManager.Instance().HideAllTutorial();
 			return;

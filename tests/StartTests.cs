@@ -31,7 +31,11 @@ public class StartTests
 	{
 		var loop = Farm.Start(Farm.NewFolder());
 		loop.Wait(1);
-		loop.Tap("Panel(Hud)/Buttons/OptionsButton");
+		// The level-up popup, then the welcome message.
+		loop.Key("escape");
+		loop.Wait(1.5f);
+		loop.Key("escape");
+		loop.Tap("Panel(Hud)/Buttons/MissionsButton");
 		Assert.True(ForegroundMenus.Instance().isMenusOpen);
 
 		loop.Key("escape");
