@@ -230,6 +230,11 @@ public static class FarmAchievementManager
         timeOfLeaderboardXP = LEADERBOARD_UPDATE_INTERVAL-10.0f;
         timeOfLeaderboardSales = LEADERBOARD_UPDATE_INTERVAL-10.0f;
         timeOfLeaderboardOrders = LEADERBOARD_UPDATE_INTERVAL-10.0f;
+        // A player who signed in before is signed in again.
+        if (PlayerPrefs.GetInt(LOGGED_IN_BEFORE_KEY) == 1)
+        {
+            LogIn();
+        }
     }
 
     public static void UnlockedLandArea(int landAreaNumber)
@@ -345,6 +350,11 @@ public static class FarmAchievementManager
             case MapController.ObjectTypes.HoneyComb:
                 {
                     achievement = Achievements[(int)AchievementID.achievementCombOver];
+                    break;
+                }
+            case MapController.ObjectTypes.Eggs:
+                {
+                    achievement = Achievements[(int)AchievementID.achievementEggsellent];
                     break;
                 }
             case MapController.ObjectTypes.Feather:

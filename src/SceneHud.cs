@@ -68,6 +68,8 @@ public class SceneHud
 		GameObject gemMenu = SceneBuilder.Inactive(SceneBuilder.Child(menus, "IAPGemsMenu"));
 		GameObject optionsMenu = SceneBuilder.Inactive(SceneBuilder.Child(menus, "OptionsMenu"));
 		optionsMenu.AddComponent<RestorePurchaseButton>().restorePurchaseButton = SceneBuilder.Button(optionsMenu.transform, "RestorePurchases", 0f, 0f, 0.6f, 0.2f);
+		SceneBuilder.Button(optionsMenu.transform, "AchievementsButton", -0.35f, -0.3f, 0.6f, 0.2f).buttonReleaseEventCustom += id => FarmAchievementManager.OpenAchievements();
+		SceneBuilder.Button(optionsMenu.transform, "LeaderboardsButton", 0.35f, -0.3f, 0.6f, 0.2f).buttonReleaseEventCustom += id => FarmAchievementManager.OpenLeaderBoard();
 		GameObject buildMenuObject = SceneBuilder.Inactive(SceneBuilder.Child(menus, "BuildMenu"));
 		BuildBuildMenu(buildMenuObject);
 		farmHouseMenu = SceneBuilder.Inactive(SceneBuilder.Child(menus, "FarmHouseMenu"));

@@ -6,7 +6,7 @@ using Xunit;
 
 public class SaveTests
 {
-	static GameObject Place(string name, MapController.ObjectTypes type, bool isBuilding, int tileX, int tileY)
+	public static GameObject Place(string name, MapController.ObjectTypes type, bool isBuilding, int tileX, int tileY)
 	{
 		BuildingPlacer placer = BuildingPlacer.Instance();
 		placer.buildingName = name;
