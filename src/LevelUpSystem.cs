@@ -73,7 +73,7 @@ public class LevelUpSystem : MonoBehaviour
         GiveCrops();
         levelTotalXp = objectValues.GetXpLevelAmounts();
 
-        // GiveCrops enables the character at index currentLevel - 1, so each level up to
+        // GiveCrops enables the first currentLevel characters, so each level up to
         // charactersAmount reveals one more.
         for (int i = 0; i < GlobalConstants.charactersAmount; i++)
         {
@@ -220,9 +220,9 @@ public class LevelUpSystem : MonoBehaviour
     /// </summary>
     void GiveCrops()
     {
-        if (currentLevel <= SaveSystem.Instance().characters.Count)
+        for (int i = 0; i < currentLevel && i < SaveSystem.Instance().characters.Count; i++)
         {
-            SaveSystem.Instance().characters[currentLevel - 1].gameObject.SetActive(true);
+            SaveSystem.Instance().characters[i].gameObject.SetActive(true);
         }
         if (currentLevel == 1)//If level 1 then give free cow feed
         {

@@ -9,7 +9,8 @@ public class LevelTests
 	[Fact]
 	public void XpRaisesLevelsWithTheirRewardsPopupAndBuildAlertsUpToTheLastLevel()
 	{
-		PlayerLoop loop = Farm.Start(Farm.NewFolder());
+		string folder = Farm.NewFolder();
+		PlayerLoop loop = Farm.Start(folder);
 		loop.Wait(2);
 		LevelUpSystem levels = LevelUpSystem.Instance();
 		ObjectValues values = ObjectValues.Instance();
@@ -56,6 +57,12 @@ public class LevelTests
 		string total = values.GetXpForLevel(GlobalConstants.maxLevel).ToString();
 		Assert.Equal(GlobalConstants.maxLevel.ToString(), Farm.Text("Panel(Hud)/TopBar/LevelLabel"));
 		Assert.Equal(total + " / " + total, Farm.Text("Panel(Hud)/TopBar/XPLabel"));
+		loop.Quit();
+
+		// A visitor a level, after a restart too.
+		loop = Farm.Start(folder);
+		loop.Wait(2);
+		Assert.Equal(GlobalConstants.charactersAmount, GameObject.Find("AI Characters").GetComponentsInChildren<Character>().Length);
 		Farm.NoExceptions();
 	}
 }
