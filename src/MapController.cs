@@ -360,6 +360,11 @@ public class MapController : MonoBehaviour
 			return;
 		}
 		
+		if(LevelUpSystem.Instance().levelUpObject.activeSelf){
+			LevelUpSystem.Instance().levelUpObject.GetComponent<LevelUpPopup>().Close(0);
+			return;
+		}
+
 		if(TutorialManager.Instance().isMenuIsOpen()){
 			TutorialManager.Instance().HideAllTutorial();
 			return;

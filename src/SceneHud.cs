@@ -70,6 +70,8 @@ public class SceneHud
 		optionsMenu.AddComponent<RestorePurchaseButton>().restorePurchaseButton = SceneBuilder.Button(optionsMenu.transform, "RestorePurchases", 0f, 0f, 0.6f, 0.2f);
 		FacebookManager facebookManager = managers.FindChild("FacebookManager").GetComponent<FacebookManager>();
 		facebookManager.signInButton = SceneBuilder.Button(optionsMenu.transform, "SignIn", 0f, 0.3f, 0.6f, 0.2f);
+		SceneBuilder.Button(optionsMenu.transform, "AchievementsButton", -0.35f, -0.3f, 0.6f, 0.2f).buttonReleaseEventCustom += id => FarmAchievementManager.OpenAchievements();
+		SceneBuilder.Button(optionsMenu.transform, "LeaderboardsButton", 0.35f, -0.3f, 0.6f, 0.2f).buttonReleaseEventCustom += id => FarmAchievementManager.OpenLeaderBoard();
 		GameObject buildMenuObject = SceneBuilder.Inactive(SceneBuilder.Child(menus, "BuildMenu"));
 		BuildBuildMenu(buildMenuObject);
 		farmHouseMenu = SceneBuilder.Inactive(SceneBuilder.Child(menus, "FarmHouseMenu"));
