@@ -268,9 +268,8 @@ public class BuildingPlacer : MonoBehaviour
             GameObject soilNew = Instantiate(Resources.Load("Buildings/Soil")) as GameObject;
 			
 			soilNew.transform.parent = panelObject.transform;
-            // The name joins the tile x and y with no separator. For example, tile (4,7) gives
-            // "Soil47".
-            soilNew.name = "Soil" + buildingTilePos.x + buildingTilePos.y;
+            // The name joins the tile x and y with "_". For example, tile (4,7) gives "Soil4_7".
+            soilNew.name = "Soil" + buildingTilePos.x + "_" + buildingTilePos.y;
 			
             // Unlike buildings, soil scale is also divided by scaleValue.
             soilNew.transform.localScale = soilNew.transform.localScale / scaleValue * MapController.GetScaleZoomRaw();

@@ -42,7 +42,11 @@ public class BuildingPrefabs
 		progress.speedupButton = SceneBuilder.Button(progressMenu.transform, "SpeedupButton", 0f, 0.15f, 0.3f, 0.12f);
 		progress.speedupLabel = SceneBuilder.Text(progress.speedupButton.transform, "Label", "", 0f, 0f, -0.01f);
 
+		GameObject harvestMenu = SceneBuilder.Inactive(SceneBuilder.Child(cropMenus, "HarvestMenu"));
+		Tool<HarvestCrop>(harvestMenu.transform, "Sickle", "sickle", 0f, 0.3f);
+
 		AddCropMenu(tileMenus, plantMenu, MapController.ObjectTypes.Soil, cropMenus);
+		AddCropMenu(tileMenus, harvestMenu, MapController.ObjectTypes.CropComplete, cropMenus);
 		foreach(MapController.ObjectTypes crop in crops){
 			AddCropMenu(tileMenus, progressMenu, crop, cropMenus);
 		}

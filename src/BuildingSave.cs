@@ -81,7 +81,7 @@ public class BuildingSave : MonoBehaviour {
 						int newOffset = mapController.GetWorldToTileOffset(pos);
 
 						Vector2 v = mapController.GetWorldToTile(pos);
-						GameObject targetObject = GameObject.Find("Soil"+v.x+v.y);
+						GameObject targetObject = GameObject.Find("Soil"+v.x+"_"+v.y);
 						targetObject.transform.FindChild("Soil").GetComponent<tk2dSprite>().SetSprite("soilSelected");
 						
 						mapController.mapGrid[newOffset] = (MapController.ObjectTypes)(int.Parse(xmlInfo[0]));

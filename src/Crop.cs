@@ -162,7 +162,7 @@ public class Crop : MonoBehaviour
             else
             {
                 // If the duration of the crop catches the animation time
-                if ((timer.maxTime - timer.GetTimePassed()) > cropDuration / animationLevels * (currentAnimationLevel + 1) && currentAnimationLevel <= animationLevels)
+                if (timer.GetTimePassed() > cropDuration / animationLevels * (currentAnimationLevel + 1) && currentAnimationLevel <= animationLevels)
                 {
                     currentAnimationLevel++;
 

@@ -70,9 +70,7 @@ public class CropProgress : MonoBehaviour
     {
         mapController = MapController.Instance();
         mapController.isInGrid();
-        // The soil object name is "Soil" followed by the rounded x and then y, with nothing
-        // between them.
-        GameObject soilTile = GameObject.Find("Soil" + mapController.roundedX.ToString() + mapController.roundedY.ToString());
+        GameObject soilTile = GameObject.Find("Soil" + mapController.roundedX.ToString() + "_" + mapController.roundedY.ToString());
         GameObject cropTile = soilTile.transform.FindChild("SoilBuilding").gameObject;
         
         

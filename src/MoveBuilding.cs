@@ -256,7 +256,7 @@ public class MoveBuilding : MonoBehaviour
 		{
 			// Soil objects are found by the name PlaceBuilding gives them: "Soil" followed by tile
 			// x and y.
-			this.buildingObject = GameObject.Find("Soil" + this.mapLocation.x + this.mapLocation.y);
+			this.buildingObject = GameObject.Find("Soil" + this.mapLocation.x + "_" + this.mapLocation.y);
 		}
 		this.buildingMoveObject.SetActive(true);
 		this.buildingObject.SetActive(false);
@@ -357,7 +357,7 @@ public class MoveBuilding : MonoBehaviour
 						{
 							this.buildingObject.transform.position = new Vector3(placePos.x, placePos.y, -DepthCalculator.WorldDepth(worldToTile, (float)this.mapController.mapWidth));
 							// Renamed to its new tile so a later pickup can find it.
-							this.buildingObject.transform.name = "Soil" + worldToTile.x + worldToTile.y;
+							this.buildingObject.transform.name = "Soil" + worldToTile.x + "_" + worldToTile.y;
 						}
 						for (int i = 0; i < this.buildingMapSize; i++)
 						{

@@ -33,8 +33,7 @@ public class PlantCrop : DragButton
         // pointer in `OnButtonHold`, so the two offsets can be compared.
         mapOffsetSoil = mapController.GetWorldToTileOffset(TileMenus.Instance().selectedMenuWorldPos * scaleValue);
         soilPos = mapController.GetWorldToTile(TileMenus.Instance().selectedMenuWorldPos * scaleValue);
-        // The object name joins x and y with no separator.
-        GameObject soilGridSpot = GameObject.Find("Soil" + soilPos.x + soilPos.y);
+        GameObject soilGridSpot = GameObject.Find("Soil" + soilPos.x + "_" + soilPos.y);
         tk2dSprite soilSprite = soilGridSpot.transform.FindChild("Soil").GetComponent<tk2dSprite>();
         soilSprite.SetSprite("soilSelected");
 		
@@ -103,7 +102,6 @@ public class PlantCrop : DragButton
                 // selected tile.
                 if (mapOffsetSoil == mapOffset && mapController.isInGrid())
                 {
-                    TileMenus.Instance().HideMenus();
                     hasPlacedInitalCrop = true;
                     PlantCropOnMap(mapOffset);
                 }
@@ -136,7 +134,7 @@ public class PlantCrop : DragButton
 			
 			// The crop object is found through `roundedX`/`roundedY`, not `mapOffset`; both must
 			// refer to the same tile.
-			GameObject objectForLoad = GameObject.Find("Soil" + mapController.roundedX + mapController.roundedY);
+			GameObject objectForLoad = GameObject.Find("Soil" + mapController.roundedX + "_" + mapController.roundedY);
 			Crop cropForLoad = objectForLoad.transform.FindChild("SoilBuilding").GetComponent<Crop>();
             cropForLoad.cropName = cropName;
 			cropForLoad.cropDuration = cropDuration;
@@ -153,10 +151,15 @@ public class PlantCrop : DragButton
 	
 	protected override void OnButtonExit()
     {
-        // If nothing was planted, the soil highlight set on click is undone.
-        if (!hasPlacedInitalCrop)
+        // The menu closes once the drag has planted; if nothing was planted, the soil highlight
+        // set on click is undone.
+        if (hasPlacedInitalCrop)
         {
-            GameObject soilGridSpot = GameObject.Find("Soil" + soilPos.x + soilPos.y);
+            TileMenus.Instance().HideMenus();
+        }
+        else
+        {
+            GameObject soilGridSpot = GameObject.Find("Soil" + soilPos.x + "_" + soilPos.y);
             tk2dSprite soilSprite = soilGridSpot.transform.FindChild("Soil").GetComponent<tk2dSprite>();
             soilSprite.SetSprite("soil");
             SaveSystem.Instance().SaveGame();
