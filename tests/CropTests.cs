@@ -70,4 +70,30 @@ public class CropTests
 		Assert.Equal("wheat0", Sprite(b));
 		Farm.NoExceptions();
 	}
+
+	[Fact]
+	public void WithNoSeedPlantingOffersToBuyOneAndWithTheSiloFullHarvestingOffersTheUpgrade()
+	{
+		PlayerLoop loop = Farm.Start(Farm.NewFolder());
+		loop.Wait(2);
+		GameObject a = Soil(2, 16), b = Soil(2, 17);
+		loop.Wait(1);
+		Plant(loop, a, b);
+		Assert.Equal("No Crop", AVMsgBox.Current.title);
+		Assert.Equal("soil", Sprite(a));
+		loop.Answer(true);
+		Assert.Equal(1, ObjectAmounts.Instance().GetObject(Wheat));
+
+		loop.Drag(Menus + "PlantMenu/Wheat", a.name, b.name);
+		Assert.Equal("wheat0", Sprite(a));
+		Assert.Equal("soil", Sprite(b));
+		loop.Wait(21);
+		SiloBuilding silo = ObjectAmounts.Instance().siloBuilding;
+		silo.totalLimit = silo.totalCrops + 1;
+		loop.Tap(a.name);
+		loop.Drag(Menus + "HarvestMenu/Sickle", a.name);
+		Assert.Equal("Silo Full!", AVMsgBox.Current.title);
+		Assert.Equal("wheat2", Sprite(a));
+		Farm.NoExceptions();
+	}
 }
