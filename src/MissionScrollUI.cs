@@ -54,14 +54,11 @@ public class MissionScrollUI : MonoBehaviour
 			objectivesUI[i].speedUpButton.buttonHandlerID = i;
 			objectivesUI[i].speedUpButton.buttonReleaseEventCustom += ObjectiveSpeedup;
 		}
-		
-		ChangeSprite();
 	}
 	
 	void Start()
 	{
-		// Runs again in Start, so an allMissionsID assigned after Awake still changes the
-		// graphics.
+		// Runs in Start, once MissionManager has assigned allMissionsID after Awake.
 		ChangeSprite();
 	}
 	
