@@ -124,14 +124,16 @@ public class MissionManager : MonoBehaviour {
 
 			currentMissions[missionID].hasCompletedMission = true;
 
+			// currentMissions shrinks here, but the UI entry at the same index stays until
+			// RemoveMission. Until then, the two lists are offset from missionID onward.
+			currentMissions.RemoveAt(missionID);
+
 			if(!compMission.isLooping)
 				NextMission();
 			else
 			{
 				// Removing it from the generator keeps it out of the "mG" save.
 				MissionGenerator.Instance().generatedMissions.Remove(compMission);
-				// Runs before RemoveAt, so the completed mission still counts toward
-				// MIN_MISSION_AMOUNT at this point.
 				CheckMissionCount();
 			}
 
@@ -140,9 +142,6 @@ public class MissionManager : MonoBehaviour {
 			Instance().tabObjects[0].SetActive(false);
 
 			Debug.Log("Mission ID to complete " + missionID);
-			// currentMissions shrinks here, but the UI entry at the same index stays until
-			// RemoveMission. Until then, the two lists are offset from missionID onward.
-			currentMissions.RemoveAt(missionID);
 			currentMissionUI[missionID].StartCompleteAnimation();
 			missionScrollArea.ContentLength = missionScrollArea.MeasureContentLength();
 
@@ -385,10 +384,10 @@ public class MissionManager : MonoBehaviour {
 								try
 								{
 								string[] splitMission = splitByMission[subMissinID].Split('.');
-								currentMissions[missionid].subMissions[subMissinID-1].currentValue
+								allMissions[missionid].subMissions[subMissinID-1].currentValue
 								= int.Parse(splitMission[0]);
 
-								currentMissions[missionid].subMissions[subMissinID-1].hasCompleted
+								allMissions[missionid].subMissions[subMissinID-1].hasCompleted
 								= bool.Parse(splitMission[1]);
 
 								}
@@ -473,9 +472,9 @@ public class MissionManager : MonoBehaviour {
 				{
 
 					XmlElement currentMission = xmlDoc.CreateElement("mMS");
-					// This writes the position in currentMissions, not missionID, and LoadObject
-					// indexes currentMissions with it.
-					string missionContent = k.ToString() + ",";
+					// A scripted mission's missionID is its index in allMissions, which LoadObject
+					// indexes with it.
+					string missionContent = currentMissions[k].missionID + ",";
 
 					for(int i =0; i < currentMissions[k].subMissions.Count; i++)
 					{
