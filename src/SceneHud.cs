@@ -221,7 +221,7 @@ public class SceneHud
 		Transform jobContent;
 		jobManager.scrollView = SceneBuilder.ScrollArea(pages[1].transform, "OrderList", out jobContent, 0f, 0.6f);
 		jobManager.scrollContent = jobContent;
-		jobManager.UnlockLabel = SceneBuilder.Text(pages[1].transform, "UnlockLabel", "", 0f, -0.8f);
+		jobManager.UnlockLabel = SceneBuilder.Text(pages[1].transform, "UnlockLabel", "More orders at level 3", 0f, -0.8f);
 		jobManager.tabAlertObject = missionManager.tabObjects[1];
 
 		string[] sheets = { "Crop", "Animals", "Produce", "Bugs" };

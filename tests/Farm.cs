@@ -29,6 +29,19 @@ public static class Farm
 		return go.GetComponent<tk2dTextMesh>().text;
 	}
 
+	// Taps away the level-up and message popups, each as it comes.
+	public static void ClosePopups(PlayerLoop loop)
+	{
+		string[] closes = { "Panel(Hud)/Popups/LevelUpPopup/CloseButton", "Panel(Hud)/Popups/MessageBox/CloseButton" };
+		for(int i = 0; i < closes.Length; i++){
+			if(GameObject.Find(closes[i]) != null){
+				loop.Tap(closes[i]);
+				loop.Wait(0.5f);
+				i = -1;
+			}
+		}
+	}
+
 	public static void NoExceptions()
 	{
 		Assert.Empty(PlayerLoop.Exceptions);
