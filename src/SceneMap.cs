@@ -409,7 +409,9 @@ public class SceneMap
 		create.buildingImage = image.transform;
 		create.buildingsParent = buildingsParent;
 		create.buildingButton = image.gameObject.AddComponent<ButtonHandler>();
-		SceneBuilder.Box(image.gameObject, 0.6f, 0.4f);
+		// A footprint's box once CreateBuilding scales the image by 1.5 x size: OK and Cancel stay
+		// outside it.
+		SceneBuilder.Box(image.gameObject, 0.13f, 0.07f);
 		create.buildOkButton = SceneBuilder.Button(cursor.transform, "OkButton", 0.3f, 0.3f, 0.15f, 0.15f, "ok");
 		create.buildCancelButton = SceneBuilder.Button(cursor.transform, "CancelButton", -0.3f, 0.3f, 0.15f, 0.15f, "cancel");
 		// The cursor and its buttons sit in front of the map, at menu depth.
@@ -439,9 +441,11 @@ public class SceneMap
 	{
 		GameObject ghost = SceneBuilder.Inactive(SceneBuilder.Child(map, "BuildingMoveObject", 0f, 0f, -0.5f));
 		moveBuilding.buildingMoveObject = ghost;
-		moveBuilding.buildingMoveSprite = SceneBuilder.Sprite(ghost.transform, "BuildingMove", "buildingPlacer");
+		// MoveBuilding sets the ghost's z; its sprite, and so the buttons MoveBuilding places by it,
+		// stay in front of the buildings.
+		moveBuilding.buildingMoveSprite = SceneBuilder.Sprite(ghost.transform, "BuildingMove", "buildingPlacer", 0f, 0f, -0.5f);
 		moveBuilding.buildingButton = moveBuilding.buildingMoveSprite.gameObject.AddComponent<ButtonHandler>();
-		SceneBuilder.Box(moveBuilding.buildingMoveSprite.gameObject, 0.6f, 0.4f);
+		SceneBuilder.Box(moveBuilding.buildingMoveSprite.gameObject, 0.13f, 0.07f);
 		moveBuilding.buildMoveOkButton = SceneBuilder.Button(ghost.transform, "BuildMoveOkButton", 0.3f, 0.3f, 0.15f, 0.15f, "ok");
 		moveBuilding.buildMoveCancelButton = SceneBuilder.Button(ghost.transform, "BuildMoveCancelButton", -0.3f, 0.3f, 0.15f, 0.15f, "cancel");
 		moveBuilding.holdingBarObject = SceneBuilder.Inactive(SceneBuilder.Child(map, "HoldingBar", 0f, 0f, -0.6f));
