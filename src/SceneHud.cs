@@ -137,17 +137,24 @@ public class SceneHud
 		serverLoadMenu.currentXPLabel = currentLabels[3];
 	}
 
-	// Four tabs (production, animals, trees, decorations: GlobalConstants.GetTabIndex), each a
-	// scroll list of the buildings it offers.
+	// Five tabs (production, animals, trees, decorations, flowers: GlobalConstants.GetTabIndex),
+	// each a scroll list of the types it offers: every objectValues row with place limits (row i
+	// is type i).
 	static void BuildBuildMenu(GameObject menu)
 	{
 		buildMenu = menu.AddComponent<BuildMenu>();
-		MapController.ObjectTypes[][] tabTypes = {
-			new MapController.ObjectTypes[] { MapController.ObjectTypes.Soil, MapController.ObjectTypes.FeedBuilding },
-			new MapController.ObjectTypes[] { MapController.ObjectTypes.CowHouse },
-			new MapController.ObjectTypes[0],
-			new MapController.ObjectTypes[0] };
-		int tabs = tabTypes.Length;
+		const int tabs = 5;
+		List<MapController.ObjectTypes>[] tabTypes = new List<MapController.ObjectTypes>[tabs];
+		for(int tab = 0; tab < tabs; tab++){
+			tabTypes[tab] = new List<MapController.ObjectTypes>();
+		}
+		string[] rows = (Resources.Load("GoogleSheets/objectValues", typeof(TextAsset)) as TextAsset).text.Split('\n');
+		for(int i = 1; i < rows.Length; i++){
+			MapController.ObjectTypes type = (MapController.ObjectTypes)(i - 1);
+			if(rows[i].Split(',')[6].Trim() != ""){
+				tabTypes[GlobalConstants.GetTabIndex(type)].Add(type);
+			}
+		}
 		buildMenu.scrollButtons = new ButtonHandler[tabs];
 		buildMenu.scrollButtonFront = new tk2dSprite[tabs];
 		buildMenu.scrollButtonBackdrop = new tk2dSprite[tabs];
@@ -157,7 +164,7 @@ public class SceneHud
 		List<ButtonHandler> listButtons = new List<ButtonHandler>();
 		List<MapController.ObjectTypes> listTypes = new List<MapController.ObjectTypes>();
 		for(int tab = 0; tab < tabs; tab++){
-			ButtonHandler tabButton = SceneBuilder.Button(menu.transform, "Tab" + tab, -0.9f + 0.6f * tab, 0.7f, 0.5f, 0.2f);
+			ButtonHandler tabButton = SceneBuilder.Button(menu.transform, "Tab" + tab, -1f + 0.5f * tab, 0.7f, 0.45f, 0.2f);
 			buildMenu.scrollButtons[tab] = tabButton;
 			buildMenu.scrollButtonFront[tab] = tabButton.GetComponent<tk2dSprite>();
 			buildMenu.scrollButtonBackdrop[tab] = SceneBuilder.Sprite(tabButton.transform, "Backdrop", "tabBackdrop", 0f, 0f, 0.01f);
@@ -168,9 +175,9 @@ public class SceneHud
 			if(tab > 0){
 				buildMenu.scrollObjects[tab].gameObject.SetActive(false);
 			}
-			for(int i = 0; i < tabTypes[tab].Length; i++){
+			for(int i = 0; i < tabTypes[tab].Count; i++){
 				MapController.ObjectTypes type = tabTypes[tab][i];
-				ButtonHandler item = SceneBuilder.Button(content, type.ToString(), -0.9f + 0.6f * i, 0.1f, 0.5f, 0.6f);
+				ButtonHandler item = SceneBuilder.Button(content, type.ToString(), -1.2f + 0.48f * (i % 6), 0.3f - 0.55f * (i / 6), 0.44f, 0.5f);
 				BuildUpdate buildUpdate = item.gameObject.AddComponent<BuildUpdate>();
 				buildUpdate.buildMenu = buildMenu;
 				buildUpdate.buildingType = type;
