@@ -1,24 +1,60 @@
 using UnityEngine;
 using UnityStandIn;
+using System;
 using System.Collections.Generic;
+using ObjectTypes = MapController.ObjectTypes;
 
 /// <summary>
-/// The building prefabs the game loads by path (the soil tile, the cow pen and its thrown feed, the
-/// feed mill, the construction site), and the soil tiles' shared crop menus, which the scene builds
+/// The building prefabs the game loads by path ("Buildings/<name>" for each placeable kind: soil,
+/// production buildings, animal houses, flowers, trees, fences and decorations; the cow's thrown
+/// feed; the construction site), and the soil tiles' shared crop menus, which the scene builds
 /// under the map: no prefab registers a soil tile's own menu with TileMenus.
 /// </summary>
 public class BuildingPrefabs
 {
 	static readonly MapController.ObjectTypes[] crops = { MapController.ObjectTypes.Wheat, MapController.ObjectTypes.Corn };
 	static readonly MapController.ObjectTypes[] feeds = { MapController.ObjectTypes.CowFeed, MapController.ObjectTypes.ChickenFeed, MapController.ObjectTypes.PigFeed };
+	static readonly ObjectTypes[] none = new ObjectTypes[0];
+
+	// The production buildings (BuildQueue) with the products they make.
+	static readonly Dictionary<string, ObjectTypes[]> productions = new Dictionary<string, ObjectTypes[]> {
+		{ "FeedingBuilding", feeds }, { "BakeryBuilding", none }, { "SugarBuilding", none }, { "CafeBuilding", none }, { "CandyHutBuilding", none },
+		{ "CheeseryBuilding", none }, { "RestrauntBuilding", none }, { "PotionBuilding", none }, { "DyeBuilding", none } };
+	// The animal houses (Animal) with their animal's feed, product and special drop.
+	static readonly Dictionary<string, ObjectTypes[]> animals = new Dictionary<string, ObjectTypes[]> {
+		{ "CowBuilding", new[] { ObjectTypes.CowFeed, ObjectTypes.Milk, ObjectTypes.Leather } },
+		{ "ChickenBuilding", new[] { ObjectTypes.ChickenFeed, ObjectTypes.Eggs, ObjectTypes.Feather } },
+		{ "PigBuilding", new[] { ObjectTypes.PigFeed, ObjectTypes.Bacon, ObjectTypes.Trotter } },
+		{ "BeehiveBuilding", new[] { ObjectTypes.SunFlower, ObjectTypes.Honey, ObjectTypes.HoneyComb } } };
+	// The flowers (FlowerBuilding), each named after the insect it draws.
+	static readonly string[] flowers = { "FlowerBee", "FlowerButterfly", "FlowerCricket", "FlowerLadyBug", "FlowerSpider" };
+	// The fruit trees (TreeBuilding) with their fruit.
+	static readonly Dictionary<string, ObjectTypes> trees = new Dictionary<string, ObjectTypes> {
+		{ "BananaTree", ObjectTypes.Banana }, { "AppleTree", ObjectTypes.Apple }, { "BerryBushTree", ObjectTypes.Berry } };
 
 	public static void Register()
 	{
 		PlayerLoop.RegisterPrefab("Buildings/Soil", BuildSoil);
-		PlayerLoop.RegisterPrefab("Buildings/CowBuilding", BuildCowBuilding);
+		Kind(BuildProduction, productions.Keys);
+		Kind(BuildAnimalHouse, animals.Keys);
+		Kind(BuildFlower, flowers);
+		foreach(string flower in flowers){
+			string insect = flower.Substring("Flower".Length);
+			PlayerLoop.RegisterPrefab("Animal/" + insect, () => BuildInsect(insect));
+		}
+		Kind(BuildTree, trees.Keys);
+		Kind(BuildFence, new[] { "WoodFence", "HedgeFence", "BrickWall", "GoldWall" });
+		Kind(BuildDecoration, new[] { "Bench", "Lamppost", "Haybail", "Fountain", "Statue", "DogBuilding" });
 		PlayerLoop.RegisterPrefab("Animal/CowFoodThrow", BuildCowFoodThrow);
-		PlayerLoop.RegisterPrefab("Buildings/FeedingBuilding", BuildFeedingBuilding);
 		PlayerLoop.RegisterPrefab("Other/BuildingConstruction", BuildConstructionSite);
+	}
+
+	// One builder per kind, registered under "Buildings/<name>" for each name of that kind.
+	static void Kind(Func<string, GameObject> build, IEnumerable<string> names)
+	{
+		foreach(string name in names){
+			PlayerLoop.RegisterPrefab("Buildings/" + name, () => build(name));
+		}
 	}
 
 	public static GameObject CropMenus(Transform map, TileMenus tileMenus)
@@ -69,32 +105,32 @@ public class BuildingPrefabs
 		return soil;
 	}
 
-	static GameObject BuildCowBuilding()
+	static GameObject BuildAnimalHouse(string name)
 	{
-		GameObject root = new GameObject("CowBuilding");
-		Transform mapObjects = MapObjects(root.transform, "cowBuilding", 3);
+		Transform mapObjects, menu;
+		GameObject root = Root(name, out mapObjects, out menu);
 		Animal animal = SceneBuilder.Component<Animal>(root.transform, "Animal");
-		animal.buildingType = MapController.ObjectTypes.CowHouse;
-		animal.animalFoodType = MapController.ObjectTypes.CowFeed;
-		animal.animalOutputType = MapController.ObjectTypes.Milk;
-		animal.animalCollectDropType = MapController.ObjectTypes.Leather;
+		animal.buildingType = GlobalConstants.GetTypeFromName(name);
+		animal.animalFoodType = animals[name][0];
+		animal.animalOutputType = animals[name][1];
+		animal.animalCollectDropType = animals[name][2];
+		string animalName = name.Replace("Building", "");
 		animal.walk0 = SceneBuilder.Child(mapObjects, "Walk0", -0.1f, 0.02f).transform;
 		animal.walk1 = SceneBuilder.Child(mapObjects, "Walk1", 0.1f, -0.02f).transform;
-		tk2dSprite cowMap = SceneBuilder.Sprite(mapObjects, "CowMap", "cow", -0.1f, 0.02f, -0.001f);
+		tk2dSprite cowMap = SceneBuilder.Sprite(mapObjects, "CowMap", Lower(animalName), -0.1f, 0.02f, -0.001f);
 		cowMap.scale = new Vector3(64f, 48f, 1f);
 		animal.cowMap = cowMap.gameObject.AddComponent<tk2dSpriteAnimator>();
 		animal.alertObject = SceneBuilder.Sprite(mapObjects, "Alert", "alert", 0f, 0.4f, -0.01f).gameObject;
 
-		Transform menu = SceneBuilder.Inactive(SceneBuilder.Child(root.transform, "Menu")).transform;
-		tk2dSprite cowMenu = SceneBuilder.Sprite(menu, "CowMenu", "cowMenu", 0f, 0.15f);
+		tk2dSprite cowMenu = SceneBuilder.Sprite(menu, "CowMenu", Lower(animalName) + "Menu", 0f, 0.15f);
 		cowMenu.scale = new Vector3(192f, 144f, 1f);
 		animal.cowMenu = cowMenu.gameObject.AddComponent<tk2dSpriteAnimator>();
 
 		// The feed is thrown toward the pen's centre, inside the MapSprite box it has to hit.
-		ThrowButton feed = Tool<ThrowButton>(menu, "FeedButton", "cowFeedIcon", -0.7f, -0.35f);
-		feed.prefabName = "CowFoodThrow";
+		ThrowButton feed = Tool<ThrowButton>(menu, "FeedButton", Icon(animal.animalFoodType), -0.7f, -0.35f);
+		feed.prefabName = animalName + "FoodThrow";
 		feed.collisionName = "MapSprite";
-		feed.objectType = MapController.ObjectTypes.CowFeed;
+		feed.objectType = animal.animalFoodType;
 		feed.ballFirePos = mapObjects.FindChild("CenterCamera");
 		feed.ballArrow = SceneBuilder.Inactive(SceneBuilder.Sprite(feed.transform, "Arrow", "arrow", 0f, 0f, -0.02f).gameObject);
 		animal.foodAmountGUI = SceneBuilder.Text(feed.transform, "Amount", "0", 0.08f, -0.08f, -0.02f);
@@ -132,11 +168,12 @@ public class BuildingPrefabs
 		return food;
 	}
 
-	static GameObject BuildFeedingBuilding()
+	static GameObject BuildProduction(string name)
 	{
 		const int startSlots = 2, maxSlots = 5;
-		GameObject root = new GameObject("FeedingBuilding");
-		Transform mapObjects = MapObjects(root.transform, "feedBuilding", 4);
+		ObjectTypes[] products = productions[name];
+		Transform mapObjects, menu;
+		GameObject root = Root(name, out mapObjects, out menu);
 		BuildQueue buildQueue = SceneBuilder.Component<BuildQueue>(root.transform, "BuildQueue");
 		buildQueue.queueTimer = buildQueue.gameObject.AddComponent<Timer>();
 		buildQueue.currentQueueButtonSize = startSlots - 1;
@@ -146,20 +183,19 @@ public class BuildingPrefabs
 			buildQueue.objectTypes.Add(MapController.ObjectTypes.Netural);
 		}
 		buildQueue.particleBuilding = SceneBuilder.Sprite(mapObjects, "Working", "smoke", 0f, 0.45f, -0.01f).gameObject;
-		buildQueue.finishedIngredientButtons = new GameObject[feeds.Length];
-		for(int i = 0; i < feeds.Length; i++){
-			ButtonHandler finished = SceneBuilder.Button(mapObjects, feeds[i] + "Finished", -0.15f + 0.15f * i, 0.55f, 0.12f, 0.12f, Icon(feeds[i]));
+		buildQueue.finishedIngredientButtons = new GameObject[products.Length];
+		for(int i = 0; i < products.Length; i++){
+			ButtonHandler finished = SceneBuilder.Button(mapObjects, products[i] + "Finished", -0.15f + 0.15f * i, 0.55f, 0.12f, 0.12f, Icon(products[i]));
 			finished.transform.localPosition += new Vector3(0f, 0f, -0.02f);
 			CollectionButton collection = finished.gameObject.AddComponent<CollectionButton>();
-			collection.objectType = feeds[i];
+			collection.objectType = products[i];
 			collection.amountLabel = SceneBuilder.Text(finished.transform, "AmountLabel", "0", 0.05f, -0.05f, -0.01f);
 			buildQueue.finishedIngredientButtons[i] = SceneBuilder.Inactive(finished.gameObject);
 		}
 
-		Transform menu = SceneBuilder.Inactive(SceneBuilder.Child(root.transform, "Menu")).transform;
 		BuildQueueUpdater updater = menu.gameObject.AddComponent<BuildQueueUpdater>();
 		updater.buildQueue = buildQueue;
-		updater.objectType = feeds[0];
+		updater.objectType = products.Length > 0 ? products[0] : ObjectTypes.Netural;
 		updater.title = SceneBuilder.Text(menu, "Title", "", 0f, 0.7f);
 		updater.growTime = SceneBuilder.Text(menu, "GrowTime", "", 0.6f, 0.05f);
 		buildQueue.buildQueueUpdater = updater;
@@ -197,12 +233,12 @@ public class BuildingPrefabs
 		addQueueButton.buildSprites = items;
 		addQueueButton.buildIconSprites = slots;
 		addQueueButton.maximumQueueButtons = maxSlots;
-		addQueueButton.objectButtons = new QueueItems[feeds.Length];
+		addQueueButton.objectButtons = new QueueItems[products.Length];
 		buildQueue.addQueueButton = addQueueButton;
 
-		for(int i = 0; i < feeds.Length; i++){
-			QueueItems queueItem = Tool<QueueItems>(menu, feeds[i].ToString(), Icon(feeds[i]), -0.4f + 0.4f * i, -0.35f);
-			queueItem.objectType = feeds[i];
+		for(int i = 0; i < products.Length; i++){
+			QueueItems queueItem = Tool<QueueItems>(menu, products[i].ToString(), Icon(products[i]), -0.4f + 0.4f * i, -0.35f);
+			queueItem.objectType = products[i];
 			queueItem.buttonTypeID = i;
 			queueItem.buildQueue = buildQueue;
 			queueItem.buildQueueUpdater = updater;
@@ -211,6 +247,74 @@ public class BuildingPrefabs
 			queueItem.dropZone = dropZone;
 			addQueueButton.objectButtons[i] = queueItem;
 		}
+		return root;
+	}
+
+	// A flower (FlowerBuilding): an insect of the type its name ends in comes every bugTime seconds.
+	static GameObject BuildFlower(string name)
+	{
+		Transform mapObjects, menu;
+		GameObject root = Root(name, out mapObjects, out menu);
+		FlowerBuilding flower = SceneBuilder.Component<FlowerBuilding>(root.transform, "FlowerBuilding");
+		flower.insectPrefabName = name.Substring("Flower".Length);
+		flower.insectType = (ObjectTypes)Enum.Parse(typeof(ObjectTypes), flower.insectPrefabName);
+		flower.mapObject = mapObjects.gameObject;
+		flower.bugPoint = SceneBuilder.Child(mapObjects.FindChild("MapSprite"), "BugPoint", 0f, 0.05f).transform;
+		flower.flowerProgress = SceneBuilder.Child(menu, "Progress", 0.6f, -0.2f);
+		flower.bugTimer = SceneBuilder.Text(flower.flowerProgress.transform, "BugTimer", "", 0f, 0.1f);
+		flower.speedupButton = SceneBuilder.Button(flower.flowerProgress.transform, "SpeedupButton", 0f, -0.1f, 0.3f, 0.12f);
+		flower.gemLabel = SceneBuilder.Text(flower.speedupButton.transform, "Label", "", 0f, 0f, -0.01f);
+		NetButton net = Tool<NetButton>(menu, "NetButton", "net", -0.7f, -0.35f);
+		net.tag = "FlowerNets";
+		net.flowerBuilding = flower;
+		net.bugType = flower.insectType;
+		net.netPos = net.dragSprite.transform;
+		net.flowerProgress = flower.flowerProgress;
+		flower.netButton = net;
+		return root;
+	}
+
+	static GameObject BuildInsect(string name)
+	{
+		GameObject insect = SceneBuilder.Sprite(null, name, Lower(name)).gameObject;
+		insect.AddComponent<InsectFly>();
+		return insect;
+	}
+
+	// A fruit tree (TreeBuilding) with its regrow time label and gem speed-up.
+	static GameObject BuildTree(string name)
+	{
+		Transform mapObjects, menu;
+		GameObject root = Root(name, out mapObjects, out menu);
+		TreeBuilding tree = SceneBuilder.Component<TreeBuilding>(root.transform, "TreeBuilding");
+		tree.treeCatchObject = trees[name];
+		tree.menuObject = menu.gameObject;
+		tree.catchObjects = new tk2dSprite[0];
+		tree.catchMapObjects = new GameObject[0];
+		tree.timerRemainingLabel = SceneBuilder.Text(menu, "TimeRemaining", "", 0.6f, -0.2f);
+		tree.speedupButton = SceneBuilder.Button(menu, "SpeedupButton", 0.6f, -0.4f, 0.3f, 0.12f);
+		tree.speedUpButton = tree.speedupButton.gameObject;
+		tree.diamondSpeedupLabel = SceneBuilder.Text(tree.speedupButton.transform, "Label", "", 0f, 0f, -0.01f);
+		return root;
+	}
+
+	// A fence or wall cell (FenceObject): the pieces it picks from its neighbours.
+	static GameObject BuildFence(string name)
+	{
+		Transform mapObjects, menu;
+		GameObject root = Root(name, out mapObjects, out menu);
+		SceneBuilder.Component<FenceObject>(root.transform, "FenceBuilding").fenceType = GlobalConstants.GetTypeFromName(name);
+		foreach(string piece in new[] { "Right", "Left", "Bottom", "Top", "Single", "Straight" }){
+			SceneBuilder.Sprite(mapObjects, piece, Lower(name) + piece, 0f, 0.05f, -0.001f);
+		}
+		return root;
+	}
+
+	static GameObject BuildDecoration(string name)
+	{
+		Transform mapObjects, menu;
+		GameObject root = Root(name, out mapObjects, out menu);
+		SceneBuilder.Child(root.transform, "DecorationBuilding");
 		return root;
 	}
 
@@ -229,14 +333,19 @@ public class BuildingPrefabs
 		return root;
 	}
 
-	static Transform MapObjects(Transform root, string spriteName, int size)
+	// A building's root "name" with its MapObjects (the map sprite, its name's, with a box tagged
+	// Building over its footprint, and CenterCamera) and its inactive Menu.
+	static GameObject Root(string name, out Transform mapObjects, out Transform menu)
 	{
-		Transform mapObjects = SceneBuilder.Child(root, "MapObjects").transform;
-		tk2dSprite sprite = SceneBuilder.Sprite(mapObjects, "MapSprite", spriteName, 0f, 0.05f * size);
+		int size = GlobalConstants.GetBuildingSize(name);
+		GameObject root = new GameObject(name);
+		mapObjects = SceneBuilder.Child(root.transform, "MapObjects").transform;
+		tk2dSprite sprite = SceneBuilder.Sprite(mapObjects, "MapSprite", Lower(name), 0f, 0.05f * size);
 		sprite.gameObject.tag = "Building";
 		SceneBuilder.Box(sprite.gameObject, 0.2f * size, 0.1f * size + 0.1f);
 		SceneBuilder.Child(mapObjects, "CenterCamera");
-		return mapObjects;
+		menu = SceneBuilder.Inactive(SceneBuilder.Child(root.transform, "Menu")).transform;
+		return root;
 	}
 
 	static T Tool<T>(Transform parent, string name, string spriteName, float x, float y) where T : DragButton
@@ -250,7 +359,11 @@ public class BuildingPrefabs
 
 	static string Icon(MapController.ObjectTypes type)
 	{
-		string name = type.ToString();
-		return char.ToLower(name[0]) + name.Substring(1) + "Icon";
+		return Lower(type.ToString()) + "Icon";
+	}
+
+	static string Lower(string name)
+	{
+		return char.ToLower(name[0]) + name.Substring(1);
 	}
 }
