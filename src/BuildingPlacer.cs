@@ -109,9 +109,9 @@ public class BuildingPlacer : MonoBehaviour
                     
                     int mapInt = mapController.GetWorldToTileOffset(worldPositionNew);
 
-                    // An offset that is not above 0 or not below width*height counts as blocked,
-                    // the same as an occupied tile.
-                    if (mapInt > 0 && mapInt < mapController.mapWidth * mapController.mapHeight)
+                    // An offset outside 0 to width*height-1 counts as blocked, the same as an
+                    // occupied tile.
+                    if (mapInt >= 0 && mapInt < mapController.mapWidth * mapController.mapHeight)
                     {
                         if (mapController.mapGrid[mapInt] != MapController.ObjectTypes.Netural)
                         {
