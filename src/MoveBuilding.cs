@@ -318,7 +318,6 @@ public class MoveBuilding : MonoBehaviour
 					SaveSystem.Instance().SaveGame();
 					this.hasFinishedMoving = true;
 					Vector3 placePos = Vector3.zero;
-					this.buildingObject.SetActive(true);
 					// OK places at the ghost. Cancel returns to the unmoved position of the soil
 					// object or of the building's MapObjects child.
 					if (isOkButton)
@@ -394,7 +393,8 @@ public class MoveBuilding : MonoBehaviour
 							}
 						}
 					}
-					// Runs whether or not the final placement check passed.
+					// Runs whether or not the final placement check passed, once the object is in place,
+					// so its OnEnable (a fence's joining) sees its new tiles.
 					this.buildingMoveObject.SetActive(false);
 					this.buildingObject.SetActive(true);
 				}
