@@ -1,0 +1,109 @@
+using System.Linq;
+using UnityEngine;
+using UnityStandIn;
+using Xunit;
+
+public class BuildTests
+{
+	const string list = "Panel(Hud)/Menus/BuildMenu/List";
+	const string ok = "Panel(Map)/CreateBuilding/OkButton";
+	const string ghost = "Panel(Map)/BuildingMoveObject/";
+
+	// Closes the level-up popups and the welcome message a new farm shows.
+	static void ClosePopups(PlayerLoop loop)
+	{
+		foreach(string popup in new[] { "LevelUpPopup", "MessageBox", "LevelUpPopup", "MessageBox" }){
+			loop.Wait(1);
+			if(GameObject.Find("Panel(Hud)/Popups/" + popup) != null){
+				loop.Tap("Panel(Hud)/Popups/" + popup + "/CloseButton");
+			}
+		}
+	}
+
+	static MapController.ObjectTypes Tile(int x, int y)
+	{
+		return MapController.Instance().mapGrid[y * MainScene.mapSize + x];
+	}
+
+	[Fact]
+	public void TheMenuBuildsForThePriceOnATimedSiteAndFencesSideBySideJoin()
+	{
+		PlayerLoop loop = Farm.Start(Farm.NewFolder());
+		loop.Wait(2);
+		LevelUpSystem levels = LevelUpSystem.Instance();
+		while(levels.currentLevel < 3){
+			levels.addXp(ObjectValues.Instance().GetXpForLevel(levels.currentLevel));
+		}
+		ClosePopups(loop);
+		loop.Tap("Panel(Hud)/Buttons/BuildButton");
+		Assert.Equal("250", Farm.Text(list + "0/Content/BakeryShop/Cost"));
+		Assert.Equal("Unlock At 14", Farm.Text(list + "0/Content/DogHouse/Unlock"));
+
+		loop.Tap("Panel(Hud)/Menus/BuildMenu/Tab1");
+		loop.Tap(list + "1/Content/CowHouse");
+		int coins = levels.coinsAmount, gems = levels.diamondsAmount;
+		loop.Tap(ok);
+		Assert.Equal(150, coins - levels.coinsAmount);
+		loop.Wait(1);
+		const string site = "Panel(Map)/Buildings/BuildingConstruction(Clone)/MapObjects/";
+		Assert.Equal("29s", Farm.Text(site + "TimeRemaining"));
+		loop.Tap(site + "ConstructSpeedUpButton");
+		Assert.True(levels.diamondsAmount < gems);
+		Assert.NotNull(GameObject.Find("Panel(Map)/Buildings/CowBuilding1/Animal"));
+		Assert.Equal(9, MapController.Instance().mapGrid.Count(type => type == MapController.ObjectTypes.CowHouse));
+
+		// Fences keep the cursor open, one tile on, until the coins run out.
+		levels.coinsAmount = 50;
+		loop.Tap("Panel(Hud)/Buttons/BuildButton");
+		loop.Tap("Panel(Hud)/Menus/BuildMenu/Tab3");
+		loop.Tap(list + "3/Content/WoodFence");
+		loop.Drag("Panel(Map)/CreateBuilding/BuildingImage", "Panel(Map)/Waypoints/MapEntrance");
+		loop.Tap(ok);
+		loop.Tap(ok);
+		loop.Tap(ok);
+		Assert.Equal("You Need 10 Coins", AVMsgBox.Current.title);
+		Assert.Equal(10, levels.coinsAmount);
+		loop.Answer(true);
+		loop.Wait(6);
+		FenceObject[] fences = Object.FindObjectsOfType<FenceObject>();
+		Assert.Equal(2, fences.Length);
+		foreach(FenceObject fence in fences){
+			Assert.True(fence.transform.parent.Find("MapObjects").Find("Straight").gameObject.activeSelf);
+		}
+		Farm.NoExceptions();
+	}
+
+	[Fact]
+	public void AHeldBuildingMovesOrGoesBackAndEachKindIsThereAfterARestart()
+	{
+		string folder = Farm.NewFolder();
+		PlayerLoop loop = Farm.Start(folder);
+		ClosePopups(loop);
+		string[] kinds = { "CowBuilding", "FeedingBuilding", "FlowerBee", "BananaTree", "WoodFence", "Bench", "Soil" };
+		for(int i = 0; i < kinds.Length; i++){
+			BuildingPlacer.Instance().SpawnBuildingWithName(kinds[i], SceneMap.TileToWorld(i == 0 ? 16 : 5 * i, i == 0 ? 24 : 32) * 320, false);
+		}
+		loop.Wait(1);
+
+		const string pen = "Panel(Map)/Buildings/CowBuilding0/MapObjects/MapSprite";
+		loop.Hold(pen, 1.2f);
+		loop.Drag(ghost + "BuildingMove", "Panel(Map)/Waypoints/MapEntrance");
+		loop.Tap(ghost + "BuildMoveCancelButton");
+		Assert.Equal(MapController.ObjectTypes.CowHouse, Tile(16, 24));
+		Assert.Equal(MapController.ObjectTypes.Netural, Tile(2, 20));
+		loop.Hold(pen, 1.2f);
+		loop.Drag(ghost + "BuildingMove", "Panel(Map)/Waypoints/MapEntrance");
+		loop.Tap(ghost + "BuildMoveOkButton");
+		Assert.Equal(MapController.ObjectTypes.Netural, Tile(16, 24));
+		Assert.Equal(MapController.ObjectTypes.CowHouse, Tile(2, 20));
+		loop.Quit();
+
+		loop = Farm.Start(folder);
+		loop.Wait(1);
+		Assert.Equal(MapController.ObjectTypes.CowHouse, Tile(2, 20));
+		for(int i = 1; i < kinds.Length; i++){
+			Assert.Equal(GlobalConstants.GetTypeFromName(kinds[i]), Tile(5 * i, 32));
+		}
+		Farm.NoExceptions();
+	}
+}
