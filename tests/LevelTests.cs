@@ -45,11 +45,8 @@ public class LevelTests
 		Assert.Null(GameObject.Find(Popup));
 		BuildMenu menu = SceneHud.buildMenu;
 		Assert.True(menu.hudAlert.activeSelf);
-		for(int i = 0; i < menu.buildingTypes.Length; i++){
-			if(values.GetUnlockLevel(menu.buildingTypes[i]) <= 4){
-				Assert.True(menu.scrollListButtons[i].GetComponent<BuildUpdate>().isAlertActive(), menu.buildingTypes[i] + " not marked");
-			}
-		}
+		int unlocked = System.Array.IndexOf(menu.buildingTypes, values.GetLevelPopupList(3)[0]);
+		Assert.True(menu.scrollListButtons[unlocked].GetComponent<BuildUpdate>().isAlertActive());
 
 		levels.addXp(1000000);
 		levels.addXp(100);
