@@ -285,7 +285,8 @@ public class BuildingPrefabs
 		return insect;
 	}
 
-	// A fruit tree (TreeBuilding) with its regrow time label and gem speed-up.
+	// A fruit tree (TreeBuilding): three fruit in its menu, picked with the hand, and their copies
+	// on the map; the regrow time label and gem speed-up.
 	static GameObject BuildTree(string name)
 	{
 		Transform mapObjects, menu;
@@ -293,8 +294,14 @@ public class BuildingPrefabs
 		TreeBuilding tree = SceneBuilder.Component<TreeBuilding>(root.transform, "TreeBuilding");
 		tree.treeCatchObject = trees[name];
 		tree.menuObject = menu.gameObject;
-		tree.catchObjects = new tk2dSprite[0];
-		tree.catchMapObjects = new GameObject[0];
+		string fruit = Lower(tree.treeCatchObject.ToString());
+		tree.catchObjects = new tk2dSprite[3];
+		tree.catchMapObjects = new GameObject[3];
+		for(int i = 0; i < 3; i++){
+			tree.catchObjects[i] = SceneBuilder.Sprite(menu, "Fruit" + i, fruit, -0.3f + 0.3f * i, 0.3f + 0.1f * (i % 2));
+			tree.catchMapObjects[i] = SceneBuilder.Sprite(mapObjects, "Fruit" + i, fruit + "Map", -0.04f + 0.04f * i, 0.08f, -0.01f).gameObject;
+		}
+		tree.handSprite = Tool<TreeHand>(menu, "Hand", "hand", -0.7f, -0.35f).dragSprite;
 		tree.timerRemainingLabel = SceneBuilder.Text(menu, "TimeRemaining", "", 0.6f, -0.2f);
 		tree.speedupButton = SceneBuilder.Button(menu, "SpeedupButton", 0.6f, -0.4f, 0.3f, 0.12f);
 		tree.speedUpButton = tree.speedupButton.gameObject;
