@@ -126,20 +126,19 @@ public class MoveController : MonoBehaviour
 						
 			//PC Scene Testing. Not valid API for Flash.
 			if(!MoveBuilding.isInMoving) {
-				// Each wheel notch changes zoom by 0.05. The limit is tested before the step is
-				// added.
+				// Each wheel notch changes zoom by 0.05, up to the limit.
 				if( Input.GetAxis("Mouse ScrollWheel") > 0 && !isTreeShaking && !isOtherMenuOpen){
 					TileMenus.Instance().HideMenus();
 					
 					if(MapController.GetScaleZoomRaw() < maxZoomLevel){
-						MapController.AddScaleZoomRaw(0.05f);						
+						MapController.SetScaleZoom(Mathf.Min(MapController.GetScaleZoomRaw() + 0.05f, maxZoomLevel));
 					}
 					panelMap.transform.localScale = new Vector3(MapController.GetScaleZoomRaw(), MapController.GetScaleZoomRaw(), MapController.GetScaleZoomRaw());					
 				}else if(Input.GetAxis("Mouse ScrollWheel") < 0 && !isTreeShaking && !isOtherMenuOpen){
 					TileMenus.Instance().HideMenus();
 					
 					if(MapController.GetScaleZoomRaw() >= minZoomLevel){
-						MapController.AddScaleZoomRaw(-0.05f);
+						MapController.SetScaleZoom(Mathf.Max(MapController.GetScaleZoomRaw() - 0.05f, minZoomLevel));
 					}
 					panelMap.transform.localScale = new Vector3(MapController.GetScaleZoomRaw(), MapController.GetScaleZoomRaw(), MapController.GetScaleZoomRaw());					
 				}

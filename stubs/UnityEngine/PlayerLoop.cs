@@ -2,7 +2,7 @@
 // a scene the game builds in code, runs frames of a fixed step and feeds the mouse, the Escape
 // key and the answers to message boxes, as C# calls or as commands read from a TextReader:
 //   wait S [STEP] | tap PATH | tap X Y | drag PATH PATH2 [...] | hold PATH S | key escape
-//   answer yes|no | show [PATH] | quit
+//   scroll N | answer yes|no | show [PATH] | quit
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -131,6 +131,14 @@ namespace UnityStandIn
 			Frame();
 		}
 
+		// The mouse wheel turned by N notches (up is positive) for one frame.
+		public void Scroll(float notches)
+		{
+			Input.scroll = notches;
+			Frame();
+			Input.scroll = 0;
+		}
+
 		public void Answer(bool yes)
 		{
 			if (!AVMsgBox.IsShowingDialog()) throw new InvalidOperationException("no message box is open");
@@ -173,6 +181,14 @@ namespace UnityStandIn
 			if (sprite != null) sb.Append(" [").Append(sprite.CurrentSprite.name).Append(']');
 			tk2dUIProgressBar bar = go.GetComponent<tk2dUIProgressBar>();
 			if (bar != null) sb.Append(" value=").Append(bar.Value.ToString("0.00", CultureInfo.InvariantCulture));
+			Vector3 p = go.transform.position, scale = go.transform.localScale;
+			sb.Append(string.Format(CultureInfo.InvariantCulture, " at=({0:0.###},{1:0.###})", p.x, p.y));
+			if (scale != Vector3.one) sb.Append(string.Format(CultureInfo.InvariantCulture, " scale={0:0.###}", scale.x));
+			foreach (AudioSource audio in go.GetComponents<AudioSource>())
+			{
+				if (audio.isPlaying) sb.Append(" plays=").Append(audio.clip.name).Append(audio.loop ? " loop" : "");
+				if (audio.lastOneShot != null) sb.Append(" oneshot=").Append(audio.lastOneShot.name);
+			}
 			sb.Append('\n');
 			foreach (Transform child in go.transform.children.ToArray()) Describe(child.gameObject, depth + 1, sb);
 		}
@@ -197,6 +213,7 @@ namespace UnityStandIn
 					case "drag": Drag(words.Skip(1).ToArray()); break;
 					case "hold": Hold(string.Join(" ", words.Skip(1).Take(words.Length - 2)), Float(words[words.Length - 1])); break;
 					case "key": Key(words[1]); break;
+					case "scroll": Scroll(Float(words[1])); break;
 					case "answer": Answer(words[1] == "yes"); break;
 					case "show":
 						output.Write(Show(words.Length > 1 ? Rest(line, 1) : null));
