@@ -125,6 +125,7 @@ public class BuildingPrefabs
 		cowMap.scale = new Vector3(64f, 48f, 1f);
 		animal.cowMap = cowMap.gameObject.AddComponent<tk2dSpriteAnimator>();
 		animal.alertObject = SceneBuilder.Sprite(mapObjects, "Alert", "alert", 0f, 0.4f, -0.01f).gameObject;
+		SceneMotion.MapAlert(animal.alertObject);
 
 		tk2dSprite cowMenu = SceneBuilder.Sprite(menu, "CowMenu", Lower(animalName) + "Menu", 0f, 0.15f);
 		cowMenu.scale = new Vector3(192f, 144f, 1f);
@@ -282,6 +283,7 @@ public class BuildingPrefabs
 	{
 		GameObject insect = SceneBuilder.Sprite(null, name, Lower(name)).gameObject;
 		insect.AddComponent<InsectFly>();
+		SceneBuilder.Sprite(insect.transform, "Flying", Lower(name)).gameObject.AddComponent<InsectFlying>().flyDistance = 10;
 		return insect;
 	}
 
@@ -349,6 +351,7 @@ public class BuildingPrefabs
 		SceneBuilder.Box(sprite.gameObject, 0.2f * size, 0.1f * size + 0.1f);
 		SceneBuilder.Child(mapObjects, "CenterCamera");
 		menu = SceneBuilder.Inactive(SceneBuilder.Child(root.transform, "Menu")).transform;
+		SceneMotion.BuildingMenu(menu.gameObject, mapObjects, size);
 		return root;
 	}
 

@@ -45,10 +45,16 @@ public class SceneHud
 		buildButton = foregroundMenus.openMenuButton[3].gameObject;
 		farmButton = foregroundMenus.openMenuButton[4].gameObject;
 		missionManager.alertObject = SceneBuilder.Inactive(SceneBuilder.Sprite(farmButton.transform, "Alert", "alert", 0.1f, 0.1f, -0.01f).gameObject);
+		SceneMotion.HudAlert(missionManager.alertObject);
 		// In the build button's place while building, in front of it.
 		buildCancelButton = SceneBuilder.Inactive(SceneBuilder.Button(buttons, "BuildCancelButton", 1.35f, -0.55f, 0.25f, 0.2f).gameObject);
 		buildCancelButton.transform.localPosition += new Vector3(0f, 0f, -0.01f);
 		buildModeLabel = SceneBuilder.Inactive(SceneBuilder.Text(buttons, "BuildModeLabel", "Build Mode", 0f, 0.7f).gameObject);
+		// The label flies in from above the screen each time build mode starts.
+		MovePoints flyIn = buildModeLabel.AddComponent<MovePoints>();
+		flyIn.localPosition0 = new Vector3(0f, 1.2f, 0f);
+		flyIn.localPosition1 = buildModeLabel.transform.localPosition;
+		flyIn.moveTime = 0.3;
 		hudController.hudObjects = new GameObject[] { topBar.gameObject, buttons.gameObject };
 
 		moveBuilding.buildModeLabel = buildModeLabel;
@@ -119,6 +125,10 @@ public class SceneHud
 			tutorialManager.tutorialObjects[i] = popup;
 		}
 		tutorialManager.arrowHUD = SceneBuilder.Inactive(SceneBuilder.Sprite(hud, "ArrowHUD", "arrow", 0f, 0f, -0.5f).gameObject).transform;
+		// Turned as the button it points at, the arrow bobs along its own axis.
+		BobUpDownRelative arrowBob = tutorialManager.arrowHUD.gameObject.AddComponent<BobUpDownRelative>();
+		arrowBob.speed = 6;
+		arrowBob.bobAmount = 0.005f;
 
 		GameObject serverLoadPopup = SceneBuilder.Inactive(SceneBuilder.Child(popups, "ServerLoadMenu"));
 		ServerLoadMenu serverLoadMenu = serverLoadPopup.AddComponent<ServerLoadMenu>();
@@ -198,6 +208,7 @@ public class SceneHud
 		buildMenu.scrollListButtons = listButtons.ToArray();
 		buildMenu.buildingTypes = listTypes.ToArray();
 		buildMenu.hudAlert = SceneBuilder.Inactive(SceneBuilder.Sprite(buildButton.transform, "Alert", "alert", 0.1f, 0.1f, -0.01f).gameObject);
+		SceneMotion.HudAlert(buildMenu.hudAlert);
 	}
 
 	// The farm house: missions, orders and the four achievement lists, one tab each under

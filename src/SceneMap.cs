@@ -55,10 +55,17 @@ public class SceneMap
 		BuildCreateBuilding(tutorialManager);
 		BuildMoveBuilding(moveBuilding);
 		tutorialManager.arrowWorld = SceneBuilder.Inactive(SceneBuilder.Sprite(map, "ArrowWorld", "arrow", 0f, 0f, -0.5f).gameObject).transform;
+		BobUpDown arrowBob = tutorialManager.arrowWorld.gameObject.AddComponent<BobUpDown>();
+		arrowBob.speed = 6;
+		arrowBob.bobAmount = 0.05f;
 		BuildTutorial(tutorialManager);
 
 		GameObject unlockWarning = SceneBuilder.Text(null, "UnlockWarningObj", "").gameObject;
 		unlockWarning.AddComponent<UnlockWarning>();
+		// The warning rises and fades out, then hides itself until the next one.
+		MoveFade fade = unlockWarning.AddComponent<MoveFade>();
+		fade.moveDirection = new Vector3(0f, 0.2f, 0f);
+		fade.fadeTime = 1.5;
 	}
 
 	// The visitors' walking graph along the road on row 20, entered at MapEntrance.
@@ -99,6 +106,7 @@ public class SceneMap
 		SceneBuilder.Box(sprite.gameObject, 0.2f * size, 0.1f * size + 0.1f);
 		Transform centerCamera = SceneBuilder.Child(mapObjects, "CenterCamera").transform;
 		menu = SceneBuilder.Inactive(SceneBuilder.Child(root, "Menu"));
+		SceneMotion.BuildingMenu(menu, mapObjects, size);
 		tileMenus.menuObjects.Add(menu);
 		tileMenus.objectTileIDs.Add(type);
 		tileMenus.menuCenterCam.Add(centerCamera);
@@ -166,6 +174,7 @@ public class SceneMap
 		Transform root = StartingBuilding("ShopBuilding", MapController.ObjectTypes.Shop, 2, 14, 18, out menu);
 		ShopBuilding shop = SceneBuilder.Component<ShopBuilding>(root, "Shop");
 		shop.alert = SceneBuilder.Inactive(SceneBuilder.Sprite(root.FindChild("MapObjects"), "Alert", "alert", 0.1f, 0.3f, -0.01f).gameObject);
+		SceneMotion.MapAlert(shop.alert);
 		GameObject front = SceneBuilder.Child(menu.transform, "ShopFront");
 		shop.queueButtons = new ButtonHandler[4];
 		shop.shopQueueButtons = new ShopQueueUI[4];
@@ -257,6 +266,7 @@ public class SceneMap
 		airPlane.planeFlyBack = flyBack;
 		airPlane.planeButton = planeButton;
 		airPlane.planePropAnimation = SceneBuilder.Component<tk2dSpriteAnimator>(planeButton.transform, "Propeller");
+		SceneBuilder.Sprite(planes, "PlaneShadow", "planeShadow").gameObject.AddComponent<FollowTransform>().followTransform = planeButton.transform;
 		jobManager.airPlane = airPlane;
 	}
 
@@ -267,6 +277,7 @@ public class SceneMap
 		Transform root = StartingBuilding("BugLab", MapController.ObjectTypes.BugBuilding, 2, 20, 14, out menu);
 		BugBuildingSpawn spawn = SceneBuilder.Component<BugBuildingSpawn>(root, "BugBuilding");
 		spawn.alert = SceneBuilder.Inactive(SceneBuilder.Sprite(root.FindChild("MapObjects"), "Alert", "alert", 0.1f, 0.3f, -0.01f).gameObject);
+		SceneMotion.MapAlert(spawn.alert);
 		BugBuilding lab = menu.AddComponent<BugBuilding>();
 		spawn.bugBuilding = lab;
 		Transform menuT = menu.transform;
