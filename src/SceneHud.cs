@@ -184,6 +184,7 @@ public class SceneHud
 			buildMenu.scrollButtonFront[tab] = tabButton.GetComponent<tk2dSprite>();
 			buildMenu.scrollButtonBackdrop[tab] = SceneBuilder.Sprite(tabButton.transform, "Backdrop", "tabBackdrop", 0f, 0f, 0.01f);
 			buildMenu.tabAlerts[tab] = SceneBuilder.Inactive(SceneBuilder.Sprite(tabButton.transform, "Alert", "alert", 0.2f, 0.1f, -0.01f).gameObject);
+			SceneMotion.TabAlert(buildMenu.tabAlerts[tab], tab);
 			Transform content;
 			buildMenu.scrollObjects[tab] = SceneBuilder.ScrollArea(menu.transform, "List" + tab, out content);
 			buildMenu.scrollContentObjects[tab] = content.gameObject;

@@ -2,17 +2,18 @@ using UnityEngine;
 
 /// <summary>
 /// The motion scripts that the scene and the prefabs attach to more than one object: the alerts'
-/// pulses and a building menu's pop-in with its building's jump.
+/// pop-ins and pulses, and a building's jump when its menu opens.
 /// </summary>
 public static class SceneMotion
 {
-	// An alert over a building on the map grows, holds, and snaps back (ScalingAnimation).
+	// An alert over a building on the map pops in when shown and keeps its size on the screen
+	// whatever the zoom (Bounce).
 	public static void MapAlert(GameObject alert)
 	{
-		ScalingAnimation scaling = alert.AddComponent<ScalingAnimation>();
-		scaling.startScale = Vector3.one;
-		scaling.endScale = new Vector3(1.3f, 1.3f, 1f);
-		scaling.scaleSpeed = 2;
+		Bounce bounce = alert.AddComponent<Bounce>();
+		bounce.scaleSmall = 0.5f;
+		bounce.scaleTarget = 1;
+		bounce.useOnEnable = true;
 	}
 
 	// An alert on a HUD button swings between its size and a larger one (ScalePingPingAnimation).
@@ -24,14 +25,21 @@ public static class SceneMotion
 		scaling.scaleSpeed = 5;
 	}
 
-	// A building's menu pops in to the scale TileMenus gives it (Bounce), and while it is open the
-	// building's map sprite jumps once from where it rests, JumpBase (BuildingJump).
+	// The build menu's tab alerts grow, hold and snap back, each tab a step after the one before
+	// (ScalingAnimation).
+	public static void TabAlert(GameObject alert, int tab)
+	{
+		ScalingAnimation scaling = alert.AddComponent<ScalingAnimation>();
+		scaling.startScale = Vector3.one;
+		scaling.endScale = new Vector3(1.3f, 1.3f, 1f);
+		scaling.scaleSpeed = 2;
+		scaling.offsetTime = tab;
+	}
+
+	// While a building's menu is open, its map sprite jumps once from where it rests, JumpBase
+	// (BuildingJump).
 	public static void BuildingMenu(GameObject menu, Transform mapObjects, int size)
 	{
-		Bounce bounce = menu.AddComponent<Bounce>();
-		bounce.scaleSmall = 0.4f;
-		bounce.scaleTarget = MapController.globalScale;
-		bounce.useOnEnable = true;
 		BuildingJump jump = menu.AddComponent<BuildingJump>();
 		jump.mapObject = mapObjects.FindChild("MapSprite").gameObject;
 		jump.originalMapPos = SceneBuilder.Child(mapObjects, "JumpBase", 0f, 0.05f * size).transform;

@@ -27,15 +27,19 @@ public class MotionTests
 		Near(new Vector3(right.x * arrow.bobAmount * 10, right.y * arrow.bobAmount, 0) * Mathf.Sin(t * arrow.speed), arrow.transform.localPosition);
 		ScalePingPingAnimation alert = GameObject.Find("Panel(Hud)/Buttons/BuildButton/Alert").GetComponent<ScalePingPingAnimation>();
 		Near(Vector3.Lerp(alert.startScale, alert.endScale, 0.5f + 0.5f * Mathf.Sin(t * alert.scaleSpeed)), alert.transform.localScale);
+		// The world arrow bobs; a shop alert pops in over 0.1 s.
 		BobUpDown arrowWorld = Object.FindObjectOfType<TutorialManager>().arrowWorld.GetComponent<BobUpDown>();
 		Vector3 arrowRest = arrowWorld.transform.localPosition;
 		arrowWorld.gameObject.SetActive(true);
-		ScalingAnimation shopAlert = SceneMap.shopBuilding.alert.GetComponent<ScalingAnimation>();
+		Bounce shopAlert = SceneMap.shopBuilding.alert.GetComponent<Bounce>();
 		shopAlert.gameObject.SetActive(true);
-		loop.Wait(0.3f);
+		float shown = Time.time, zoom = MapController.GetScaleZoom();
+		loop.Wait(0.04f, 0.02f);
 		t = Time.time;
 		Near(arrowRest + new Vector3(0, arrowWorld.bobAmount * Mathf.Sin(t * arrowWorld.speed), 0), arrowWorld.transform.localPosition);
-		Near(Vector3.Lerp(shopAlert.startScale, shopAlert.endScale, 1 - (0.5f + 0.5f * Mathf.Tan(t * shopAlert.scaleSpeed))), shopAlert.transform.localScale);
+		Assert.Equal(Mathf.Lerp(shopAlert.scaleSmall * zoom, shopAlert.scaleTarget * zoom, (t - shown) / 0.1f), shopAlert.transform.localScale.x, 3);
+		loop.Wait(0.2f);
+		Assert.Equal(shopAlert.scaleTarget * zoom, shopAlert.transform.localScale.x, 3);
 
 		// A locked detector's warning rises and fades out.
 		loop.Tap("Panel(Map)/MetalDetector/MapSprite");
@@ -49,26 +53,24 @@ public class MotionTests
 		loop.Wait((float)fade.fadeTime);
 		Assert.False(fade.gameObject.activeSelf);
 
-		// The barn's menu grows in over 0.1 s while the barn's sprite jumps, and is back when it closes.
+		// The barn's sprite jumps while its menu opens, and is back when it closes.
 		const string barn = "Panel(Map)/Farm/BarnBuilding/";
 		loop.Tap(barn + "MapObjects/MapSprite");
-		float opened = Time.time;
-		loop.Wait(0.04f, 0.02f);
-		Bounce bounce = GameObject.Find(barn + "Menu").GetComponent<Bounce>();
-		float zoom = MapController.GetScaleZoom();
-		Assert.Equal(Mathf.Lerp(bounce.scaleSmall * zoom, bounce.scaleTarget * zoom, (Time.time - opened) / 0.1f), bounce.transform.localScale.x, 3);
-		loop.Wait(0.3f);
-		Assert.Equal(bounce.scaleTarget * zoom, bounce.transform.localScale.x, 3);
+		loop.Wait(0.5f);
 		Transform sprite = GameObject.Find(barn + "MapObjects/MapSprite").transform, rest = GameObject.Find(barn + "MapObjects/JumpBase").transform;
 		float jump = 0.055f * 4;
 		Assert.Equal(rest.position.y + jump * Mathf.Sin(jump * 3.2f) * 0.2f, sprite.position.y, 3);
 		loop.Tap(barn + "MapObjects/MapSprite");
 		Near(rest.position, sprite.position);
 
-		// Build mode's label flies in from above the screen.
+		// The build menu's tab alerts pulse, and build mode's label flies in from above the screen.
 		loop.Tap("Panel(Hud)/Buttons/BuildButton");
+		loop.Wait(0.1f);
+		ScalingAnimation tab = Object.FindObjectOfType<ScalingAnimation>();
+		t = Time.time;
+		Near(Vector3.Lerp(tab.startScale, tab.endScale, 1 - (0.5f + 0.5f * Mathf.Tan(t * tab.scaleSpeed + tab.offsetTime))), tab.transform.localScale);
 		loop.Tap("Panel(Hud)/Menus/BuildMenu/List0/Content/FeedBuilding");
-		float shown = Time.time;
+		shown = Time.time;
 		loop.Wait(0.2f);
 		MovePoints label = GameObject.Find("Panel(Hud)/Buttons/BuildModeLabel").GetComponent<MovePoints>();
 		Near(Vector3.Lerp(label.localPosition0, label.localPosition1, (Time.time - shown) / (float)label.moveTime), label.transform.localPosition);
