@@ -169,6 +169,7 @@ public class BuildingPrefabs
 		GameObject food = SceneBuilder.Sprite(null, "CowFoodThrow", "cowFeedIcon").gameObject;
 		SceneBuilder.Box(food, 40f, 40f).isTrigger = true;
 		food.AddComponent<Rigidbody>().useGravity = false;
+		food.AddComponent<AnimalFood>();
 		return food;
 	}
 

@@ -92,6 +92,7 @@ public class ThrowButton : DragButton
             prefab.transform.parent = panelObject.transform;
             prefab.transform.localScale /= 400;
             prefab.transform.position = pos;
+            prefab.GetComponent<AnimalFood>().collisionName = collisionName;
             // `lastPosition` is the fire position captured at press.
             Vector3 dir = lastPosition - pos;
 
