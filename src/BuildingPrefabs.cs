@@ -6,7 +6,7 @@ using ObjectTypes = MapController.ObjectTypes;
 
 /// <summary>
 /// The building prefabs the game loads by path ("Buildings/<name>" for each placeable kind: soil,
-/// production buildings, animal houses, flowers, trees, fences and decorations; the cow's thrown
+/// production buildings, animal houses, flowers, trees, fences and decorations; each animal's thrown
 /// feed; the construction site), and the soil tiles' shared crop menus, which the scene builds
 /// under the map: no prefab registers a soil tile's own menu with TileMenus.
 /// </summary>
@@ -45,7 +45,10 @@ public class BuildingPrefabs
 		Kind(BuildTree, trees.Keys);
 		Kind(BuildFence, new[] { "WoodFence", "HedgeFence", "BrickWall", "GoldWall" });
 		Kind(BuildDecoration, new[] { "Bench", "Lamppost", "Haybail", "Fountain", "Statue", "DogBuilding" });
-		PlayerLoop.RegisterPrefab("Animal/CowFoodThrow", BuildCowFoodThrow);
+		foreach(string name in animals.Keys){
+			string food = name.Replace("Building", "") + "FoodThrow";
+			PlayerLoop.RegisterPrefab("Animal/" + food, () => BuildFoodThrow(food, Icon(animals[name][0])));
+		}
 		PlayerLoop.RegisterPrefab("Other/BuildingConstruction", BuildConstructionSite);
 	}
 
@@ -164,9 +167,9 @@ public class BuildingPrefabs
 		return root;
 	}
 
-	static GameObject BuildCowFoodThrow()
+	static GameObject BuildFoodThrow(string name, string spriteName)
 	{
-		GameObject food = SceneBuilder.Sprite(null, "CowFoodThrow", "cowFeedIcon").gameObject;
+		GameObject food = SceneBuilder.Sprite(null, name, spriteName).gameObject;
 		SceneBuilder.Box(food, 40f, 40f).isTrigger = true;
 		food.AddComponent<Rigidbody>().useGravity = false;
 		food.AddComponent<AnimalFood>();

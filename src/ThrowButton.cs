@@ -97,8 +97,8 @@ public class ThrowButton : DragButton
             Vector3 dir = lastPosition - pos;
 
             // Force is the pull vector times 500, so (0.2,0.1) gives (100,50). No force is added
-            // when either axis is exactly 0.
-            if (dir.x != 0 && dir.y != 0)
+            // when there is no pull.
+            if (dir.x != 0 || dir.y != 0)
                 prefab.rigidbody.AddForce(new Vector3(dir.x, dir.y, 0) * 500);
         }
 	}
