@@ -720,8 +720,8 @@ public class Animal : MonoBehaviour {
 		}
 	}
 	/// <summary>
-	/// Applies skipped seconds by cascading through the phases. A finished phase resets lastTime to
-	/// now and subtracts its full length. Only a positive remainder carries into the next phase.
+	/// Applies skipped seconds by cascading through the phases. A finished phase subtracts what was
+	/// left of it and resets lastTime to now. Only a positive remainder carries into the next phase.
 	/// </summary>
 	public void ChangeTime(double secondDifference) {
 		// Waiting and Collection have no timer, so there is nothing to shift.
@@ -732,8 +732,8 @@ public class Animal : MonoBehaviour {
 			bool foodCheck 		= (animalState == AnimalStates.FoodWaiting);
 			if(eatingCheck) {
 				if(Time.time -lastTime + timeToChange >=eatingTime) {
-					lastTime = Time.time;
 					timeToChange -= eatingTime - (Time.time-lastTime);
+					lastTime = Time.time;
 					FinishEating();
 					if(timeToChange > 0)
 					{
@@ -753,8 +753,8 @@ public class Animal : MonoBehaviour {
 			}
 			if(brushCheck) {
 				if(Time.time -lastTime + timeToChange >=brushTime) {
-					lastTime = Time.time;
 					timeToChange -= brushTime - (Time.time-lastTime);
+					lastTime = Time.time;
 					FinishBrush();
 					if(timeToChange > 0)
 					{
@@ -772,8 +772,8 @@ public class Animal : MonoBehaviour {
 			}
 			if(foodCheck) {
 				if(Time.time -lastTime + timeToChange >=brushTime) {
-					lastTime = Time.time;
 					timeToChange -= brushTime - (Time.time-lastTime);
+					lastTime = Time.time;
 					FinishBrush();
 				}
 				else

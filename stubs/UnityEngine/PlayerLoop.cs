@@ -1,8 +1,9 @@
 // Stand-in only (not part of the Unity API): the player loop that the engine host runs. It loads
 // a scene the game builds in code, runs frames of a fixed step and feeds the mouse, the Escape
-// key and the answers to message boxes, as C# calls or as commands read from a TextReader:
+// key, the answers to message boxes and typed text, as C# calls or as commands read from a
+// TextReader:
 //   wait S [STEP] | tap PATH | tap X Y | drag PATH PATH2 [...] | hold PATH S | key escape
-//   answer yes|no | show [PATH] | quit
+//   answer yes|no | type PATH TEXT | show [PATH] | quit
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -138,6 +139,15 @@ namespace UnityStandIn
 			Frame();
 		}
 
+		// Types text into the text input at path, as the on-screen keyboard does.
+		public void Type(string path, string text)
+		{
+			GameObject go = GameObject.Find(path);
+			if (go == null) throw new ArgumentException("no active object " + path);
+			go.GetComponent<tk2dUITextInput>().Text = text;
+			Frame();
+		}
+
 		public void Quit()
 		{
 			if (Ended) return;
@@ -198,6 +208,7 @@ namespace UnityStandIn
 					case "hold": Hold(string.Join(" ", words.Skip(1).Take(words.Length - 2)), Float(words[words.Length - 1])); break;
 					case "key": Key(words[1]); break;
 					case "answer": Answer(words[1] == "yes"); break;
+					case "type": Type(words[1], Rest(line, 2)); break;
 					case "show":
 						output.Write(Show(words.Length > 1 ? Rest(line, 1) : null));
 						output.Flush();
