@@ -92,12 +92,13 @@ public class ThrowButton : DragButton
             prefab.transform.parent = panelObject.transform;
             prefab.transform.localScale /= 400;
             prefab.transform.position = pos;
+            prefab.GetComponent<AnimalFood>().collisionName = collisionName;
             // `lastPosition` is the fire position captured at press.
             Vector3 dir = lastPosition - pos;
 
             // Force is the pull vector times 500, so (0.2,0.1) gives (100,50). No force is added
-            // when either axis is exactly 0.
-            if (dir.x != 0 && dir.y != 0)
+            // when there is no pull.
+            if (dir.x != 0 || dir.y != 0)
                 prefab.rigidbody.AddForce(new Vector3(dir.x, dir.y, 0) * 500);
         }
 	}
