@@ -14,12 +14,18 @@ public class BuildingPrefabs
 {
 	static readonly MapController.ObjectTypes[] crops = { MapController.ObjectTypes.Wheat, MapController.ObjectTypes.Corn };
 	static readonly MapController.ObjectTypes[] feeds = { MapController.ObjectTypes.CowFeed, MapController.ObjectTypes.ChickenFeed, MapController.ObjectTypes.PigFeed };
-	static readonly ObjectTypes[] none = new ObjectTypes[0];
 
 	// The production buildings (BuildQueue) with the products they make.
 	static readonly Dictionary<string, ObjectTypes[]> productions = new Dictionary<string, ObjectTypes[]> {
-		{ "FeedingBuilding", feeds }, { "BakeryBuilding", none }, { "SugarBuilding", none }, { "CafeBuilding", none }, { "CandyHutBuilding", none },
-		{ "CheeseryBuilding", none }, { "RestrauntBuilding", none }, { "PotionBuilding", none }, { "DyeBuilding", none } };
+		{ "FeedingBuilding", feeds },
+		{ "BakeryBuilding", new[] { ObjectTypes.Bread, ObjectTypes.BananaBread, ObjectTypes.ApplePie } },
+		{ "SugarBuilding", new[] { ObjectTypes.Sugar, ObjectTypes.CornSyrup, ObjectTypes.FrostingSugar } },
+		{ "CafeBuilding", new[] { ObjectTypes.Milkshake, ObjectTypes.Donut, ObjectTypes.Waffle } },
+		{ "CandyHutBuilding", new[] { ObjectTypes.CandyFloss, ObjectTypes.MarshMallows, ObjectTypes.ToffeeApple } },
+		{ "CheeseryBuilding", new[] { ObjectTypes.Cheddar } },
+		{ "RestrauntBuilding", new[] { ObjectTypes.FullEnglish, ObjectTypes.Spaghetti, ObjectTypes.Pizza } },
+		{ "PotionBuilding", new[] { ObjectTypes.CowPotion, ObjectTypes.ChickenPotion, ObjectTypes.PigPotion, ObjectTypes.SunrisePotion } },
+		{ "DyeBuilding", new[] { ObjectTypes.RedDye, ObjectTypes.BlueDye, ObjectTypes.GreenDye, ObjectTypes.PinkDye } } };
 	// The animal houses (Animal) with their animal's feed, product and special drop.
 	static readonly Dictionary<string, ObjectTypes[]> animals = new Dictionary<string, ObjectTypes[]> {
 		{ "CowBuilding", new[] { ObjectTypes.CowFeed, ObjectTypes.Milk, ObjectTypes.Leather } },
@@ -207,10 +213,10 @@ public class BuildingPrefabs
 		buildQueue.speedupButton = SceneBuilder.Button(menu, "SpeedupButton", 0.6f, 0.55f, 0.3f, 0.12f);
 		buildQueue.queueSpeedupLabel = SceneBuilder.Text(buildQueue.speedupButton.transform, "Label", "", 0f, 0f, -0.01f);
 		SceneBuilder.Inactive(buildQueue.speedupButton.gameObject);
-		buildQueue.ingredientSprites = new tk2dSprite[2];
-		buildQueue.ingredientLabels = new tk2dTextMesh[2];
-		for(int i = 0; i < 2; i++){
-			buildQueue.ingredientSprites[i] = SceneBuilder.Sprite(menu, "Ingredient" + i, "", -0.25f + 0.5f * i, 0.1f);
+		buildQueue.ingredientSprites = new tk2dSprite[3];
+		buildQueue.ingredientLabels = new tk2dTextMesh[3];
+		for(int i = 0; i < 3; i++){
+			buildQueue.ingredientSprites[i] = SceneBuilder.Sprite(menu, "Ingredient" + i, "", -0.4f + 0.4f * i, 0.1f);
 			buildQueue.ingredientLabels[i] = SceneBuilder.Text(buildQueue.ingredientSprites[i].transform, "Amount", "", 0f, -0.1f, -0.01f);
 		}
 

@@ -40,6 +40,7 @@ public class CollectionButton : MonoBehaviour
 
 		objectAmounts.AddObject(objectType, objectQueueAmount, false);
 		ObjectFlySpawner.Instance().SpawnObject(transform.position, objectType);
+		AchivementManager.Instance().AddObjectToList(objectType, AchivementManager.AchivementTypes.Produce, objectQueueAmount);
 		objectQueueAmount = 0;
 		amountLabel.text = "0";
 		gameObject.SetActive(false);

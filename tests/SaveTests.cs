@@ -17,6 +17,17 @@ public class SaveTests
 		return placer.PlaceBuilding(SceneMap.TileToWorld(tileX, tileY) * 320, false, false);
 	}
 
+	// Moves the save's time stamp back, as if the farm had been left that many seconds.
+	public static void Away(string folder, int seconds)
+	{
+		string savePath = Path.Combine(folder, "save.xml");
+		XmlDocument save = new XmlDocument();
+		save.LoadXml(File.ReadAllText(savePath));
+		XmlNode stamp = save.GetElementsByTagName("tS")[0];
+		stamp.InnerText = (long.Parse(stamp.InnerText) - seconds * 1000).ToString();
+		File.WriteAllText(savePath, save.OuterXml);
+	}
+
 	[Fact]
 	public void AChangedFarmIsTheSameAfterQuitAndItsTimersMoveOnByTheTimeAway()
 	{
@@ -37,13 +48,7 @@ public class SaveTests
 		loop.Quit();
 		Farm.NoExceptions();
 
-		// Twenty seconds away.
-		string savePath = Path.Combine(folder, "save.xml");
-		XmlDocument save = new XmlDocument();
-		save.LoadXml(File.ReadAllText(savePath));
-		XmlNode stamp = save.GetElementsByTagName("tS")[0];
-		stamp.InnerText = (long.Parse(stamp.InnerText) - 20000).ToString();
-		File.WriteAllText(savePath, save.OuterXml);
+		Away(folder, 20);
 
 		loop = Farm.Start(folder);
 		loop.Wait(1);
