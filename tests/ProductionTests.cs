@@ -76,4 +76,36 @@ public class ProductionTests
 		Assert.Equal(3, ObjectAmounts.Instance().GetObject(Bread));
 		Farm.NoExceptions();
 	}
+
+	[Fact]
+	public void WithTheBarnFullTheBreadWaitsAndWithTooFewGemsNoSlotOpens()
+	{
+		PlayerLoop loop = Farm.Start(Farm.NewFolder());
+		loop.Wait(2);
+		LevelUpSystem levels = LevelUpSystem.Instance();
+		levels.addXp(ObjectValues.Instance().GetXpForLevel(1));
+		Farm.ClosePopups(loop);
+		ObjectAmounts amounts = ObjectAmounts.Instance();
+		amounts.AddObject(Wheat, 9, true);
+		amounts.AddObject(MapController.ObjectTypes.Milk, amounts.barnBuilding.totalLimit - amounts.barnBuilding.totalProduce, true);
+		SaveTests.Place("BakeryBuilding", MapController.ObjectTypes.BakeryShop, true, 20, 24);
+		loop.Wait(1);
+		Open(loop);
+		loop.Drag(Menu + "Bread", Menu + "Slot0");
+		loop.Tap(Menu + "SpeedupButton");
+		loop.Tap(Finished);
+		Assert.Equal("Barn Full!", AVMsgBox.Current.title);
+		loop.Answer(false);
+		Assert.Equal("1", Farm.Text(Finished + "/AmountLabel"));
+		Assert.Equal(0, amounts.GetObject(Bread));
+
+		levels.diamondsAmount = 3;
+		Open(loop);
+		loop.Answer(false);
+		loop.Tap(Menu + "AddQueue/AddQueueButton");
+		Assert.Equal("You Need: 1 Gems", AVMsgBox.Current.title);
+		Assert.Equal(3, levels.diamondsAmount);
+		Assert.Null(GameObject.Find(Menu + "Slot2"));
+		Farm.NoExceptions();
+	}
 }
