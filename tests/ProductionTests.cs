@@ -91,6 +91,14 @@ public class ProductionTests
 		SaveTests.Place("BakeryBuilding", MapController.ObjectTypes.BakeryShop, true, 20, 24);
 		loop.Wait(1);
 		Open(loop);
+		levels.diamondsAmount = 3;
+		loop.Tap(Menu + "AddQueue/AddQueueButton");
+		Assert.Equal("You Need: 1 Gems", AVMsgBox.Current.title);
+		loop.Answer(false);
+		Assert.Equal(3, levels.diamondsAmount);
+		Assert.Null(GameObject.Find(Menu + "Slot2"));
+
+		Open(loop);
 		loop.Drag(Menu + "Bread", Menu + "Slot0");
 		loop.Tap(Menu + "SpeedupButton");
 		loop.Tap(Finished);
@@ -98,14 +106,6 @@ public class ProductionTests
 		loop.Answer(false);
 		Assert.Equal("1", Farm.Text(Finished + "/AmountLabel"));
 		Assert.Equal(0, amounts.GetObject(Bread));
-
-		levels.diamondsAmount = 3;
-		Open(loop);
-		loop.Answer(false);
-		loop.Tap(Menu + "AddQueue/AddQueueButton");
-		Assert.Equal("You Need: 1 Gems", AVMsgBox.Current.title);
-		Assert.Equal(3, levels.diamondsAmount);
-		Assert.Null(GameObject.Find(Menu + "Slot2"));
 		Farm.NoExceptions();
 	}
 }
