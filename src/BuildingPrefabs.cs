@@ -269,20 +269,27 @@ public class BuildingPrefabs
 		flower.speedupButton = SceneBuilder.Button(flower.flowerProgress.transform, "SpeedupButton", 0f, -0.1f, 0.3f, 0.12f);
 		flower.gemLabel = SceneBuilder.Text(flower.speedupButton.transform, "Label", "", 0f, 0f, -0.01f);
 		NetButton net = Tool<NetButton>(menu, "NetButton", "net", -0.7f, -0.35f);
-		net.tag = "FlowerNets";
-		net.flowerBuilding = flower;
 		net.bugType = flower.insectType;
 		net.netPos = net.dragSprite.transform;
-		net.flowerProgress = flower.flowerProgress;
-		flower.netButton = net;
+		// The drag hides the menu, and it catches over the FlowerNets found active: each flower's
+		// insects are held by a net beside the flower, which is never pressed.
+		NetButton insects = flower.gameObject.AddComponent<NetButton>();
+		insects.tag = "FlowerNets";
+		insects.flowerBuilding = flower;
+		insects.bugType = flower.insectType;
+		insects.dragSprite = net.dragSprite;
+		insects.flowerProgress = flower.flowerProgress;
+		flower.netButton = insects;
 		return root;
 	}
 
 	static GameObject BuildInsect(string name)
 	{
-		GameObject insect = SceneBuilder.Sprite(null, name, Lower(name)).gameObject;
-		insect.AddComponent<InsectFly>();
-		return insect;
+		// The net's hit box is a quarter of the sprite's scale (its size in pixels) over the map scale.
+		tk2dSprite insect = SceneBuilder.Sprite(null, name, Lower(name));
+		insect.scale = new Vector3(64f, 64f, 1f);
+		insect.gameObject.AddComponent<InsectFly>();
+		return insect.gameObject;
 	}
 
 	// A fruit tree (TreeBuilding) with its regrow time label and gem speed-up.
