@@ -270,6 +270,8 @@ public class SceneMap
 		BugBuilding lab = menu.AddComponent<BugBuilding>();
 		spawn.bugBuilding = lab;
 		Transform menuT = menu.transform;
+		// The backdrop takes the taps that miss the controls, so they don't close the lab.
+		SceneBuilder.Box(menu, 2.4f, 1.8f).center = new Vector3(0f, 0f, 0.01f);
 		lab.bugTypes = new MapController.ObjectTypes[] { MapController.ObjectTypes.Bee, MapController.ObjectTypes.Butterfly,
 			MapController.ObjectTypes.LadyBug, MapController.ObjectTypes.Cricket, MapController.ObjectTypes.Spider };
 		int bugs = lab.bugTypes.Length;
@@ -309,10 +311,11 @@ public class SceneMap
 		lab.timerObject = SceneBuilder.Inactive(SceneBuilder.Child(menuT, "Timer", 0.3f, -0.5f));
 		lab.timerLabel = SceneBuilder.Text(lab.timerObject.transform, "TimeLabel", "", 0f, 0.15f);
 		lab.timerProgressBar = SceneBuilder.Bar(lab.timerObject.transform, "TimeBar", 0f, 0.05f);
-		lab.speedupButton = SceneBuilder.Button(lab.timerObject.transform, "SpeedupButton", 0f, -0.1f, 0.4f, 0.15f);
+		// Start, speed-up and collect show in turn, each on its own spot: one press never hits the next.
+		lab.speedupButton = SceneBuilder.Button(lab.timerObject.transform, "SpeedupButton", 0f, -0.3f, 0.4f, 0.15f);
 		lab.speedupLabel = SceneBuilder.Text(lab.speedupButton.transform, "Label", "", 0f, 0f, -0.01f);
 		lab.claimRewardObject = SceneBuilder.Inactive(SceneBuilder.Child(menuT, "ClaimReward", 0.3f, -0.5f));
-		lab.collectButton = SceneBuilder.Button(lab.claimRewardObject.transform, "CollectButton", 0f, -0.1f, 0.4f, 0.15f);
+		lab.collectButton = SceneBuilder.Button(lab.claimRewardObject.transform, "CollectButton", 0f, 0.1f, 0.4f, 0.15f);
 		return lab;
 	}
 
