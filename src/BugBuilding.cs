@@ -503,7 +503,7 @@ public class BugBuilding : MonoBehaviour {
 		} else if (currentResearchState == ResearchState.Timer) {
 			timerObject.SetActive (true);
 			unlockLabels [currentResearchBugID].text = "Researching..";
-			currentLevelLabel.text = "Current Level " + bugLevel[selectedBug].ToString ();
+			currentLevelLabel.text = "Current Level " + bugLevel[currentResearchBugID].ToString ();
 			unlockLabels [selectedBug].text = "Researching";
 			unlockLabels [selectedBug].color = Color.blue;
 		} else if (currentResearchState == ResearchState.ClaimReward) {
