@@ -23,11 +23,15 @@ public class FlowerBuilding : MonoBehaviour {
 
 	public NetButton netButton;
 
+	void Awake () {
+		// Replaces the 1000 default with the configured build time, before a load spends the time
+		// away (ChangeTime) ahead of Start.
+		bugTime = ObjectValues.Instance ().GetBuildTime (insectType);
+	}
+
 	// Use this for initialization
 	void Start () {
 		speedupButton.buttonClickEvent += SpeedupButton;
-		// Replaces the 1000 default with the configured build time.
-		bugTime = ObjectValues.Instance ().GetBuildTime (insectType);
 	}
 
 	private void SpeedupButton(object sender, System.EventArgs e){
@@ -71,8 +75,8 @@ public class FlowerBuilding : MonoBehaviour {
 		double secondDif = secondDifference;
 		for(int i = 0; i < GlobalConstants.maxBugs;i++){
 			if(Time.time - lastTime + secondDif >= bugTime){
-				SpawnBug(true);
 				secondDif -= bugTime - (Time.time - lastTime);
+				SpawnBug(true);
 			}else{
 				if(secondDif > 0){
 					lastTime -= secondDif;
