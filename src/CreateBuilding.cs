@@ -334,7 +334,8 @@ public class CreateBuilding : MonoBehaviour
 
             transform.position = new Vector3(worldSpaceCenter.x, worldSpaceCenter.y, 0) / mapController.scaleValue;
 
-            buildingTilePos = mapController.GetWorldToTile();
+            // The mouse is elsewhere: the tile is the one moved to.
+            buildingTilePos = mapController.GetWorldToTile(worldSpace);
             MoveController.isScrolling = true;
 
         }

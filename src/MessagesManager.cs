@@ -41,8 +41,8 @@ public class MessagesManager : MonoBehaviour
 	{
 		boxTitle.text = messageData.boxTitle;
 		boxDescription.text = messageData.boxDescription;
-		// animalSide 1 puts the animal at x 190 with positive x scale and 0 hides it; other values
-		// leave it as it was.
+		// animalSide 1 puts the animal at x 190 with positive x scale, 2 at x -190 mirrored, and 0
+		// hides it; other values leave it as it was.
 		if(messageData.animalSide == 1)
 		{
 			boxAnimal.gameObject.SetActive(true);
@@ -51,7 +51,7 @@ public class MessagesManager : MonoBehaviour
 			boxAnimal.scale = new Vector3(Mathf.Abs(boxAnimal.scale.x),boxAnimal.scale.y,boxAnimal.scale.z);
 
 		}
-		else if(messageData.animalSide == 1)
+		else if(messageData.animalSide == 2)
 		{
 			boxAnimal.gameObject.SetActive(true);
 			boxAnimal.transform.localPosition = new Vector3(-190,-169,-3);
@@ -87,12 +87,14 @@ public class MessagesManager : MonoBehaviour
 		// long.
 		if(Time.time-lastTime>1)
 		{
-			ForegroundMenus.Instance().NextMenu();
-			TutorialManager.Instance().MessageCompleteEvent(currentMessage);
 			// The key is "Message" plus the row ID, such as "Message3", marking that message as
 			// seen.
 			PlayerPrefs.SetInt("Message"+currentMessage.unquieMessageID,1);
+			MessagesSheetLoader.MessageData message = currentMessage;
+			// Hidden first: the next menu or objective may show another message.
 			HideMessageUI();
+			ForegroundMenus.Instance().NextMenu();
+			TutorialManager.Instance().MessageCompleteEvent(message);
 		}
 
 	}

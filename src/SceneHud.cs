@@ -110,7 +110,10 @@ public class SceneHud
 		messagesManager.messageMenu = messageBox;
 		messagesManager.boxTitle = SceneBuilder.Text(messageBox.transform, "Title", "", 0f, 0.4f);
 		messagesManager.boxDescription = SceneBuilder.Text(messageBox.transform, "Description", "", 0f, 0.1f);
-		messagesManager.boxAnimal = SceneBuilder.Sprite(messageBox.transform, "Animal", "cowMessage", 0.6f, -0.5f);
+		// MessagesManager places the animal in pixels, 320 to a unit.
+		Transform pixels = SceneBuilder.Child(messageBox.transform, "Pixels").transform;
+		messagesManager.boxAnimal = SceneBuilder.Sprite(pixels, "Animal", "cowMessage", 190f, -169f);
+		pixels.localScale = Vector3.one / 320;
 		messagesManager.closeButton = SceneBuilder.Button(messageBox.transform, "CloseButton", 0f, -0.5f, 0.4f, 0.2f);
 
 		string[] tutorialNames = System.Enum.GetNames(typeof(TutorialManager.TutorialType));
@@ -123,6 +126,9 @@ public class SceneHud
 			nextButton.tutorialMenu = popup;
 			nextButton.tutorialID = (TutorialManager.TutorialType)i;
 			tutorialManager.tutorialObjects[i] = popup;
+			if(nextButton.tutorialID == TutorialManager.TutorialType.PlaceBuilding || nextButton.tutorialID == TutorialManager.TutorialType.CowFeed){
+				Hand(popup.transform, nextButton.nextTutorialButton.gameObject, nextButton.tutorialID == TutorialManager.TutorialType.CowFeed);
+			}
 		}
 		tutorialManager.arrowHUD = SceneBuilder.Inactive(SceneBuilder.Sprite(hud, "ArrowHUD", "arrow", 0f, 0f, -0.5f).gameObject).transform;
 		// Turned as the button it points at, the arrow bobs along its own axis.
@@ -263,6 +269,21 @@ public class SceneHud
 			loader.sheetName = sheets[i];
 			achivementManager.achivementLists[i] = list;
 		}
+	}
+
+	// The hand of a how-to popup: it moves to the item, presses, drags it across and lets go, then
+	// the popup's button shows (and, for the feed, a feed is thrown) and the round starts again.
+	static void Hand(Transform popup, GameObject closeButton, bool spawnThrow)
+	{
+		TutorialHand hand = SceneBuilder.Sprite(popup, "Hand", "handIcon", 0f, -0.2f, -0.02f).gameObject.AddComponent<TutorialHand>();
+		hand.dragSprite = SceneBuilder.Sprite(popup, "DragItem", "dragItem", -0.4f, 0f, -0.01f).gameObject;
+		Transform start = SceneBuilder.Child(popup, "HandStart", -0.4f, 0f).transform;
+		Transform end = SceneBuilder.Child(popup, "HandEnd", 0.4f, 0f).transform;
+		hand.handPositions = new Transform[] { start, start, start, end, end };
+		hand.handStates = new TutorialHand.HandState[] { TutorialHand.HandState.HandMoving, TutorialHand.HandState.HandClick,
+			TutorialHand.HandState.HandDragSpriteOn, TutorialHand.HandState.HandMoving, TutorialHand.HandState.HandDragSpriteOff };
+		hand.closeButton = SceneBuilder.Inactive(closeButton);
+		hand.spawnThrow = spawnThrow;
 	}
 
 	// The interval and daily chest buttons and the chest panel (ChestManager).

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Step = TutorialObjective.TutorialObjectiveTypes;
 
 /// <summary>
 /// The main scene's map, "Panel(Map)": the buildings parent, the visitors and their walking graph,
@@ -54,8 +55,9 @@ public class SceneMap
 		BuildSea();
 		BuildCreateBuilding(tutorialManager);
 		BuildMoveBuilding(moveBuilding);
-		tutorialManager.arrowWorld = SceneBuilder.Inactive(SceneBuilder.Sprite(map, "ArrowWorld", "arrow", 0f, 0f, -0.5f).gameObject).transform;
-		BobUpDown arrowBob = tutorialManager.arrowWorld.gameObject.AddComponent<BobUpDown>();
+		tutorialManager.arrowWorld = SceneBuilder.Inactive(SceneBuilder.Child(map, "ArrowWorld", 0f, 0f, -0.5f)).transform;
+		// The arrow bobs about the place the tutorial moves its parent to.
+		BobUpDown arrowBob = SceneBuilder.Sprite(tutorialManager.arrowWorld, "Arrow", "arrow").gameObject.AddComponent<BobUpDown>();
 		arrowBob.speed = 6;
 		arrowBob.bobAmount = 0.05f;
 		BuildTutorial(tutorialManager);
@@ -477,34 +479,57 @@ public class SceneMap
 		moveBuilding.holdingBar = SceneBuilder.Bar(moveBuilding.holdingBarObject.transform, "Bar");
 	}
 
-	// The first-run tutorial: a welcome message, then, from level 2, the arrow to the build
-	// button until the build menu is opened.
+	// The first-run tutorial (messages by their row in the Messages sheet, the first being 2):
+	// the welcome and the arrow to the jobs board, whose orders earn level 2; then the build menu
+	// and a soil patch where the tutorial moves the cursor, planting it, a cow house built and its
+	// cow fed (brushing and milking follow from the cow's own popups), the feed mill's queue, and
+	// last the orders.
 	static void BuildTutorial(TutorialManager tutorialManager)
 	{
-		TutorialStage welcome = new TutorialStage();
-		welcome.tutorialNameEditor = "Welcome";
-		welcome.levelUnlockTutorial = 1;
-		welcome.buildingType = MapController.ObjectTypes.Netural;
-		welcome.objectives = new List<TutorialObjective> {
-			Objective(TutorialObjective.TutorialObjectiveTypes.ShowMessage, 2),
-			Objective(TutorialObjective.TutorialObjectiveTypes.EnableGame, 2) };
-		TutorialStage build = new TutorialStage();
-		build.tutorialNameEditor = "Build";
-		build.levelUnlockTutorial = 2;
-		build.buildingType = MapController.ObjectTypes.Netural;
-		build.arrowPoint = SceneHud.buildButton.transform;
-		build.objectives = new List<TutorialObjective> {
-			Objective(TutorialObjective.TutorialObjectiveTypes.ShowArrowHUD, 2),
-			Objective(TutorialObjective.TutorialObjectiveTypes.OpenMenu, 2),
-			Objective(TutorialObjective.TutorialObjectiveTypes.DisableArrow, 2) };
-		tutorialManager.tutorailStages = new List<TutorialStage> { welcome, build };
+		Transform soil = SceneBuilder.Child(map, "TutorialSoil").transform;
+		soil.position = TileToWorld(6, 15);
+		// MoveToLocation puts the cursor 314 x 145 pixels below and left of its target.
+		Transform cursorSpot = SceneBuilder.Child(soil, "CursorSpot", 314f / 320, 145f / 320).transform;
+		Transform cowSpot = SceneBuilder.Child(map, "TutorialCowHouse").transform;
+		cowSpot.position = TileToWorld(23, 14);
+		Transform jobsBoard = farm.FindChild("JobBuilding").FindChild("MapObjects");
+		tutorialManager.tutorailStages = new List<TutorialStage> {
+			Stage("Welcome", 1, MapController.ObjectTypes.Netural, jobsBoard, null, Objective(Step.ShowMessage, 2), Objective(Step.ShowArrowWorld),
+				Objective(Step.EnableGame)),
+			Stage("Build", 2, MapController.ObjectTypes.Netural, SceneHud.buildButton.transform, cursorSpot, Objective(Step.ShowArrowHUD),
+				Objective(Step.OpenMenu), Objective(Step.DisableArrow), Objective(Step.CenterCamera), Objective(Step.MoveBuildingPlacer),
+				Objective(Step.ShowTutorial, 2, TutorialManager.TutorialType.PlaceBuilding)),
+			Stage("Plant", 2, MapController.ObjectTypes.Soil, soil, null, Objective(Step.ShowArrowWorld), Objective(Step.ShowMessage, 3),
+				Objective(Step.OpenMenu), Objective(Step.DisableArrow)),
+			// The camera waits for the soil's menu to close.
+			Stage("CowHouse", 2, MapController.ObjectTypes.CowHouse, cowSpot, cowSpot, Objective(Step.CenterCamera), Objective(Step.ShowArrowWorld),
+				Objective(Step.ShowMessage, 4), Objective(Step.OpenMenu), Objective(Step.DisableArrow)),
+			Stage("Cow", 2, MapController.ObjectTypes.CowHouse, null, null, Objective(Step.ShowTutorial, 2, TutorialManager.TutorialType.CowFeed),
+				Objective(Step.CloseMenu), Objective(Step.DisableHUD), Objective(Step.CenterCamera), Objective(Step.ShowArrowWorld),
+				Objective(Step.ShowMessage, 5), Objective(Step.EnableHUD), Objective(Step.DisableArrow)),
+			Stage("FeedMill", 2, MapController.ObjectTypes.FeedBuilding, null, null, Objective(Step.ShowMessage, 6), Objective(Step.OpenMenu),
+				Objective(Step.CloseMenu), Objective(Step.ShowMessage, 7), Objective(Step.OpenOrdersMenu)) };
 	}
 
-	static TutorialObjective Objective(TutorialObjective.TutorialObjectiveTypes type, int messageID)
+	static TutorialStage Stage(string name, int level, MapController.ObjectTypes buildingType, Transform arrowPoint, Transform cameraTarget,
+		params TutorialObjective[] objectives)
+	{
+		TutorialStage stage = new TutorialStage();
+		stage.tutorialNameEditor = name;
+		stage.levelUnlockTutorial = level;
+		stage.buildingType = buildingType;
+		stage.arrowPoint = arrowPoint;
+		stage.cameraTarget = cameraTarget;
+		stage.objectives = new List<TutorialObjective>(objectives);
+		return stage;
+	}
+
+	static TutorialObjective Objective(Step type, int messageID = 2, TutorialManager.TutorialType tutorialID = 0)
 	{
 		TutorialObjective objective = new TutorialObjective();
 		objective.tutorialType = type;
 		objective.messageID = messageID;
+		objective.tutorialID = tutorialID;
 		return objective;
 	}
 }

@@ -344,8 +344,9 @@ public class TutorialManager : MonoBehaviour {
 
 
         }
-        // Count means past the last stage, so GetCurrentTutorial returns null.
+        // Count means past the last stage: the tutorial is finished.
         currentTutorialStage = tutorailStages.Count; //end of stages
+        isFinishedTutorial = true;
 
 
     }

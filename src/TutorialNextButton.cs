@@ -25,6 +25,13 @@ public class TutorialNextButton : MonoBehaviour {
 		if(!hasSkipped)
 		{
 			hasSkipped = true;
+			// Closed first: the next menu or objective may open another popup.
+			// The saved key is the name of tutorialObjects at the enum's index, so the enum order
+			// must match that list.
+			string tutorialCompletedID = TutorialManager.Instance().tutorialObjects[(int)tutorialID].name;
+			PlayerPrefs.SetInt(tutorialCompletedID,1);
+			tutorialMenu.SetActive(false);
+			ForegroundMenus.Instance().isPopupOpen = false;
 			ForegroundMenus.Instance().NextMenu();
 			if(shouldLaunchTutorialManager)
 			{
@@ -46,12 +53,6 @@ public class TutorialNextButton : MonoBehaviour {
 					}
 				}
 			}
-			// The saved key is the name of tutorialObjects at the enum's index, so the enum order
-			// must match that list.
-			string tutorialCompletedID = TutorialManager.Instance().tutorialObjects[(int)tutorialID].name;
-			PlayerPrefs.SetInt(tutorialCompletedID,1);
-			tutorialMenu.SetActive(false);
-			ForegroundMenus.Instance().isPopupOpen = false;
 		}
 
 	}

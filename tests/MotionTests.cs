@@ -28,8 +28,9 @@ public class MotionTests
 		ScalePingPingAnimation alert = GameObject.Find("Panel(Hud)/Buttons/BuildButton/Alert").GetComponent<ScalePingPingAnimation>();
 		Near(Vector3.Lerp(alert.startScale, alert.endScale, 0.5f + 0.5f * Mathf.Sin(t * alert.scaleSpeed)), alert.transform.localScale);
 		// The world arrow bobs; a shop alert pops in over 0.1 s.
-		BobUpDown arrowWorld = Object.FindObjectOfType<TutorialManager>().arrowWorld.GetComponent<BobUpDown>();
-		Vector3 arrowRest = arrowWorld.transform.localPosition;
+		BobUpDown arrowWorld = Object.FindObjectOfType<TutorialManager>().arrowWorld.GetComponentInChildren<BobUpDown>();
+		// It rests on its parent, which the tutorial moves.
+		Vector3 arrowRest = Vector3.zero;
 		arrowWorld.gameObject.SetActive(true);
 		Bounce shopAlert = SceneMap.shopBuilding.alert.GetComponent<Bounce>();
 		shopAlert.gameObject.SetActive(true);

@@ -322,7 +322,11 @@ namespace UnityEngine
 		internal static Object[] FindObjectsOfType(Type type)
 		{
 			if (type == typeof(GameObject)) return ActiveObjects().ToArray();
-			return ActiveObjects().SelectMany(g => g.components).Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
+			Component[] found = ActiveObjects().SelectMany(g => g.components).Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
+			// An array of the type asked for, as Unity's, so the game may cast it to that type.
+			Array typed = Array.CreateInstance(type, found.Length);
+			Array.Copy(found, typed, found.Length);
+			return (Object[])typed;
 		}
 
 		// Instantiate: a deep copy of the hierarchy and its components; fields that point inside
