@@ -12,7 +12,7 @@ public class ServerTests
 	const string prompt = "Panel(Hud)/Popups/ServerLoadMenu";
 
 	// Runs frames until done, giving the server real time to answer.
-	static void Until(PlayerLoop loop, Func<bool> done)
+	internal static void Until(PlayerLoop loop, Func<bool> done)
 	{
 		for(int i = 0; i < 300 && !done(); i++){
 			Thread.Sleep(10);
@@ -21,7 +21,7 @@ public class ServerTests
 		Assert.True(done());
 	}
 
-	static void SignIn(PlayerLoop loop)
+	internal static void SignIn(PlayerLoop loop)
 	{
 		loop.Tap("Panel(Hud)/Buttons/OptionsButton");
 		loop.Tap("Panel(Hud)/Menus/OptionsMenu/SignIn");
