@@ -1,5 +1,3 @@
-using System.IO;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityStandIn;
 using Xunit;
@@ -65,10 +63,7 @@ public class AnimalTests
 		Assert.Equal(xp + 2 * ObjectValues.Instance().GetXpAmount(ObjectTypes.Milk), levels.GetCurrentTotalXP());
 
 		// Level 5: no chicken feed offers it for gems; a straight throw lands; gems skip the wait.
-		while(levels.currentLevel < 5){
-			levels.addXp(ObjectValues.Instance().GetXpForLevel(levels.currentLevel));
-		}
-		Farm.ClosePopups(loop);
+		Farm.AtLevel(loop, 5);
 		GameObject chickenPen = SaveTests.Place("ChickenBuilding", ObjectTypes.ChickenHouse, true, 24, 16);
 		loop.Wait(1);
 		menu = Open(loop, chickenPen);
@@ -90,9 +85,7 @@ public class AnimalTests
 		loop.Drag(menu + "FeedButton", menu + "CowMenu", menu + "FeedButton");
 		loop.Wait(10);
 		loop.Quit();
-		string save = File.ReadAllText(Path.Combine(folder, "save.xml"));
-		string stamp = Regex.Match(save, "<tS>(\\d+)").Groups[1].Value;
-		File.WriteAllText(Path.Combine(folder, "save.xml"), save.Replace("<tS>" + stamp, "<tS>" + (long.Parse(stamp) - 25000)));
+		Farm.Away(folder, 25);
 		loop = Farm.Start(folder);
 		loop.Wait(1);
 		Animal[] animals = Object.FindObjectsOfType<Animal>();

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Xml;
 using UnityEngine;
 using UnityStandIn;
 using Xunit;
@@ -13,23 +12,9 @@ public class BugTests
 	{
 		PlayerLoop loop = Farm.Start(folder);
 		loop.Wait(2);
-		LevelUpSystem levels = LevelUpSystem.Instance();
-		while(levels.currentLevel < 29){
-			levels.addXp(ObjectValues.Instance().GetXpForLevel(levels.currentLevel));
-		}
-		Farm.ClosePopups(loop);
+		Farm.AtLevel(loop, 29);
 		flower = SaveTests.Place("FlowerButterfly", MapController.ObjectTypes.Flower2, true, 16, 24).name;
 		return loop;
-	}
-
-	static void Away(string folder, int seconds)
-	{
-		string savePath = Path.Combine(folder, "save.xml");
-		XmlDocument save = new XmlDocument();
-		save.LoadXml(File.ReadAllText(savePath));
-		XmlNode stamp = save.GetElementsByTagName("tS")[0];
-		stamp.InnerText = (long.Parse(stamp.InnerText) - seconds * 1000L).ToString();
-		File.WriteAllText(savePath, save.OuterXml);
 	}
 
 	[Fact]
@@ -63,7 +48,7 @@ public class BugTests
 		loop.Wait(5);
 		loop.Quit();
 
-		Away(folder, 20);
+		Farm.Away(folder, 20);
 		loop = Farm.Start(folder);
 		amounts = ObjectAmounts.Instance();
 		loop.Wait(1);
@@ -102,7 +87,7 @@ public class BugTests
 		PlayerLoop loop = FarmWithFlower(folder, out flower);
 		loop.Wait(40, 1);
 		loop.Quit();
-		Away(folder, 60);
+		Farm.Away(folder, 60);
 		loop = Farm.Start(folder);
 		loop.Wait(1);
 		loop.Tap(flower + "/MapObjects/MapSprite");

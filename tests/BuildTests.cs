@@ -10,16 +10,6 @@ public class BuildTests
 	const string ghost = "Panel(Map)/BuildingMoveObject/";
 
 	// Closes the level-up popups and the welcome message a new farm shows.
-	static void ClosePopups(PlayerLoop loop)
-	{
-		foreach(string popup in new[] { "LevelUpPopup", "MessageBox", "LevelUpPopup", "MessageBox" }){
-			loop.Wait(1);
-			if(GameObject.Find("Panel(Hud)/Popups/" + popup) != null){
-				loop.Tap("Panel(Hud)/Popups/" + popup + "/CloseButton");
-			}
-		}
-	}
-
 	static MapController.ObjectTypes Tile(int x, int y)
 	{
 		return MapController.Instance().mapGrid[y * MainScene.mapSize + x];
@@ -31,10 +21,7 @@ public class BuildTests
 		PlayerLoop loop = Farm.Start(Farm.NewFolder());
 		loop.Wait(2);
 		LevelUpSystem levels = LevelUpSystem.Instance();
-		while(levels.currentLevel < 3){
-			levels.addXp(ObjectValues.Instance().GetXpForLevel(levels.currentLevel));
-		}
-		ClosePopups(loop);
+		Farm.AtLevel(loop, 3);
 		loop.Tap("Panel(Hud)/Buttons/BuildButton");
 		Assert.Equal("250", Farm.Text(list + "0/Content/BakeryShop/Cost"));
 		Assert.Equal("Unlock At 14", Farm.Text(list + "0/Content/DogHouse/Unlock"));
@@ -78,7 +65,8 @@ public class BuildTests
 	{
 		string folder = Farm.NewFolder();
 		PlayerLoop loop = Farm.Start(folder);
-		ClosePopups(loop);
+		loop.Wait(2);
+		Farm.ClosePopups(loop);
 		string[] kinds = { "CowBuilding", "FeedingBuilding", "FlowerBee", "BananaTree", "WoodFence", "Bench", "Soil" };
 		for(int i = 0; i < kinds.Length; i++){
 			BuildingPlacer.Instance().SpawnBuildingWithName(kinds[i], SceneMap.TileToWorld(i == 0 ? 16 : 5 * i, i == 0 ? 24 : 32) * 320, false);

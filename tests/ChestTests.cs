@@ -1,5 +1,3 @@
-using System.IO;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityStandIn;
 using Xunit;
@@ -48,10 +46,7 @@ public class ChestTests
 		loop.Quit();
 
 		// A hundred seconds away.
-		string savePath = Path.Combine(folder, "save.xml");
-		string save = File.ReadAllText(savePath);
-		string stamp = Regex.Match(save, "<tS>(\\d+)").Groups[1].Value;
-		File.WriteAllText(savePath, save.Replace("<tS>" + stamp, "<tS>" + (long.Parse(stamp) - 100000)));
+		Farm.Away(folder, 100);
 		loop = Farm.Start(folder);
 		loop.Wait(1);
 		Assert.InRange(ChestManager.Instance.intervalTime, interval + 100, interval + 102);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Xml;
 using UnityEngine;
 using UnityStandIn;
 using Xunit;
@@ -40,6 +41,27 @@ public static class Farm
 				i = -1;
 			}
 		}
+	}
+
+	// Raises the level through addXp, as play would, and taps away the popups that come with it.
+	public static void AtLevel(PlayerLoop loop, int level)
+	{
+		LevelUpSystem levels = LevelUpSystem.Instance();
+		while(levels.currentLevel < level){
+			levels.addXp(ObjectValues.Instance().GetXpLevelAmounts());
+		}
+		ClosePopups(loop);
+	}
+
+	// Moves the save's time stamp back, as if the farm had been left that many seconds.
+	public static void Away(string folder, int seconds)
+	{
+		string savePath = Path.Combine(folder, "save.xml");
+		XmlDocument save = new XmlDocument();
+		save.LoadXml(File.ReadAllText(savePath));
+		XmlNode stamp = save.GetElementsByTagName("tS")[0];
+		stamp.InnerText = (long.Parse(stamp.InnerText) - seconds * 1000).ToString();
+		File.WriteAllText(savePath, save.OuterXml);
 	}
 
 	public static void NoExceptions()

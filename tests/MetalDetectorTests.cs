@@ -20,10 +20,7 @@ public class MetalDetectorTests
 		string folder = Farm.NewFolder();
 		PlayerLoop loop = Farm.Start(folder);
 		loop.Wait(1);
-		LevelUpSystem levels = LevelUpSystem.Instance();
-		while(levels.currentLevel < ObjectValues.Instance().GetUnlockLevel(MapController.ObjectTypes.MetalDetector)){
-			levels.addXp(ObjectValues.Instance().GetXpLevelAmounts());
-		}
+		Farm.AtLevel(loop, ObjectValues.Instance().GetUnlockLevel(MapController.ObjectTypes.MetalDetector));
 		loop.Tap(Detector + "MapSprite");
 		Assert.Equal("3 Remaining", Farm.Text(Detector + "Menu/TriesLeft"));
 		Use(loop, "RoadWest");

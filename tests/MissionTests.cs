@@ -35,10 +35,7 @@ public class MissionTests
 		PlayerLoop loop = Farm.Start(folder);
 		loop.Wait(3);
 		LevelUpSystem level = LevelUpSystem.Instance();
-		while(level.currentLevel < 8){
-			level.addXp(ObjectValues.Instance().GetXpLevelAmounts());
-		}
-		Farm.ClosePopups(loop);
+		Farm.AtLevel(loop, 8);
 		MissionManager missions = MissionManager.Instance();
 		loop.Tap("Panel(Hud)/Buttons/MissionsButton");
 		Assert.Equal("Welcome to the Farm", Farm.Text(Card + "Title"));

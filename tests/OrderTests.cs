@@ -19,10 +19,7 @@ public class OrderTests
 		loop.Wait(3);
 		LevelUpSystem level = LevelUpSystem.Instance();
 		// At level 3 an order's XP makes no level, whose rewards would come with it.
-		while(level.currentLevel < 3){
-			level.addXp(ObjectValues.Instance().GetXpLevelAmounts());
-		}
-		Farm.ClosePopups(loop);
+		Farm.AtLevel(loop, 3);
 		JobManager jobs = JobManager.Instance();
 		ObjectAmounts amounts = ObjectAmounts.Instance();
 

@@ -66,7 +66,7 @@ public class ProductionTests
 		Assert.Equal(2, AchivementManager.Instance().achivementLists[2].currentAchivements.Find(a => a.objectType == Bread).objectsCollected);
 		loop.Quit();
 
-		SaveTests.Away(folder, 70);
+		Farm.Away(folder, 70);
 		loop = Farm.Start(folder);
 		loop.Wait(1);
 		Farm.ClosePopups(loop);

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Xml;
 using UnityEngine;
 using UnityStandIn;
 using Xunit;
@@ -15,17 +14,6 @@ public class SaveTests
 		placer.objectType = type;
 		placer.isBuilding = isBuilding;
 		return placer.PlaceBuilding(SceneMap.TileToWorld(tileX, tileY) * 320, false, false);
-	}
-
-	// Moves the save's time stamp back, as if the farm had been left that many seconds.
-	public static void Away(string folder, int seconds)
-	{
-		string savePath = Path.Combine(folder, "save.xml");
-		XmlDocument save = new XmlDocument();
-		save.LoadXml(File.ReadAllText(savePath));
-		XmlNode stamp = save.GetElementsByTagName("tS")[0];
-		stamp.InnerText = (long.Parse(stamp.InnerText) - seconds * 1000).ToString();
-		File.WriteAllText(savePath, save.OuterXml);
 	}
 
 	[Fact]
@@ -48,7 +36,7 @@ public class SaveTests
 		loop.Quit();
 		Farm.NoExceptions();
 
-		Away(folder, 20);
+		Farm.Away(folder, 20);
 
 		loop = Farm.Start(folder);
 		loop.Wait(1);

@@ -46,10 +46,7 @@ public class TreeTests
 		PlayerLoop loop = Farm.Start(folder);
 		loop.Wait(2);
 		LevelUpSystem levels = LevelUpSystem.Instance();
-		while(levels.currentLevel < 13){
-			levels.addXp(ObjectValues.Instance().GetXpForLevel(levels.currentLevel));
-		}
-		Farm.ClosePopups(loop);
+		Farm.AtLevel(loop, 13);
 		SaveTests.Place("BananaTree", T.BananaTree, true, 20, 24);
 		// An hour of play since the last free tool.
 		loop = Restart(loop, folder, "gI", "3601,0", 0);
