@@ -386,7 +386,8 @@ public class TutorialManager : MonoBehaviour {
                 TutorialObjective objective = tutorailStages[tutorialStyID].objectives[i];
                 if (objective.tutorialType == TutorialObjective.TutorialObjectiveTypes.OpenMenu)
                 {
-                    if (tutorailStages[tutorialStyID].buildingType == TileMenus.Instance().currentObjectType)
+                    // Netural is no menu at all, not the build menu that a Netural stage waits for.
+                    if (tutorailStages[tutorialStyID].buildingType == TileMenus.Instance().currentObjectType && TileMenus.Instance().currentObjectType != MapController.ObjectTypes.Netural)
                     {
                         return true;
                     }

@@ -33,6 +33,8 @@ public class ChestTests
 		loop.Wait(1);
 		Assert.Contains(Farm.Text("Panel(Hud)/ChestButton/Label"), new[] { "58", "59" });
 		Assert.StartsWith("04:5", Farm.Text("Panel(Hud)/DailyChestButton/Label"));
+		// Past the welcome, the tutorial waits for the build menu: the chests open all the same.
+		Farm.ClosePopups(loop);
 		loop.Wait(59.5f, 0.5f);
 		Assert.Equal("Open", Farm.Text("Panel(Hud)/ChestButton/Label"));
 		OpenAndTake(loop, "Panel(Hud)/ChestButton");
