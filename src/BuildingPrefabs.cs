@@ -210,7 +210,7 @@ public class BuildingPrefabs
 
 		BuildQueueUpdater updater = menu.gameObject.AddComponent<BuildQueueUpdater>();
 		updater.buildQueue = buildQueue;
-		updater.objectType = products.Length > 0 ? products[0] : ObjectTypes.Netural;
+		updater.objectType = products[0];
 		updater.title = SceneBuilder.Text(menu, "Title", "", 0f, 0.7f);
 		updater.growTime = SceneBuilder.Text(menu, "GrowTime", "", 0.6f, 0.05f);
 		buildQueue.buildQueueUpdater = updater;
