@@ -11,6 +11,12 @@ public class CameraMover : MonoBehaviour {
 	private float cameraTime;
 	float moveSpeed = 0.1f;
 	Vector3 lastPosition;
+
+	void Awake () {
+		// Static fields keep their values across scene loads: a new scene starts with no move.
+		isCameraMoving = false;
+	}
+
 	// Use this for initialization
 	void Start () {
 	

@@ -72,6 +72,17 @@ public class SaveSystem : MonoBehaviour
 		if(xmlDoc.DocumentElement == null){
 			xmlDoc.AppendChild(xmlDoc.CreateElement("save"));
 		}
+		// On a farm that has loaded, the loaders would add to it: the data replaces the save and
+		// the scene starts again to load it, with the tutorial stage set now where it has none.
+		if(hasLoaded){
+			hasLoaded = false;
+			if(xmlDoc.GetElementsByTagName("tM").Count == 0){
+				TutorialManager.Instance().SaveObject(xmlDoc);
+			}
+			File.WriteAllText(SaveFilePath(), xmlDoc.OuterXml);
+			Application.LoadLevel(Application.loadedLevel);
+			return;
+		}
 
 		hasLoaded = false;
 		for(int i = 0; i < characters.Count; i++){

@@ -50,21 +50,39 @@ public class ServerTests
 			string saved = Path.Combine(store, Facebook.FB.UserId + ".xml");
 			Until(loop, () => File.Exists(saved));
 			Assert.Contains("<lVl>750,", File.ReadAllText(saved));
+			int feed = ObjectAmounts.Instance().GetObject(MapController.ObjectTypes.CowFeed);
+			int orders = JobManager.Instance().currentJobs.Count;
 
-			loop = Farm.Start(Farm.NewFolder());
+			// The local farm has a cow house being built; Yes replaces the whole farm.
+			string folder = Farm.NewFolder();
+			loop = Farm.Start(folder);
 			loop.Wait(2);
+			Farm.AtLevel(loop, 3);
+			loop.Tap("Panel(Hud)/Buttons/BuildButton");
+			loop.Tap("Panel(Hud)/Menus/BuildMenu/Tab1");
+			loop.Tap("Panel(Hud)/Menus/BuildMenu/List1/Content/CowHouse");
+			loop.Tap("Panel(Map)/CreateBuilding/OkButton");
+			const string site = "Panel(Map)/Buildings/BuildingConstruction(Clone)";
+			Assert.NotNull(GameObject.Find(site));
+			string coins = LevelUpSystem.Instance().coinsAmount.ToString();
 			SignIn(loop);
 			Until(loop, () => GameObject.Find(prompt) != null);
 			Assert.Equal("Coins: 750", Farm.Text(prompt + "/ServerCoin"));
-			Assert.Equal("Coins: 500", Farm.Text(prompt + "/CurrentCoin"));
+			Assert.Equal("Coins: " + coins, Farm.Text(prompt + "/CurrentCoin"));
 			loop.Tap(prompt + "/NoButton");
 			Assert.Null(GameObject.Find(prompt));
-			Assert.Equal("500", Farm.Text("Panel(Hud)/TopBar/CoinsLabel"));
+			Assert.Equal(coins, Farm.Text("Panel(Hud)/TopBar/CoinsLabel"));
+			Assert.NotNull(GameObject.Find(site));
 			SignIn(loop);
 			Until(loop, () => GameObject.Find(prompt) != null);
 			loop.Tap(prompt + "/YesButton");
 			loop.Wait(1);
 			Assert.Equal("750", Farm.Text("Panel(Hud)/TopBar/CoinsLabel"));
+			Assert.Equal(1, LevelUpSystem.Instance().currentLevel);
+			Assert.Equal(feed, ObjectAmounts.Instance().GetObject(MapController.ObjectTypes.CowFeed));
+			Assert.Equal(orders, JobManager.Instance().currentJobs.Count);
+			Assert.Null(GameObject.Find(site));
+			Assert.Contains("<lVl>750,", File.ReadAllText(Path.Combine(folder, "save.xml")));
 
 			server.Stop();
 			SignIn(loop);

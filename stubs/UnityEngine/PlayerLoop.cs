@@ -39,15 +39,32 @@ namespace UnityStandIn
 			Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
 			Time.time = 0;
 			Time.deltaTime = 0;
-			Application.isQuitting = false;
+			Application.isQuitting = Application.levelToLoad = false;
 			Application.persistentDataPath = Path.GetFullPath(dataFolder);
 			Directory.CreateDirectory(Application.persistentDataPath);
 			PlayerPrefs.Reload();
 			StaticState.Restore(build.Method.DeclaringType.Assembly);
-			Engine.holdLifecycle = true;
-			try { build(); }
-			finally { Engine.WakeCreated(); }
+			scene = build;
+			Build();
 			return new PlayerLoop();
+		}
+
+		static Action scene;
+		static void Build()
+		{
+			Engine.holdLifecycle = true;
+			try { scene(); }
+			finally { Engine.WakeCreated(); }
+		}
+
+		// Application.LoadLevel, as Unity does it: the scene's objects are destroyed and the scene
+		// is built again; static state, PlayerPrefs, time and open message boxes carry over.
+		static void LoadLevel()
+		{
+			Application.levelToLoad = false;
+			foreach (GameObject root in Engine.roots.ToArray()) Engine.DestroyNow(root);
+			Physics.Reset();
+			Build();
 		}
 
 		public void Frame()
@@ -57,6 +74,7 @@ namespace UnityStandIn
 			Time.time += step;
 			Physics.Step(step);
 			Engine.Frame();
+			if (Application.levelToLoad) LoadLevel();
 			Input.buttonDown = Input.buttonUp = false;
 			Input.keysDown.Clear();
 			if (Application.isQuitting) Quit();

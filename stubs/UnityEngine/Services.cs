@@ -78,6 +78,10 @@ namespace UnityEngine
 		public static string version { get { return "1.0"; } }
 		public static int targetFrameRate = 60;
 		public static void Quit() { isQuitting = true; }
+		// The one scene, index 0; LoadLevel starts it again at the end of the frame (PlayerLoop).
+		public static int loadedLevel { get { return 0; } }
+		internal static bool levelToLoad;
+		public static void LoadLevel(int index) { levelToLoad = true; }
 		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 	}
 
