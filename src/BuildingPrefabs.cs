@@ -351,7 +351,6 @@ public class BuildingPrefabs
 	static GameObject BuildConstructionSite()
 	{
 		GameObject root = new GameObject("BuildingConstruction");
-		root.transform.localScale = Vector3.one / 320f;
 		GameObject mapObjects = SceneBuilder.Child(root.transform, "MapObjects");
 		BuildingConstruction construction = mapObjects.AddComponent<BuildingConstruction>();
 		construction.animationFrameCount = 3;
@@ -360,6 +359,8 @@ public class BuildingPrefabs
 		speedup.gameObject.AddComponent<BuildConstructionSpeedup>().constructSpeedup = speedup;
 		construction.speedupLabel = SceneBuilder.Text(speedup.transform, "Label", "", 0f, 0f, -1f);
 		construction.timeRemaining = SceneBuilder.Text(mapObjects.transform, "TimeRemaining", "", 0f, 120f);
+		// Scaled once its children are in, so they keep their pixel offsets under it.
+		root.transform.localScale = Vector3.one / 320f;
 		return root;
 	}
 

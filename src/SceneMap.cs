@@ -355,8 +355,8 @@ public class SceneMap
 		return detector;
 	}
 
-	// A locked land area east of the farm with two pieces of scenery, and a rock on the farm. The
-	// tools clear scenery once its land is bought.
+	// A locked land area east of the farm with two pieces of scenery, and a rock on the farm that
+	// is an obstacle. The tools clear scenery once its land is bought.
 	static void BuildLand()
 	{
 		Transform landAreas = SceneBuilder.Child(map, "LandAreas").transform;
@@ -384,12 +384,13 @@ public class SceneMap
 		land.landSceneryObjects = new DestroyableScenery[] {
 			Scenery(sceneries, "BigTree1", MapController.ObjectTypes.BigTree, MapController.ObjectTypes.Axe, 30, 6),
 			Scenery(sceneries, "BigRock1", MapController.ObjectTypes.BigRock, MapController.ObjectTypes.Pickaxe, 34, 10) };
-		DestroyableScenery farmRock = Scenery(SceneBuilder.Child(map, "FarmScenery").transform, "SmallRock1", MapController.ObjectTypes.SmallRock, MapController.ObjectTypes.Pickaxe, 22, 18);
+		tk2dSprite farmRock = SceneBuilder.Sprite(SceneBuilder.Child(map, "FarmScenery").transform, "SmallRock1", "SmallRock");
+		farmRock.transform.position = TileToWorld(22, 18);
 		farmRock.gameObject.AddComponent<Obstacle>().buildingSize = 3;
 
 		sceneryObject = SceneBuilder.Component<SceneryObject>(map, "SceneryObject");
 		sceneryObject.sceneryObjects = new GameObject[] { land.landSceneryObjects[0].transform.parent.gameObject,
-			land.landSceneryObjects[1].transform.parent.gameObject, farmRock.transform.parent.gameObject };
+			land.landSceneryObjects[1].transform.parent.gameObject };
 	}
 
 	// A piece of scenery: root "name" with "Scenery" (DestroyableScenery; its "MapSprite" has a

@@ -34,7 +34,14 @@ public class BuildTests
 		loop.Wait(1);
 		const string site = "Panel(Map)/Buildings/BuildingConstruction(Clone)/MapObjects/";
 		Assert.Equal("29s", Farm.Text(site + "TimeRemaining"));
-		loop.Tap(site + "ConstructSpeedUpButton");
+		// The timer and the speed-up sit just above the site, on the screen.
+		float siteY = GameObject.Find(site + "BuildingConstruction").transform.position.y;
+		foreach(string above in new[] { "TimeRemaining", "ConstructSpeedUpButton" }){
+			Assert.InRange(GameObject.Find(site + above).transform.position.y - siteY, 0.1f, 0.5f);
+			Assert.InRange(PlayerLoop.ScreenPoint(site + above).y, 0, Screen.height);
+		}
+		Vector3 speedup = PlayerLoop.ScreenPoint(site + "ConstructSpeedUpButton");
+		loop.Tap(speedup.x, speedup.y);
 		Assert.True(levels.diamondsAmount < gems);
 		Assert.NotNull(GameObject.Find("Panel(Map)/Buildings/CowBuilding1/Animal"));
 		Assert.Equal(9, MapController.Instance().mapGrid.Count(type => type == MapController.ObjectTypes.CowHouse));

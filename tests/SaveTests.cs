@@ -26,7 +26,6 @@ public class SaveTests
 		ObjectAmounts.Instance().AddObject(MapController.ObjectTypes.Corn, 3, false);
 		GameObject pen = Place("CowBuilding", MapController.ObjectTypes.CowHouse, true, 20, 24);
 		GameObject soil = Place("Soil", MapController.ObjectTypes.Soil, false, 24, 16);
-		GameObject.Find("Panel(Map)/FarmScenery/SmallRock1").transform.FindChild("Menu/ToolButton").GetComponent<SceneryDestroy>().DestroyBuilding(false);
 		loop.Wait(1);
 		loop.Tap(soil.name);
 		loop.Drag("Panel(Map)/CropMenus/PlantMenu/Corn", soil.name);
@@ -43,7 +42,6 @@ public class SaveTests
 		Assert.Equal("750", Farm.Text("Panel(Hud)/TopBar/CoinsLabel"));
 		Assert.Equal(2, ObjectAmounts.Instance().GetObject(MapController.ObjectTypes.Corn));
 		Assert.NotNull(GameObject.Find(pen.name).transform.FindChild("Animal").GetComponent<Animal>());
-		Assert.Null(GameObject.Find("Panel(Map)/FarmScenery/SmallRock1"));
 		crop = GameObject.Find(soil.name).transform.FindChild("SoilBuilding").GetComponent<Crop>();
 		Assert.Equal("Corn", crop.cropName);
 		Assert.False(crop.isFinished);
