@@ -154,10 +154,10 @@ public class BuildingSave : MonoBehaviour {
 						GameObject conObj = (GameObject)Instantiate(Resources.Load ("Other/BuildingConstruction"));
 						conObj.transform.parent = buildingPanelObject.transform;
 						conObj.transform.localScale *= MapController.GetScaleZoomRaw();
-						// Buildings larger than one tile are shifted by half a tile width before
-						// placement.
+						// The saved tile is the site's pivot, (size - 1) half tile widths west of
+						// the site; this undoes that shift.
 						if(float.Parse(xmlInfo[2]) > 1) {
-							pos.x += mapController.gridSizeWidth/2;
+							pos.x += (int.Parse(xmlInfo[2])-1)*mapController.gridSizeWidth/2;
 						}
 						float scaleVal = mapController.scaleValue;
 						// Dividing by scaleValue reverses the multiplication applied when the
@@ -431,7 +431,7 @@ public class BuildingSave : MonoBehaviour {
 			XmlElement posElement = xmlDoc.CreateElement("bPC");
 			Vector3 mapHolder = buildingConstructs[i].transform.parent.FindChild ("MapObjects").transform.position;
 			
-			Vector3 mapLocation = mapController.GetPivotWorldPosConstruction (new Vector2 (mapHolder.x, mapHolder.y) * MapController.Instance ().scaleValue, buildingConstructs[i].buildingSize);
+			Vector3 mapLocation = mapController.GetPivotWorldPos (new Vector2 (mapHolder.x, mapHolder.y) * MapController.Instance ().scaleValue, buildingConstructs[i].buildingSize);
 			Vector2 v = mapController.GetWorldToTile (mapLocation);
 			XmlElement pos = xmlDoc.CreateElement("bConPos");
 			// The loader converts this tile back to world space in the "bConPos" branch of

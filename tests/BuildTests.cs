@@ -91,6 +91,15 @@ public class BuildTests
 		loop.Tap(ghost + "BuildMoveOkButton");
 		Assert.Equal(MapController.ObjectTypes.Netural, Tile(16, 24));
 		Assert.Equal(MapController.ObjectTypes.CowHouse, Tile(2, 20));
+		// A soil (size 1) left as a site at the quit.
+		Farm.AtLevel(loop, 3);
+		loop.Tap("Panel(Hud)/Buttons/BuildButton");
+		loop.Tap(list + "0/Content/Soil");
+		loop.Drag("Panel(Map)/CreateBuilding/BuildingImage", "Panel(Map)/Plane/PlaneBase");
+		loop.Tap(ok);
+		loop.Wait(1);
+		int[] site = Enumerable.Range(0, MainScene.mapSize * MainScene.mapSize).Where(i => MapController.Instance().mapGrid[i] == MapController.ObjectTypes.BuildingConstruct).ToArray();
+		Assert.Single(site);
 		loop.Quit();
 
 		loop = Farm.Start(folder);
@@ -99,6 +108,11 @@ public class BuildTests
 		for(int i = 1; i < kinds.Length; i++){
 			Assert.Equal(GlobalConstants.GetTypeFromName(kinds[i]), Tile(5 * i, 32));
 		}
+		Farm.ClosePopups(loop);
+		Assert.All(site, i => Assert.Equal(MapController.ObjectTypes.BuildingConstruct, MapController.Instance().mapGrid[i]));
+		loop.Wait(30);
+		Assert.Equal(MapController.ObjectTypes.Soil, MapController.Instance().mapGrid[site[0]]);
+		Assert.Equal(2, MapController.Instance().mapGrid.Count(type => type == MapController.ObjectTypes.Soil));
 		Farm.NoExceptions();
 	}
 }
