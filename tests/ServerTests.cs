@@ -48,8 +48,7 @@ public class ServerTests
 			loop.Wait(31);
 			LevelUpSystem.Instance().addCoin(250);
 			string saved = Path.Combine(store, Facebook.FB.UserId + ".xml");
-			Until(loop, () => File.Exists(saved));
-			Assert.Contains("<lVl>750,", File.ReadAllText(saved));
+			Until(loop, () => File.Exists(saved) && File.ReadAllText(saved).Contains("<lVl>750,"));
 			int feed = ObjectAmounts.Instance().GetObject(MapController.ObjectTypes.CowFeed);
 			int orders = JobManager.Instance().currentJobs.Count;
 
@@ -84,6 +83,9 @@ public class ServerTests
 			Assert.Null(GameObject.Find(site));
 			Assert.Contains("<lVl>750,", File.ReadAllText(Path.Combine(folder, "save.xml")));
 
+			// The new farm's first save is answered before the server goes down.
+			int sent = log.ToString().LastIndexOf("Saving User On Server");
+			Until(loop, () => log.ToString().IndexOf("\"user/save\"", sent) > 0);
 			server.Stop();
 			SignIn(loop);
 			Until(loop, () => log.ToString().Contains("Could not load from server"));
