@@ -27,16 +27,24 @@ public class ServerTests
 		loop.Tap("Panel(Hud)/Menus/OptionsMenu/SignIn");
 	}
 
-	[Fact]
-	public void ASignedInFarmIsKeptOnTheServerAndOfferedToTheSameUserOnANewFarm()
+	// Starts the server stand-in on a free port of this machine, keeping saves in store, and points
+	// the game's FARM_SERVER setting at it.
+	internal static HttpListener Server(string store)
 	{
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
 		string address = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
 		probe.Stop();
-		string store = Farm.NewFolder();
 		HttpListener server = FarmServer.Start(address, store);
 		Environment.SetEnvironmentVariable("FARM_SERVER", address);
+		return server;
+	}
+
+	[Fact]
+	public void ASignedInFarmIsKeptOnTheServerAndOfferedToTheSameUserOnANewFarm()
+	{
+		string store = Farm.NewFolder();
+		HttpListener server = Server(store);
 		TextWriter stderr = Console.Error;
 		StringWriter log = new StringWriter();
 		Console.SetError(TextWriter.Synchronized(log));

@@ -19,15 +19,14 @@ public class TreeTests
 	static PlayerLoop Restart(PlayerLoop loop, string folder, string tag, string text, int secondsAway)
 	{
 		loop.Quit();
-		string path = Path.Combine(folder, "save.xml");
-		XmlDocument save = new XmlDocument();
-		save.Load(path);
 		if(tag != null){
+			string path = Path.Combine(folder, "save.xml");
+			XmlDocument save = new XmlDocument();
+			save.Load(path);
 			save.GetElementsByTagName(tag)[0].InnerText = text;
+			save.Save(path);
 		}
-		XmlNode stamp = save.GetElementsByTagName("tS")[0];
-		stamp.InnerText = (long.Parse(stamp.InnerText) - secondsAway * 1000).ToString();
-		save.Save(path);
+		Farm.Away(folder, secondsAway);
 		loop = Farm.Start(folder);
 		loop.Wait(1);
 		return loop;

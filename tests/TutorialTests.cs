@@ -115,9 +115,8 @@ public class TutorialTests
 	[Fact]
 	public void AFarmLoadedFromTheServerPastTheTutorialsLevelsShowsNoneOfIt()
 	{
-		string store = Farm.NewFolder(), address = "http://127.0.0.1:" + new System.Random().Next(20000, 60000) + "/";
-		HttpListener server = FarmServer.Start(address, store);
-		Environment.SetEnvironmentVariable("FARM_SERVER", address);
+		string store = Farm.NewFolder();
+		HttpListener server = ServerTests.Server(store);
 		try{
 			// The server keeps a level 3 farm whose save has no tutorial in it.
 			string folder = Farm.NewFolder();
