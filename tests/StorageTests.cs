@@ -13,9 +13,7 @@ public class StorageTests
 	{
 		PlayerLoop loop = Farm.Start(folder);
 		loop.Wait(2);
-		loop.Tap("Panel(Hud)/Popups/LevelUpPopup/CloseButton");
-		loop.Wait(1);
-		loop.Tap("Panel(Hud)/Popups/MessageBox/CloseButton");
+		Farm.ClosePopups(loop);
 		return loop;
 	}
 
