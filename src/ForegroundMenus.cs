@@ -84,8 +84,6 @@ public class ForegroundMenus : MonoBehaviour
 
     void ShowMenuButton(int newButtonID)
     {
-        currentMenu = (MenuTypes)newButtonID;
-
         if (newButtonID == (int)MenuTypes.BuidMenu)
         {
             if (LevelUpSystem.Instance().currentLevel >= GlobalConstants.buildButtonLevel)

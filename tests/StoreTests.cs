@@ -29,6 +29,7 @@ public class StoreTests
 		Assert.Null(GameObject.Find("Panel(Hud)/VideoButton"));
 		loop.Wait(10);
 		Assert.NotNull(GameObject.Find("Panel(Hud)/VideoButton"));
+
 		Farm.NoExceptions();
 	}
 
@@ -40,6 +41,8 @@ public class StoreTests
 		InAppUnity.Instance.prices["coins_small"] = "$0.99";
 		loop.Tap("Panel(Hud)/Buttons/CoinButton");
 		InAppUnity.Instance.prices.Clear();
+		// The menu's opening keeps where the purchase began.
+		Assert.Equal("Main Menu", AnalayticManager.lastTransactionLocationCoins);
 		Assert.Equal("$0.99", Farm.Text("Panel(Hud)/Menus/IAPCoinMenu/Price0"));
 		Assert.Equal("", Farm.Text("Panel(Hud)/Menus/IAPCoinMenu/Price1"));
 		loop.Tap("Panel(Hud)/Buttons/GemButton");
