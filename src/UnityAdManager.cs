@@ -133,7 +133,8 @@ public class UnityAdManager : MonoBehaviour {
 		TileMenus.Instance().HideMenus();
 		claimRewardPanel.SetActive(true);
 
-		// The claim panel opens whatever the result; only the analytics event differs.
+		// The claim panel opens whatever the result, but only a finished ad shows the claim button:
+		// a skipped or failed one shows the cannot-claim label, and the panel closes on its own.
 		if(result == ShowResult.Failed){
 			AnalayticManager.LogEvent(GA_CATAGORY_UNITY_AD, "Failed","Video Ad Failed",0);
 		}else if(result == ShowResult.Skipped){
@@ -143,8 +144,11 @@ public class UnityAdManager : MonoBehaviour {
 		}
 
 		hudVideoButton.gameObject.SetActive(false);
-		cannotClaimRewardLabel.gameObject.SetActive(false);
-		claimRewardButton.gameObject.SetActive(true);
+		cannotClaimRewardLabel.gameObject.SetActive(result != ShowResult.Finished);
+		claimRewardButton.gameObject.SetActive(result == ShowResult.Finished);
+		if(result != ShowResult.Finished){
+			StartCoroutine(DisablePanel(2));
+		}
 	}
 
 	public void ClaimReward(int buttonhandler){

@@ -30,6 +30,16 @@ public class StoreTests
 		loop.Wait(10);
 		Assert.NotNull(GameObject.Find("Panel(Hud)/VideoButton"));
 
+		// A skipped ad pays nothing: no claim button, and the panel closes on its own.
+		coins = LevelUpSystem.Instance().coinsAmount;
+		Object.FindObjectOfType<UnityAdManager>().ShowedVideoAdWithResult(UnityEngine.Advertisements.ShowResult.Skipped);
+		Assert.NotNull(GameObject.Find(Panel + "/CannotClaim"));
+		Assert.Null(GameObject.Find(Panel + "/ClaimButton"));
+		loop.Wait(2.5f);
+		Assert.Null(GameObject.Find(Panel));
+		Assert.Equal(coins, LevelUpSystem.Instance().coinsAmount);
+		loop.Wait(125, 0.5f);
+		Assert.NotNull(GameObject.Find("Panel(Hud)/VideoButton"));
 		Farm.NoExceptions();
 	}
 
