@@ -51,11 +51,18 @@ public class MissionGenerator
 	public Mission CreateMission()
 	{
 		Debug.Log("Create Mission Start");
-		// Needs at least three distinct objective templates unlocked at the current level, because
-		// the retry loop has no other exit. Distinctness is by template index, so two templates
-		// with the same objectType can both be picked.
+		// The objectives are distinct templates unlocked at the current level while there are
+		// enough of them; past that count an objective may repeat one, and with none unlocked the
+		// first draw is taken, so the retry loop always ends. Distinctness is by template index, so
+		// two templates with the same objectType can both be picked.
 		int currentID = Random.Range(0, missionTypes.Count);
 		int[] subMissionIDs = new int[3];
+		int unlockedTemplates = 0;
+		for(int template = 0; template < subMissionTypes.Count; template++)
+		{
+			if(LevelUpSystem.Instance().currentLevel >= ObjectValues.Instance().GetUnlockLevel(subMissionTypes[template].objectType))
+				unlockedTemplates++;
+		}
 
 		//Cap Submissions to Level
 		int subMissionInitialized = -1;
@@ -68,9 +75,9 @@ public class MissionGenerator
 			// the previous pick.
 			currentSubmission = -1;
 
-			while(currentSubmission == subMissionInitialized 
-				|| currentSubmission == subMissionSecondInitialized 
-				|| currentSubmission == -1 || !canAdd)
+			while(((currentSubmission == subMissionInitialized 
+				|| currentSubmission == subMissionSecondInitialized) && submissions < unlockedTemplates)
+				|| currentSubmission == -1 || (!canAdd && unlockedTemplates > 0))
 			{
 				currentSubmission = Random.Range(0,subMissionTypes.Count);
 				canAdd = false;
