@@ -130,6 +130,8 @@ public class TutorialManager : MonoBehaviour {
             int unlockLevelTutorial = tutorailStages[currentTutorialStage].levelUnlockTutorial;
             if (LevelUpSystem.Instance().currentLevel >= unlockLevelTutorial)
             {
+                // Cleared first: the held stage runs once, not again at every later level-up.
+                didFailShowingTutorial = false;
                 NextObjective();
             }
         }

@@ -62,8 +62,12 @@ public class TutorialTests
 		loop.Tap("Panel(Hud)/Buttons/BuildCancelButton");
 		loop.Wait(5);
 
-		// Planted; the crop menu's popup shows the first time only.
+		// Planted; the crop menu's popup shows the first time only. A level-up while the message
+		// is up doesn't show it again.
+		LevelUpSystem.Instance().addXp(ObjectValues.Instance().GetXpForLevel(2));
 		Assert.Equal("Plant Crops", Message(loop));
+		Assert.Null(GameObject.Find(Box));
+		Farm.ClosePopups(loop);
 		ObjectAmounts.Instance().AddObject(ObjectTypes.Wheat, 1, true);
 		loop.Tap("Soil6_15");
 		HowTo(loop, "CropMenuTutorial");
