@@ -39,9 +39,9 @@ public class MissionSheetLoader : MonoBehaviour
 				//Mission
 				string[] dataValue = currentLine.Split(',');
 				
-				// Rows with at most six columns are taken: name, objective ids, reward value,
-				// reward type, requirement and level unlock.
-				if(dataValue.Length <= 6)
+				// Rows with six columns are taken: name, objective ids, reward value, reward type,
+				// requirement and level unlock.
+				if(dataValue.Length == 6)
 				{
 					//New Mission
 					Mission m = new Mission();
