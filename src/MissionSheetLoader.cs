@@ -95,7 +95,7 @@ public class MissionSheetLoader : MonoBehaviour
 				}
 			}
 		}
-	    catch (UnityException ex)
+	    catch (Exception ex)
 	    {
 	        Debug.LogError("Exception: " + ex);
 			Debug.LogError("Mission Sheet Line: " + currentLineNumber);
