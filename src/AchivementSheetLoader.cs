@@ -27,9 +27,9 @@ public class AchivementSheetLoader : MonoBehaviour {
 				lineIndex ++;
 				currentLine = data[i];
 				string[] splitValues = currentLine.Split(new char[] { ',' });
-				// Rows with more than 7 columns are rejected, so names and descriptions cannot
-				// contain commas.
-				if(splitValues.Length <= 7)
+				// Only rows with 7 columns are taken, so names and descriptions cannot contain
+				// commas, and a blank or short row is logged and skipped.
+				if(splitValues.Length == 7)
 				{
 					Achivement achivement = new Achivement();
 					achivement.name = splitValues[0];
