@@ -90,7 +90,7 @@ public class TutorialHand : MonoBehaviour {
                     shouldDragItem = false;
                     if(resetDragSprite)
                     {
-                        dragSprite.transform.position = originalDragPos;
+                        dragSprite.transform.localPosition = originalDragPos;
                     }
                 }
                 currentHandID++;
