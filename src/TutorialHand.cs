@@ -100,7 +100,7 @@ public class TutorialHand : MonoBehaviour {
         else
         {
             // After the last step: show the close button, throw food if set, put the drag sprite
-            // back and restart from step 0. This runs again at the end of every loop.
+            // (if any) back and restart from step 0. This runs again at the end of every loop.
             closeButton.SetActive(true);
             if (spawnThrow)
             {
@@ -112,7 +112,10 @@ public class TutorialHand : MonoBehaviour {
                 Vector3 forceKey = new Vector3(-1, (1), 0);
                 food.rigidbody.AddForce((new Vector3(forceKey.x, forceKey.y, 0)) * 150.0f);
             }
-            dragSprite.transform.localPosition = originalDragPos;
+            if (dragSprite != null)
+            {
+                dragSprite.transform.localPosition = originalDragPos;
+            }
             currentHandID = 0;
         }
 	}
