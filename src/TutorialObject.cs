@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class TutorialObject : MonoBehaviour {
 		
-	private TutorialNextButton nextButton;
+	public TutorialNextButton nextButton;
 
 	/// <summary>
 	/// Forwards to the next button and always passes 0.
