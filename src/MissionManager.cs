@@ -212,7 +212,7 @@ public class MissionManager : MonoBehaviour {
 				int unlockCriteria = allMissions[allID].missionRequirement;
 
 				//Mission unlocks at requirement level
-				if(LevelUpSystem.Instance().currentLevel >= allMissions[allID].levelUnlock && unlockCriteria < allMissions.Count -1)
+				if(LevelUpSystem.Instance().currentLevel >= allMissions[allID].levelUnlock && unlockCriteria < allMissions.Count)
 				{
 					//If Mission Requirement Mission is completed
 					if(unlockCriteria < 0 || allMissions[unlockCriteria].hasCompletedMission)
