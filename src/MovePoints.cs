@@ -13,6 +13,7 @@ public class MovePoints : MonoBehaviour {
 	public double moveTime;
 	
 	private double lastTime;
+	private bool isMoving;
 	
 	
 	void Start () {
@@ -38,12 +39,14 @@ public class MovePoints : MonoBehaviour {
 	public void StartAnimation()
 	{
 		lastTime = Time.time;
+		isMoving = true;
 		transform.localPosition = localPosition0;
 	}
 
 	public void EndAnimation()
 	{
 		transform.localPosition = localPosition1;
+		isMoving = false;
 		OnChanged(EventArgs.Empty);
 	}
 	
@@ -56,11 +59,10 @@ public class MovePoints : MonoBehaviour {
 			transform.localPosition = Vector3.Lerp(localPosition0, localPosition1,temp);
 			
 		}
-		else
+		else if(isMoving)
 		{
 
-			// Once moveTime has passed this runs every frame, so animationCompleteEvent fires each
-			// frame until disabled.
+			// Runs once after moveTime has passed, so animationCompleteEvent fires once per move.
 			EndAnimation();
 		}
 		
