@@ -82,7 +82,8 @@ public class JobScrollUI : MonoBehaviour
 			AnalayticManager.lastTransactionLocationGems = "JobSpeedup" + currentJobID.ToString();
 		}
 		
-		alertObject.SetActive(true);
+		// A job still waiting (the speed-up not bought) shows no alert.
+		alertObject.SetActive(currentJob.jobState == Job.JobState.Normal);
 	}
 	
 	void CloseButton(object sender, System.EventArgs e)
