@@ -112,7 +112,9 @@ public class AchivementList : MonoBehaviour
 		// Progress restarts at zero for each tier, so the ObjectAmounts targets count per tier and
 		// do not add up.
 		currentAchivements[currentAchivementID].objectsCollected = 0;
-		currentAchivementUI[currentAchivementID].UpdateDynamicUI();
+		// Every row of every list is checked again, so an alert switched off above comes back on
+		// while another reward waits.
+		AchivementManager.Instance().OpenMenu();
 		if(currentAchivements[currentAchivementID].currentLevel >= GlobalConstants.achivementMaxLevel)
 		{
 			currentAchivements[currentAchivementID].hasCompleted = true;
