@@ -237,6 +237,12 @@ public class TileMenus : MonoBehaviour
 
 								RaycastManager.hitObject = null;
 							}else{
+								// A tap that opens nothing closes the menu still showing, as a tap
+								// off the grid does.
+								if(currentObjectType != MapController.ObjectTypes.Netural && menuObjects[currentOpenMenuID].activeSelf){
+									TutorialManager.Instance().CloseMenuEvent(currentObjectType);
+								}
+								HideMenus();
 								currentOpenMenuID = 0;
 								currentObjectType = MapController.ObjectTypes.Netural;
 								isInMenu = false;
