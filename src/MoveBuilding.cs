@@ -315,7 +315,6 @@ public class MoveBuilding : MonoBehaviour
 				{
 					this.buildModeLabel.SetActive(false);
 					this.farmButton.SetActive(true);
-					SaveSystem.Instance().SaveGame();
 					this.hasFinishedMoving = true;
 					Vector3 placePos = Vector3.zero;
 					// OK places at the ghost. Cancel returns to the unmoved position of the soil
@@ -397,6 +396,8 @@ public class MoveBuilding : MonoBehaviour
 					// so its OnEnable (a fence's joining) sees its new tiles.
 					this.buildingMoveObject.SetActive(false);
 					this.buildingObject.SetActive(true);
+					// Saved once the object and its tiles are in place.
+					SaveSystem.Instance().SaveGame();
 				}
 			}
 		}

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityStandIn;
@@ -91,6 +92,8 @@ public class BuildTests
 		loop.Tap(ghost + "BuildMoveOkButton");
 		Assert.Equal(MapController.ObjectTypes.Netural, Tile(16, 24));
 		Assert.Equal(MapController.ObjectTypes.CowHouse, Tile(2, 20));
+		// The move is saved with the pen on its new tiles.
+		Assert.Contains("<bP>CowBuilding,1,19,", File.ReadAllText(Path.Combine(folder, "save.xml")));
 		// A soil (size 1) left as a site at the quit.
 		Farm.AtLevel(loop, 3);
 		loop.Tap("Panel(Hud)/Buttons/BuildButton");
