@@ -264,8 +264,9 @@ public class BuildingSave : MonoBehaviour {
 
 	string GetBuildingSave(string buildingParentName, GameObject buildingObject, bool isSoil) {
 		string buildingSave = string.Empty;
-		// Digits are stripped from the parent name to give the type, so "Shed12" becomes "Shed".
-		string type = Regex.Replace(buildingParentName, "[0-9]", string.Empty);
+		// Digits, and the "_" between a fence's x and y, are stripped from the parent name to give
+		// the type, so "Shed12" becomes "Shed" and "WoodFence12_3" becomes "WoodFence".
+		string type = Regex.Replace(buildingParentName, "[0-9_]", string.Empty);
 		Vector2 v = Vector3.zero;
 		if (isSoil == false) {
 			// Non-soil buildings use the sibling MapObjects position, scaled and pivoted by the

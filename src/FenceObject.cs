@@ -44,8 +44,8 @@ public class FenceObject : MonoBehaviour {
 	}
 
 	private void SetFence(int neighbourCount, Vector2 cellOffset){
-		// Fences are found by base name plus x then y, the same form OnEnable gives its parent.
-		GameObject fence = GameObject.Find (initalName + cellOffset.x.ToString () + cellOffset.y.ToString ());
+		// Fences are found by base name plus x, "_" and y, the same form OnEnable gives its parent.
+		GameObject fence = GameObject.Find (initalName + cellOffset.x.ToString () + "_" + cellOffset.y.ToString ());
 		if (fence != null) {
 			// Neighbour order: 0 is +y, 1 is -y, 2 is +x, 3 is -x.
 			bool[] isNeighbours = new bool[4];
@@ -156,7 +156,7 @@ public class FenceObject : MonoBehaviour {
 			Vector3 worldPosition = transform.parent.FindChild("MapObjects").position * mapController.scaleValue;
 			Vector2 cell = mapController.GetWorldToTile ((Vector2)worldPosition);
 			int neighbourCount = 0;
-			transform.parent.name = initalName + cell.x.ToString () + cell.y.ToString ();
+			transform.parent.name = initalName + cell.x.ToString () + "_" + cell.y.ToString ();
 			// Records this fence's name at its tile so it can be found later.
 			mapController.buildingNames[mapController.GetWorldToTileOffset((Vector2)worldPosition)] = transform.parent.name;
 		

@@ -79,7 +79,15 @@ public class BuildTests
 		for(int i = 0; i < kinds.Length; i++){
 			BuildingPlacer.Instance().SpawnBuildingWithName(kinds[i], SceneMap.TileToWorld(i == 0 ? 16 : 5 * i, i == 0 ? 24 : 32) * 320, false);
 		}
+		// Two lone fences whose x and y run together alike, 1 23 and 12 3.
+		BuildingPlacer.Instance().SpawnBuildingWithName("WoodFence", SceneMap.TileToWorld(1, 23) * 320, false);
+		BuildingPlacer.Instance().SpawnBuildingWithName("WoodFence", SceneMap.TileToWorld(12, 3) * 320, false);
 		loop.Wait(1);
+		string[] pieces = { "Right", "Left", "Bottom", "Top", "Single", "Straight" };
+		foreach(FenceObject fence in Object.FindObjectsOfType<FenceObject>()){
+			Transform fenceMap = fence.transform.parent.Find("MapObjects");
+			Assert.Equal(new[] { "Single" }, pieces.Where(piece => fenceMap.Find(piece).gameObject.activeSelf));
+		}
 
 		const string pen = "Panel(Map)/Buildings/CowBuilding0/MapObjects/MapSprite";
 		loop.Hold(pen, 1.2f);
@@ -111,6 +119,7 @@ public class BuildTests
 		for(int i = 1; i < kinds.Length; i++){
 			Assert.Equal(GlobalConstants.GetTypeFromName(kinds[i]), Tile(5 * i, 32));
 		}
+		Assert.Equal(MapController.ObjectTypes.WoodFence, Tile(12, 3));
 		Farm.ClosePopups(loop);
 		Assert.All(site, i => Assert.Equal(MapController.ObjectTypes.BuildingConstruct, MapController.Instance().mapGrid[i]));
 		loop.Wait(30);
