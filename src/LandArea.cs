@@ -97,7 +97,7 @@ public class LandArea : MonoBehaviour
             for (int y = 0; y < landSizeY; y++)
             {
                 // Row-major index: row times mapWidth plus column.
-                int arrayPos = ((int)startLandTile.y+x) * (int)mapController.mapWidth + ((int)startLandTile.x+y); 
+                int arrayPos = ((int)startLandTile.y+y) * (int)mapController.mapWidth + ((int)startLandTile.x+x); 
 
                 
                 // Indexes outside the grid are skipped.
@@ -133,7 +133,7 @@ public class LandArea : MonoBehaviour
         {   
             for (int y = 0; y < landSizeY; y++)
             {
-                int arrayPos = ((int)startLandTile.y+x) * (int)mapController.mapWidth + ((int)startLandTile.x+y); 
+                int arrayPos = ((int)startLandTile.y+y) * (int)mapController.mapWidth + ((int)startLandTile.x+x); 
                 
                 // Only cells still marked LandRestricted are reset, so other contents are kept.
                 if (arrayPos >= 0 && arrayPos < mapMax && mapController.mapGrid[arrayPos] == MapController.ObjectTypes.LandRestricted)
@@ -157,7 +157,7 @@ public class LandArea : MonoBehaviour
         MapController mapController = MapController.Instance();
         float mapMax = mapController.mapWidth * mapController.mapHeight;
         int x = pos % (int)mapController.mapWidth;
-        int y = pos / (int)mapController.mapHeight;
+        int y = pos / (int)mapController.mapWidth;
         Vector2 currentPos = new Vector2(x, y);
 
         if (startLandTile.x <= currentPos.x && startLandTile.x + landSizeX > currentPos.x  && startLandTile.y <= currentPos.y && startLandTile.y + landSizeY > currentPos.y)
