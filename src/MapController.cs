@@ -407,7 +407,7 @@ public class MapController : MonoBehaviour
 		
 		// Only checks the flat index against the list size, so mapGrid and buildingNames are never
 		// read out of range.
-		if(mapOffset >= 0 && mapOffset < mapWidth * mapHeight){
+		if(mapOffset >= 0 && mapOffset < mapGrid.Count){
 			
 			currentTileTypeLabel.text =  mapGrid[mapOffset].ToString();
 			
@@ -434,8 +434,8 @@ public class MapController : MonoBehaviour
 		roundedX = (int)Mathf.Round(tempX);
 		roundedY = (int)Mathf.Round(tempY);
 						
-		// Checks each axis separately against the map size.
-		return ((roundedX >= 0 && roundedX < mapWidth) && (roundedY >= 0 && roundedY < mapHeight));
+		// Checks each axis separately against the map size in whole tiles, as Awake made the grid.
+		return ((roundedX >= 0 && roundedX < (int)mapWidth) && (roundedY >= 0 && roundedY < (int)mapHeight));
 	}
 	
 	/// <summary>
@@ -447,7 +447,7 @@ public class MapController : MonoBehaviour
 		roundedX = (int)aPosition.x;
 		roundedY = (int)aPosition.y;
 						
-		return ((roundedX >= 0 && roundedX < mapWidth) && (roundedY >= 0 && roundedY < mapHeight));
+		return ((roundedX >= 0 && roundedX < (int)mapWidth) && (roundedY >= 0 && roundedY < (int)mapHeight));
 	}
 	
 
