@@ -40,7 +40,7 @@ public class SceneryDestroy : DragButton
                     {
                         if (LevelUpSystem.Instance().ShowDiamondsBox(gemCost))
                         {
-                            DestroyBuilding(false);
+                            DestroyBuilding(true);
                             SaveSystem.Instance().SaveGame();
                         }
                         else
@@ -129,7 +129,8 @@ public class SceneryDestroy : DragButton
             }
         }
 
-        // With `loadingDestroy` the tiles are cleared without spending an item.
+        // With `loadingDestroy` (a load, or a clearing paid in gems) the tiles are cleared without
+        // spending an item.
         if (!loadingDestroy)
         {
             ObjectAmounts.Instance().RemoveObject(sceneryObjectType, 1);
