@@ -17,9 +17,10 @@ public class FenceObject : MonoBehaviour {
 	private MapController.ObjectTypes GetFenceType(int xOffset, int yOffset, Vector2 cellOffset){
 		float travelDistance = mapController.mapWidth * mapController.mapHeight;
 		// Row-major flat index. Example: width 20, cell (3,2), offset (1,0) gives 2*20+4 = 44. An
-		// index outside the grid reads as Netural.
+		// index outside the grid, or a column past either edge of the row, reads as Netural.
 		int placeInGrid = ((int)cellOffset.y + yOffset) * (int)mapController.mapWidth + ((int)cellOffset.x + xOffset);
-		if (placeInGrid >= 0 && placeInGrid < travelDistance) {
+		int column = (int)cellOffset.x + xOffset;
+		if (placeInGrid >= 0 && placeInGrid < travelDistance && column >= 0 && column < (int)mapController.mapWidth) {
 			return mapController.mapGrid [placeInGrid];
 		} else {
 			return MapController.ObjectTypes.Netural;
