@@ -103,7 +103,7 @@ public class MoveBuilding : MonoBehaviour
 						this.lastHoldTime = (double)Time.time;
 					}
 					bool isOnObject = false;
-					if (this.mapOffset < this.mapController.mapGrid.Count && this.mapOffset > 0)
+					if (this.mapOffset < this.mapController.mapGrid.Count && this.mapOffset >= 0)
 					{
 						isOnObject = (this.mapController.mapGrid[this.mapController.mapOffset] != MapController.ObjectTypes.Netural);
 					}
