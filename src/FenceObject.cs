@@ -17,9 +17,10 @@ public class FenceObject : MonoBehaviour {
 	private MapController.ObjectTypes GetFenceType(int xOffset, int yOffset, Vector2 cellOffset){
 		float travelDistance = mapController.mapWidth * mapController.mapHeight;
 		// Row-major flat index. Example: width 20, cell (3,2), offset (1,0) gives 2*20+4 = 44. An
-		// index outside the grid reads as Netural.
+		// index outside the grid, or a column past either edge of the row, reads as Netural.
 		int placeInGrid = ((int)cellOffset.y + yOffset) * (int)mapController.mapWidth + ((int)cellOffset.x + xOffset);
-		if (placeInGrid >= 0 && placeInGrid < travelDistance) {
+		int column = (int)cellOffset.x + xOffset;
+		if (placeInGrid >= 0 && placeInGrid < travelDistance && column >= 0 && column < (int)mapController.mapWidth) {
 			return mapController.mapGrid [placeInGrid];
 		} else {
 			return MapController.ObjectTypes.Netural;
@@ -44,8 +45,8 @@ public class FenceObject : MonoBehaviour {
 	}
 
 	private void SetFence(int neighbourCount, Vector2 cellOffset){
-		// Fences are found by base name plus x then y, the same form OnEnable gives its parent.
-		GameObject fence = GameObject.Find (initalName + cellOffset.x.ToString () + cellOffset.y.ToString ());
+		// Fences are found by base name plus x, "_" and y, the same form OnEnable gives its parent.
+		GameObject fence = GameObject.Find (initalName + cellOffset.x.ToString () + "_" + cellOffset.y.ToString ());
 		if (fence != null) {
 			// Neighbour order: 0 is +y, 1 is -y, 2 is +x, 3 is -x.
 			bool[] isNeighbours = new bool[4];
@@ -156,7 +157,7 @@ public class FenceObject : MonoBehaviour {
 			Vector3 worldPosition = transform.parent.FindChild("MapObjects").position * mapController.scaleValue;
 			Vector2 cell = mapController.GetWorldToTile ((Vector2)worldPosition);
 			int neighbourCount = 0;
-			transform.parent.name = initalName + cell.x.ToString () + cell.y.ToString ();
+			transform.parent.name = initalName + cell.x.ToString () + "_" + cell.y.ToString ();
 			// Records this fence's name at its tile so it can be found later.
 			mapController.buildingNames[mapController.GetWorldToTileOffset((Vector2)worldPosition)] = transform.parent.name;
 		
