@@ -3,6 +3,7 @@ using System.Xml;
 using System.Text.RegularExpressions;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Holds the placed buildings of each kind so they can be saved. SaveObject writes them all under
@@ -221,7 +222,7 @@ public class BuildingSave : MonoBehaviour {
 									currentBuilding.buildSprites[currentBuilding.currentQueueID].SetSprite(xmlInfo[0]);
 									
 									currentBuilding.queueObjectsUsed[currentBuilding.currentQueueID] = true;
-									currentBuilding.queueTimes[currentBuilding.currentQueueID] = float.Parse(xmlInfo[1]);
+									currentBuilding.queueTimes[currentBuilding.currentQueueID] = float.Parse(xmlInfo[1], CultureInfo.InvariantCulture);
 									currentBuilding.objectTypes[currentBuilding.currentQueueID] = (MapController.ObjectTypes)(int.Parse(xmlInfo[2]));
 									currentBuilding.buttonTypeID[currentBuilding.currentQueueID] = int.Parse(xmlInfo[3]);
 									currentBuilding.currentQueueID++;
@@ -229,8 +230,8 @@ public class BuildingSave : MonoBehaviour {
 									// Only the first queued item restores the running queue timer.
 									// The timer values saved with later items are not used.
 									if (currentBuilding.currentQueueID == 1) {
-										currentBuilding.queueTimer.lastTime = float.Parse(xmlInfo[4]);
-										currentBuilding.queueTimer.maxTime = float.Parse(xmlInfo[1]);
+										currentBuilding.queueTimer.lastTime = float.Parse(xmlInfo[4], CultureInfo.InvariantCulture);
+										currentBuilding.queueTimer.maxTime = float.Parse(xmlInfo[1], CultureInfo.InvariantCulture);
 										currentBuilding.queueTimer.isFinished = false;
 										currentBuilding.queueTimer.Update();
 									}
@@ -400,12 +401,12 @@ public class BuildingSave : MonoBehaviour {
 				string dataString = string.Empty;
 				XmlElement queueElement = xmlDoc.CreateElement("qI");
 				dataString += buildingQueues[i].buildSprites[j].CurrentSprite.name+",";
-				dataString += buildingQueues[i].queueTimes[j]+",";
+				dataString += buildingQueues[i].queueTimes[j].ToString(CultureInfo.InvariantCulture)+",";
 				dataString += ((int)buildingQueues[i].objectTypes[j])+",";
 				dataString += buildingQueues[i].buttonTypeID[j]+",";
 				// Every item records the same queue timer value. On load, only the first item's
 				// value is used.
-				dataString += ((float)buildingQueues[i].queueTimer.GetNewLastTime());
+				dataString += ((float)buildingQueues[i].queueTimer.GetNewLastTime()).ToString(CultureInfo.InvariantCulture);
 				queueElement.InnerText = dataString;
 				building.AppendChild(queueElement);
 			}

@@ -1,3 +1,6 @@
+using System.Globalization;
+using System.IO;
+using System.Xml;
 using UnityEngine;
 using UnityStandIn;
 using Xunit;
@@ -64,17 +67,28 @@ public class ProductionTests
 		Assert.Equal(2, amounts.GetObject(Bread));
 		Assert.Equal(xp + 4, levels.GetCurrentTotalXP());
 		Assert.Equal(2, AchivementManager.Instance().achivementLists[2].currentAchivements.Find(a => a.objectType == Bread).objectsCollected);
-		loop.Quit();
 
-		Farm.Away(folder, 70);
-		loop = Farm.Start(folder);
-		loop.Wait(1);
-		Farm.ClosePopups(loop);
-		Assert.Equal("1", Farm.Text(Finished + "/AmountLabel"));
-		Open(loop);
-		Assert.NotNull(GameObject.Find(Menu + "Slot2"));
-		Assert.Equal(3, ObjectAmounts.Instance().GetObject(Bread));
-		Farm.NoExceptions();
+		// Under a decimal comma the queued bread's five fields stay five, and load back.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try{
+			loop.Quit();
+			XmlDocument save = new XmlDocument();
+			save.LoadXml(File.ReadAllText(Path.Combine(folder, "save.xml")));
+			Assert.Equal(5, save.GetElementsByTagName("qI")[0].InnerText.Split(',').Length);
+
+			Farm.Away(folder, 70);
+			loop = Farm.Start(folder);
+			loop.Wait(1);
+			Farm.ClosePopups(loop);
+			Assert.Equal("1", Farm.Text(Finished + "/AmountLabel"));
+			Open(loop);
+			Assert.NotNull(GameObject.Find(Menu + "Slot2"));
+			Assert.Equal(3, ObjectAmounts.Instance().GetObject(Bread));
+			Farm.NoExceptions();
+		}finally{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]
