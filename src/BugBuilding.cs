@@ -326,14 +326,13 @@ public class BugBuilding : MonoBehaviour {
 		int rewardType = objectValues.GetBugRewardTypes (currentResearchBugID) [bugLevel [currentResearchBugID]];
 		int rewardAmount =  objectValues.GetBugRewardAmounts (currentResearchBugID) [bugLevel [currentResearchBugID]];
 
+		// Codes 0 and 1 pay coins or gems, codes 81 and 2 gems or coins with a sound; any other
+		// code is added as an object of that type.
 		if (rewardType == 0) {
 			levelUpSystem.addCoin (rewardAmount);
 		} else if (rewardType == 1) {
 			levelUpSystem.addDiamond (rewardAmount);
-		}
-		// Codes 81 and 2 pay gems or coins with a sound; any other code is added as an object of
-		// that type.
-		if (rewardType == 81) {
+		} else if (rewardType == 81) {
 			LevelUpSystem.Instance ().addDiamond (rewardAmount);
 			SoundManager.Instance.PlayOnShotClip(SoundManager.SoundClips.GEM_REWARD);
 		} else if (rewardType == 2) {

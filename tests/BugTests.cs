@@ -43,6 +43,17 @@ public class BugTests
 		loop.Tap(lab + "Menu/ClaimReward/CollectButton");
 		Assert.Equal(coins + 50, levels.coinsAmount);
 		Assert.Equal("Research Level 2", Farm.Text(lab + "Menu/StartResearch/StartButton/Label"));
+		// The bee's next research, its 2 gems coded 1, pays them once and no object besides.
+		ObjectValues.Instance().GetBugRewardTypes(0)[1] = 1;
+		int objects = amounts.GetObject(MapController.ObjectTypes.Netural);
+		amounts.AddObject(MapController.ObjectTypes.Bee, 2, false);
+		loop.Tap(lab + "Menu/StartResearch/StartButton");
+		loop.Tap(lab + "Menu/Timer/SpeedupButton");
+		loop.Wait(1);
+		int gems = levels.diamondsAmount;
+		loop.Tap(lab + "Menu/ClaimReward/CollectButton");
+		Assert.Equal(gems + 2, levels.diamondsAmount);
+		Assert.Equal(objects, amounts.GetObject(MapController.ObjectTypes.Netural));
 		loop.Tap(lab + "Menu/BugList/Content/Butterfly");
 		loop.Tap(lab + "Menu/StartResearch/StartButton");
 		loop.Wait(5);
