@@ -503,8 +503,8 @@ public class BugBuilding : MonoBehaviour {
 			timerObject.SetActive (true);
 			unlockLabels [currentResearchBugID].text = "Researching..";
 			currentLevelLabel.text = "Current Level " + bugLevel[currentResearchBugID].ToString ();
-			unlockLabels [selectedBug].text = "Researching";
-			unlockLabels [selectedBug].color = Color.blue;
+			unlockLabels [currentResearchBugID].text = "Researching";
+			unlockLabels [currentResearchBugID].color = Color.blue;
 		} else if (currentResearchState == ResearchState.ClaimReward) {
 			claimRewardObject.SetActive (true);
 			unlockLabels [currentResearchBugID].text = "Collect..";
