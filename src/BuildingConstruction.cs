@@ -107,9 +107,9 @@ public class BuildingConstruction : MonoBehaviour
 	}
 
     /// <summary>
-    /// Applies time that passed elsewhere. Each full frame consumes animationFrameTime, and the
-    /// leftover moves lastTime back. With 60 s frames and 150 s elapsed, two frames advance and
-    /// lastTime moves back 30 s.
+    /// Applies time that passed elsewhere. Each finished frame consumes what was left of it, and
+    /// the leftover moves lastTime back. With 60 s frames, 20 s into the current one and 150 s
+    /// elapsed, two frames advance (40 s and 60 s) and lastTime moves back 50 s.
     /// </summary>
     public void ChangeTime(double secondDifference)
     {
@@ -120,8 +120,8 @@ public class BuildingConstruction : MonoBehaviour
             if((Time.time - lastTime) + tempValue >= animationFrameTime)
             {
 				animationID++;
-                lastTime = Time.time;
 				tempValue -= (animationFrameTime - (Time.time - lastTime));
+                lastTime = Time.time;
 
                 if(animationID > animationFrameCount - 1)
                 {

@@ -113,6 +113,18 @@ public class BuildTests
 		loop.Wait(30);
 		Assert.Equal(MapController.ObjectTypes.Soil, MapController.Instance().mapGrid[site[0]]);
 		Assert.Equal(2, MapController.Instance().mapGrid.Count(type => type == MapController.ObjectTypes.Soil));
+
+		// A bakery site (20 s a frame) 6 s in and 20 s away: the first frame takes 14, the next 6.
+		loop.Tap("Panel(Hud)/Buttons/BuildButton");
+		loop.Tap(list + "0/Content/BakeryShop");
+		loop.Drag("Panel(Map)/CreateBuilding/BuildingImage", "Panel(Map)/Waypoints/RoadEast");
+		loop.Tap(ok);
+		loop.Wait(6.5f);
+		loop.Quit();
+		Farm.Away(folder, 20);
+		loop = Farm.Start(folder);
+		loop.Wait(1);
+		Assert.Contains(Farm.Text("Panel(Map)/Buildings/BuildingConstruction(Clone)/MapObjects/TimeRemaining"), new[] { "32s", "33s" });
 		Farm.NoExceptions();
 	}
 }
