@@ -107,8 +107,9 @@ public class ShopBuilding : MonoBehaviour
 
 						if(LevelUpSystem.Instance().ShowDiamondsBox(GlobalConstants.removeGemCost))
 						{
-							// SetObject acts on currentSelectedButton, which was set to this slot
-							// above.
+							// SetObject acts on currentSelectedButton: this slot again, as another
+							// slot may have been clicked while the box was up.
+							currentSelectedButton = buttonID;
 							SetObject(0,0,MapController.ObjectTypes.Netural);
 							isWaitingForResponse = false;
 						}

@@ -66,6 +66,14 @@ public class ShopTests
 		Assert.NotNull(GameObject.Find(Front + "Slot2/Empty"));
 		Assert.NotNull(GameObject.Find(Front + "Slot3/Locked"));
 		Assert.Equal(4, SaveSystem.Instance().characters.FindAll(c => c.gameObject.activeSelf).Count);
+
+		// Another slot tapped while the removal box is up: Yes clears the slot it asked about.
+		LevelUpSystem.Instance().addDiamond(GlobalConstants.removeGemCost);
+		loop.Tap(Front + "Slot0");
+		Assert.Equal("Remove Item?", AVMsgBox.Current.title);
+		loop.Tap(Front + "Slot1");
+		loop.Answer(true);
+		Assert.NotNull(GameObject.Find(Front + "Slot0/Empty"));
 		Farm.NoExceptions();
 	}
 }
