@@ -42,6 +42,13 @@ public class CropProgress : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
     {
+        // With no crop found on enable the panel has nothing to show, so it hides.
+        if (cropComponent == null)
+        {
+            gameObject.SetActive(false);
+            return;
+        }
+
         // Seconds left, rounded, e.g. 60 - 22.4 gives 38.
         float remainingTime = Mathf.Round((float)cropComponent.timer.maxTime - (float)cropComponent.timer.timePassed);
 
@@ -71,7 +78,7 @@ public class CropProgress : MonoBehaviour
         mapController = MapController.Instance();
         mapController.isInGrid();
         GameObject soilTile = GameObject.Find("Soil" + mapController.roundedX.ToString() + "_" + mapController.roundedY.ToString());
-        GameObject cropTile = soilTile.transform.FindChild("SoilBuilding").gameObject;
+        GameObject cropTile = soilTile != null ? soilTile.transform.FindChild("SoilBuilding").gameObject : null;
         
         
         // Displays some details if not found
@@ -81,7 +88,7 @@ public class CropProgress : MonoBehaviour
             Debug.Log("Not Found CropTime: " + mapController.mapOffset);
         }
 
-        cropComponent = cropTile.GetComponent<Crop>();
+        cropComponent = cropTile != null ? cropTile.GetComponent<Crop>() : null;
 
     }
 }
