@@ -182,12 +182,12 @@ public class ObjectTimeUpdater : MonoBehaviour
 		}
 
 		// Example: with 3000 seconds and secondsPerPurchase 600 this gives 5. At level 6 it is
-		// multiplied by ceil(4/2)=2, giving 10. Below level 4 it is zero.
+		// multiplied by ceil(4/2)=2, giving 10. Below level 4, or with no characters, it is zero.
 		int buyAmountTotal = Mathf.RoundToInt((float)(timeDifferenceSec/GlobalConstants.secondsPerPurchase));
 
 		buyAmountTotal = buyAmountTotal*Mathf.CeilToInt((LevelUpSystem.Instance().currentLevel-2f)/2f);
 
-		if(LevelUpSystem.Instance().currentLevel < 4)
+		if(LevelUpSystem.Instance().currentLevel < 4 || characters.Length == 0)
 		{
 			buyAmountTotal = 0;
         }
