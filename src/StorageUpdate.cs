@@ -21,6 +21,9 @@ public class StorageUpdate : MonoBehaviour
 	{
 		// Casting the index to ObjectTypes assumes the enum values run contiguously from 0.
 		int totalObjects = System.Enum.GetValues(typeof(MapController.ObjectTypes)).Length;
+		// Entries set on the component are replaced, not added to.
+		objectTypes.Clear();
+		objectSpriteName.Clear();
 		
 		for(int i = 0; i < totalObjects; i++)
 		{
