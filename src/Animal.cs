@@ -374,7 +374,6 @@ public class Animal : MonoBehaviour {
 			
 			//Update GUI
 			SetState(AnimalStates.Eating);
-			BrushNotification();
 			if(doesAnimalAnimate) {
 				cowMenu.Play("Feed");
 				cowMap.Play("Feed");
@@ -398,6 +397,8 @@ public class Animal : MonoBehaviour {
 				eatingTime 		= GlobalConstants.animalRiggedEatingTime;
 				brushTime 		= GlobalConstants.animalRiggedBrushTime;
 			}
+			// After the times are set, so the notification comes when this eating ends.
+			BrushNotification();
 			PlayAnimalSound(animalState);
 			// Saves after every transition, so a restart resumes in the new state.
 			SaveSystem.Instance().SaveGame();
