@@ -115,7 +115,7 @@ public class BuildingSave : MonoBehaviour {
 					} else if (c1.Name == "bAni") {
 						// Animal data is ignored when no building was spawned for this node.
 						if (buildingObject != null) {
-							string[] xmlInfo = c1.InnerText.Split(","[0]);
+							string[] xmlInfo = c1.InnerText.Split(new char[] {','}, 4);
 							Animal currentBuilding = buildingObject.transform.FindChild("Animal").GetComponent<Animal>();
 							currentBuilding.animalState = (Animal.AnimalStates)(int.Parse(xmlInfo[0]));
 							currentBuilding.foodAmount = int.Parse(xmlInfo[1]);
@@ -128,7 +128,8 @@ public class BuildingSave : MonoBehaviour {
 							}
 							currentBuilding.LoadAnimal();
 							currentBuilding.SetState((Animal.AnimalStates)(int.Parse(xmlInfo[0])));
-							// Field 3 is the animal's name, written last by SaveAnimalBuildings.
+							// Field 3 is the animal's name, written last by SaveAnimalBuildings;
+							// the split stops there, so a comma in the name stays in it.
 							currentBuilding.animalNameInput.GetComponent<tk2dUITextInput>().emptyDisplayText = xmlInfo[3];
 							currentBuilding.animalNameInput.GetComponent<tk2dUITextInput>().inputLabel.text = xmlInfo[3];
 						}
