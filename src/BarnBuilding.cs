@@ -31,6 +31,11 @@ public class BarnBuilding : MonoBehaviour {
 		totalLimit = ObjectValues.Instance().GetBarnUpgradeLimit(currentLevel);
 		levelCost = ObjectValues.Instance().GetBarnUpgradeAmount(currentLevel);
 		UpdateLabels();
+		// At the last limit the upgrade stays hidden, as after the upgrade that reached it.
+		if(totalLimit == ObjectValues.Instance().GetBarnUpgradeLimit(currentLevel+1))
+		{
+			upgradeLabel.transform.parent.gameObject.SetActive(false);
+		}
 	}
 
 	public bool canAddProduce(int produceAmount)

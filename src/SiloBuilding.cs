@@ -41,6 +41,12 @@ public class SiloBuilding : MonoBehaviour
         levelCost = ObjectValues.Instance().GetSiloUpgradeAmount(currentLevel);
 
         UpdateLabels();
+
+        // At the last limit the upgrade stays hidden, as after the upgrade that reached it.
+        if (totalLimit == ObjectValues.Instance().GetSiloUpgradeLimit(currentLevel + 1))
+        {
+            upgradeLabel.transform.parent.gameObject.SetActive(false);
+        }
 	}
 
     public bool canAddCrop(int cropAmount)
