@@ -141,6 +141,7 @@ public class ChestManager : MonoBehaviour
 			if(difference.TotalSeconds > 0){
 				PlayerPrefs.DeleteKey(CHESTS_OPENED);
 				PlayerPrefs.DeleteKey(INTERVAL_KEY);
+				intervalTime = 0;
 				chestsOpened = -1;
 				if(intervalChests != null) {
 					for(int i = 0; i < intervalChests.Count; i++) {
@@ -286,11 +287,11 @@ public class ChestManager : MonoBehaviour
 
 	public float getDailyChestOpenTime() {
 		if(!dailyChest.isOpened) {
-			if(intervalTime >= dailyChest.timeInterval) {
+			if(dailyTime >= dailyChest.timeInterval) {
 				return 0;
 			}
 			else {
-				return dailyChest.timeInterval - intervalTime;
+				return dailyChest.timeInterval - dailyTime;
 			}
 		}
 		return 0;
