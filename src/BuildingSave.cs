@@ -3,6 +3,7 @@ using System.Xml;
 using System.Text.RegularExpressions;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Holds the placed buildings of each kind so they can be saved. SaveObject writes them all under
@@ -114,7 +115,7 @@ public class BuildingSave : MonoBehaviour {
 					} else if (c1.Name == "bAni") {
 						// Animal data is ignored when no building was spawned for this node.
 						if (buildingObject != null) {
-							string[] xmlInfo = c1.InnerText.Split(","[0]);
+							string[] xmlInfo = c1.InnerText.Split(new char[] {','}, 4);
 							Animal currentBuilding = buildingObject.transform.FindChild("Animal").GetComponent<Animal>();
 							currentBuilding.animalState = (Animal.AnimalStates)(int.Parse(xmlInfo[0]));
 							currentBuilding.foodAmount = int.Parse(xmlInfo[1]);
@@ -127,7 +128,8 @@ public class BuildingSave : MonoBehaviour {
 							}
 							currentBuilding.LoadAnimal();
 							currentBuilding.SetState((Animal.AnimalStates)(int.Parse(xmlInfo[0])));
-							// Field 3 is the animal's name, written last by SaveAnimalBuildings.
+							// Field 3 is the animal's name, written last by SaveAnimalBuildings;
+							// the split stops there, so a comma in the name stays in it.
 							currentBuilding.animalNameInput.GetComponent<tk2dUITextInput>().emptyDisplayText = xmlInfo[3];
 							currentBuilding.animalNameInput.GetComponent<tk2dUITextInput>().inputLabel.text = xmlInfo[3];
 						}
@@ -221,7 +223,7 @@ public class BuildingSave : MonoBehaviour {
 									currentBuilding.buildSprites[currentBuilding.currentQueueID].SetSprite(xmlInfo[0]);
 									
 									currentBuilding.queueObjectsUsed[currentBuilding.currentQueueID] = true;
-									currentBuilding.queueTimes[currentBuilding.currentQueueID] = float.Parse(xmlInfo[1]);
+									currentBuilding.queueTimes[currentBuilding.currentQueueID] = float.Parse(xmlInfo[1], CultureInfo.InvariantCulture);
 									currentBuilding.objectTypes[currentBuilding.currentQueueID] = (MapController.ObjectTypes)(int.Parse(xmlInfo[2]));
 									currentBuilding.buttonTypeID[currentBuilding.currentQueueID] = int.Parse(xmlInfo[3]);
 									currentBuilding.currentQueueID++;
@@ -229,8 +231,8 @@ public class BuildingSave : MonoBehaviour {
 									// Only the first queued item restores the running queue timer.
 									// The timer values saved with later items are not used.
 									if (currentBuilding.currentQueueID == 1) {
-										currentBuilding.queueTimer.lastTime = float.Parse(xmlInfo[4]);
-										currentBuilding.queueTimer.maxTime = float.Parse(xmlInfo[1]);
+										currentBuilding.queueTimer.lastTime = float.Parse(xmlInfo[4], CultureInfo.InvariantCulture);
+										currentBuilding.queueTimer.maxTime = float.Parse(xmlInfo[1], CultureInfo.InvariantCulture);
 										currentBuilding.queueTimer.isFinished = false;
 										currentBuilding.queueTimer.Update();
 									}
@@ -401,12 +403,12 @@ public class BuildingSave : MonoBehaviour {
 				string dataString = string.Empty;
 				XmlElement queueElement = xmlDoc.CreateElement("qI");
 				dataString += buildingQueues[i].buildSprites[j].CurrentSprite.name+",";
-				dataString += buildingQueues[i].queueTimes[j]+",";
+				dataString += buildingQueues[i].queueTimes[j].ToString(CultureInfo.InvariantCulture)+",";
 				dataString += ((int)buildingQueues[i].objectTypes[j])+",";
 				dataString += buildingQueues[i].buttonTypeID[j]+",";
 				// Every item records the same queue timer value. On load, only the first item's
 				// value is used.
-				dataString += ((float)buildingQueues[i].queueTimer.GetNewLastTime());
+				dataString += ((float)buildingQueues[i].queueTimer.GetNewLastTime()).ToString(CultureInfo.InvariantCulture);
 				queueElement.InnerText = dataString;
 				building.AppendChild(queueElement);
 			}
