@@ -18,8 +18,8 @@ public class FenceObject : MonoBehaviour {
 		float travelDistance = mapController.mapWidth * mapController.mapHeight;
 		// Row-major flat index. Example: width 20, cell (3,2), offset (1,0) gives 2*20+4 = 44. An
 		// index outside the grid, or a column past either edge of the row, reads as Netural.
-		int placeInGrid = ((int)cellOffset.y + yOffset) * (int)mapController.mapWidth + ((int)cellOffset.x + xOffset);
 		int column = (int)cellOffset.x + xOffset;
+		int placeInGrid = ((int)cellOffset.y + yOffset) * (int)mapController.mapWidth + column;
 		if (placeInGrid >= 0 && placeInGrid < travelDistance && column >= 0 && column < (int)mapController.mapWidth) {
 			return mapController.mapGrid [placeInGrid];
 		} else {
