@@ -127,7 +127,7 @@ public class AchivementList : MonoBehaviour
 	/// <summary>
 	/// Adds every achievement unlocked at the player's level that is not listed yet. achivementID
 	/// equals the index in allAchivements, so comparing it with i finds entries already present.
-	/// newAchivement true means already listed.
+	/// isListed true means already listed.
 	/// </summary>
 	public void UpdateAchivements()
 	{		
@@ -135,15 +135,15 @@ public class AchivementList : MonoBehaviour
 		{
 			if(LevelUpSystem.Instance().currentLevel >= allAchivements[i].levelUnlock)
 			{
-				bool newAchivement = false;
+				bool isListed = false;
 				for(int j = 0; j < currentAchivements.Count;j++)
 				{
 					if(i == currentAchivements[j].achivementID)
 					{
-						newAchivement = true;
+						isListed = true;
 					}
 				}
-				if(!newAchivement)
+				if(!isListed)
 				{
 					currentAchivements.Add(allAchivements[i]);
 					SpawnAchivement(i,currentAchivements.Count -1);
