@@ -240,17 +240,17 @@ public class AchivementManager : MonoBehaviour {
 	/// </summary>
 	public void AddObjectToList(MapController.ObjectTypes objectType,AchivementTypes listID,int typeAmount)
 	{	
-		bool hasViewedMenu = false;
+		bool hasMatch = false;
 		for(int i = 0; i <  achivementLists[(int)listID].currentAchivements.Count;i++)
 		{
 			Achivement currentAchivement = achivementLists[(int)listID].currentAchivements[i];
 			if(objectType == currentAchivement.objectType)
 			{
-				hasViewedMenu = true;
+				hasMatch = true;
 				currentAchivement.objectsCollected += typeAmount;
 			}
 		}
-		if(hasViewedMenu) {
+		if(hasMatch) {
 			OpenMenu();
 		}
 	}
