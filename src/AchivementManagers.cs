@@ -265,8 +265,8 @@ public class AchivementManager : MonoBehaviour {
 			XmlNodeList Objects= xmlDoc.GetElementsByTagName("aM" + i.ToString());
 			foreach (XmlNode aMNode in Objects)
 			{
-				XmlNodeList NodeTeam = aMNode.ChildNodes;
-				foreach (XmlNode node in NodeTeam)  
+				XmlNodeList childNodes = aMNode.ChildNodes;
+				foreach (XmlNode node in childNodes)  
 				{
 					if(node.Name == "aMA")
 					{
