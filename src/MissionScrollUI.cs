@@ -89,19 +89,19 @@ public class MissionScrollUI : MonoBehaviour
 			{
 				SubMission subMission = newMission.subMissions[i];
 				// objectTypeGraphic only chooses the icon. The gem cost uses objectType.
-				if(ObjectValues.Instance().GetObjectGroup((MapController.ObjectTypes)subMission.objectTypeGraphic) == ObjectValues.ObjectGroupType.Building)
+				if(ObjectValues.Instance().GetObjectGroup(subMission.objectTypeGraphic) == ObjectValues.ObjectGroupType.Building)
 				{
 					if(subMission.objectTypeGraphic == MapController.ObjectTypes.Soil)
 					{
 						objectivesUI[i].collectObject.Collection = soilCollection;
 						// Soil uses its own collection and a fixed offset inside the slot.
 						objectivesUI[i].collectObject.transform.localPosition = new Vector3(-0.16f,0.0023f,-0.041f);
-						objectivesUI[i].collectObject.SetSprite(ObjectValues.Instance().GetSpriteName((MapController.ObjectTypes)subMission.objectTypeGraphic));
+						objectivesUI[i].collectObject.SetSprite(ObjectValues.Instance().GetSpriteName(subMission.objectTypeGraphic));
 					}
 					else if(GlobalConstants.IsDecoration (subMission.objectTypeGraphic))
 					{
 						objectivesUI[i].collectObject.Collection = backdropCollection;
-						objectivesUI[i].collectObject.SetSprite(ObjectValues.Instance().GetSpriteName((MapController.ObjectTypes)subMission.objectTypeGraphic));
+						objectivesUI[i].collectObject.SetSprite(ObjectValues.Instance().GetSpriteName(subMission.objectTypeGraphic));
 					}
 					else if(subMission.objectTypeGraphic == MapController.ObjectTypes.CowHouse || 
 						subMission.objectTypeGraphic == MapController.ObjectTypes.PigHouse || 
@@ -134,21 +134,21 @@ public class MissionScrollUI : MonoBehaviour
 					else
 					{
 						objectivesUI[i].collectObject.Collection = buildingCollection;
-						objectivesUI[i].collectObject.SetSprite(ObjectValues.Instance().GetSpriteName((MapController.ObjectTypes)subMission.objectTypeGraphic));
+						objectivesUI[i].collectObject.SetSprite(ObjectValues.Instance().GetSpriteName(subMission.objectTypeGraphic));
 					}
 					
 					//Set Objective Size
-					float newScale = GlobalConstants.GetBuildingIconScale((MapController.ObjectTypes)subMission.objectTypeGraphic);
+					float newScale = GlobalConstants.GetBuildingIconScale(subMission.objectTypeGraphic);
 					objectivesUI[i].collectObject.transform.localScale = new Vector3(newScale,newScale,newScale);
 				}
-				else if(ObjectValues.Instance().GetObjectGroup((MapController.ObjectTypes)subMission.objectTypeGraphic) == ObjectValues.ObjectGroupType.Produce || 
-					ObjectValues.Instance().GetObjectGroup((MapController.ObjectTypes)subMission.objectTypeGraphic) == ObjectValues.ObjectGroupType.Crop)
+				else if(ObjectValues.Instance().GetObjectGroup(subMission.objectTypeGraphic) == ObjectValues.ObjectGroupType.Produce || 
+					ObjectValues.Instance().GetObjectGroup(subMission.objectTypeGraphic) == ObjectValues.ObjectGroupType.Crop)
 				{
 					objectivesUI[i].collectObject.Collection = produceCollection;
-					objectivesUI[i].collectObject.SetSprite(ObjectValues.Instance().GetSpriteName((MapController.ObjectTypes)subMission.objectTypeGraphic));
+					objectivesUI[i].collectObject.SetSprite(ObjectValues.Instance().GetSpriteName(subMission.objectTypeGraphic));
 					objectivesUI[i].collectObject.transform.localScale = Vector3.one;
 				}
-				else if(ObjectValues.Instance().GetObjectGroup((MapController.ObjectTypes)subMission.objectTypeGraphic) == ObjectValues.ObjectGroupType.Neutral)
+				else if(ObjectValues.Instance().GetObjectGroup(subMission.objectTypeGraphic) == ObjectValues.ObjectGroupType.Neutral)
 				{
 					// In the Neutral group only these insects get a sprite. Other neutral types
 					// keep whatever the slot already shows.
@@ -159,7 +159,7 @@ public class MissionScrollUI : MonoBehaviour
 						subMission.objectTypeGraphic == MapController.ObjectTypes.Spider)
 					{
 						objectivesUI[i].collectObject.Collection = animalCollection;
-						objectivesUI[i].collectObject.SetSprite(ObjectValues.Instance().GetSpriteName((MapController.ObjectTypes)subMission.objectTypeGraphic));
+						objectivesUI[i].collectObject.SetSprite(ObjectValues.Instance().GetSpriteName(subMission.objectTypeGraphic));
 					}
 				}
 			}
