@@ -202,13 +202,13 @@ public class MissionManager : MonoBehaviour {
 	void NextMission()
 	{
 
-		int missionsCompleted = 0;
+		int incompleteMissions = 0;
 		for(int nextMission = 0; nextMission < allMissions.Count; nextMission++)
 		{
 			int allID = nextMission;
 			if(!allMissions[allID].hasCompletedMission && !allMissions[allID].isLooping)
 			{
-				missionsCompleted ++;
+				incompleteMissions ++;
 				int unlockCriteria = allMissions[allID].missionRequirement;
 
 				//Mission unlocks at requirement level
