@@ -72,14 +72,14 @@ public class MissionSheetLoader : MonoBehaviour
 							
 							// Each mission gets its own copy, so progress is never shared through
 							// the template.
-							SubMission newMission = new SubMission();
-							newMission.missionDescription = subMissions[subMissionID].missionDescription;
-							newMission.subMissionType = subMissions[subMissionID].subMissionType;
-							newMission.amountValueMax = subMissions[subMissionID].amountValueMax;
-							newMission.objectType = subMissions[subMissionID].objectType;
-							newMission.objectTypeGraphic = subMissions[subMissionID].objectTypeGraphic;
+							SubMission newSubMission = new SubMission();
+							newSubMission.missionDescription = subMissions[subMissionID].missionDescription;
+							newSubMission.subMissionType = subMissions[subMissionID].subMissionType;
+							newSubMission.amountValueMax = subMissions[subMissionID].amountValueMax;
+							newSubMission.objectType = subMissions[subMissionID].objectType;
+							newSubMission.objectTypeGraphic = subMissions[subMissionID].objectTypeGraphic;
 							
-							m.subMissions.Add (newMission);
+							m.subMissions.Add (newSubMission);
 						}
 					}
 					else
