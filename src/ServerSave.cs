@@ -52,15 +52,15 @@ public class ServerSave : MonoBehaviour
         if (FacebookManager.Instance().IsLoggedIn() && !isWaiting)
         {
             isWaiting = true;
-            JSONNode createUser = new JSONClass();
-            createUser["_function"] = "user/save";
-            createUser["fId"] = FacebookManager.Instance().GetFacebookID();
-            createUser["fA"] = FacebookManager.Instance().AccessToken();
-            createUser["d"] = saveData;
-            createUser["s"] = LevelUpSystem.Instance().GetCurrentTotalXP().ToString();
+            JSONNode saveUser = new JSONClass();
+            saveUser["_function"] = "user/save";
+            saveUser["fId"] = FacebookManager.Instance().GetFacebookID();
+            saveUser["fA"] = FacebookManager.Instance().AccessToken();
+            saveUser["d"] = saveData;
+            saveUser["s"] = LevelUpSystem.Instance().GetCurrentTotalXP().ToString();
             JSONNode functionContainer = new JSONArray();
             // In SimpleJSON, index -1 on an array appends the item.
-            functionContainer[-1] = createUser;
+            functionContainer[-1] = saveUser;
             WWWForm saveForm = new WWWForm();
             saveForm.AddField("jsonData", functionContainer.ToString());
 
