@@ -204,9 +204,9 @@ public class ServerLoadMenu : MonoBehaviour {
 		// Hide when the server copy has no level or all four values match the local ones.
 		// Otherwise close other menus so this prompt stands alone.
 		bool noLevelLoaded = level == 0;
-        bool sameLevel = level == LevelUpSystem.Instance().currentLevel && coinAmt == LevelUpSystem.Instance().coinsAmount && gemAmt == LevelUpSystem.Instance().diamondsAmount && LevelUpSystem.Instance().GetCurrentTotalXP() == currentXP;
+        bool sameValues = level == LevelUpSystem.Instance().currentLevel && coinAmt == LevelUpSystem.Instance().coinsAmount && gemAmt == LevelUpSystem.Instance().diamondsAmount && LevelUpSystem.Instance().GetCurrentTotalXP() == currentXP;
 
-        if (noLevelLoaded || sameLevel)
+        if (noLevelLoaded || sameValues)
         {
             gameObject.SetActive(false);
         } else {
