@@ -596,7 +596,7 @@ public class TutorialManager : MonoBehaviour {
     {
         try
         {
-            XmlElement tutorialManager = xmlDoc.DocumentElement;
+            XmlElement root = xmlDoc.DocumentElement;
 
             XmlElement tutorialManagerNode = xmlDoc.CreateElement("tM");
 
@@ -615,7 +615,7 @@ public class TutorialManager : MonoBehaviour {
             finishedTutorial.InnerText = tutorialManagerCompenent;
 
             tutorialManagerNode.AppendChild(finishedTutorial);
-            tutorialManager.AppendChild(tutorialManagerNode);
+            root.AppendChild(tutorialManagerNode);
         }
         catch
         {
