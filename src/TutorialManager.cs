@@ -379,17 +379,17 @@ public class TutorialManager : MonoBehaviour {
     /// </summary>
     public bool isMenuIsOpen()
     {
-        int tutorialStyID = currentTutorialStage;
+        int tutorialStageID = currentTutorialStage;
 
-        if (!isFinishedTutorial && tutorailStages[tutorialStyID].objectives.Count > 0)
+        if (!isFinishedTutorial && tutorailStages[tutorialStageID].objectives.Count > 0)
         {
-            for (int i = 0; i < tutorailStages[tutorialStyID].objectives.Count; i++)
+            for (int i = 0; i < tutorailStages[tutorialStageID].objectives.Count; i++)
             {
-                TutorialObjective objective = tutorailStages[tutorialStyID].objectives[i];
+                TutorialObjective objective = tutorailStages[tutorialStageID].objectives[i];
                 if (objective.tutorialType == TutorialObjective.TutorialObjectiveTypes.OpenMenu)
                 {
                     // Netural is no menu at all, not the build menu that a Netural stage waits for.
-                    if (tutorailStages[tutorialStyID].buildingType == TileMenus.Instance().currentObjectType && TileMenus.Instance().currentObjectType != MapController.ObjectTypes.Netural)
+                    if (tutorailStages[tutorialStageID].buildingType == TileMenus.Instance().currentObjectType && TileMenus.Instance().currentObjectType != MapController.ObjectTypes.Netural)
                     {
                         return true;
                     }
@@ -406,16 +406,16 @@ public class TutorialManager : MonoBehaviour {
     /// </summary>
     public void OpenMenuEvent(MapController.ObjectTypes buildingType)
     {
-        int tutorialStyID = currentTutorialStage;
+        int tutorialStageID = currentTutorialStage;
 
-        if (!isFinishedTutorial && tutorailStages[tutorialStyID].objectives.Count > 0)
+        if (!isFinishedTutorial && tutorailStages[tutorialStageID].objectives.Count > 0)
         {
-            for (int i = 0; i < tutorailStages[tutorialStyID].objectives.Count; i++)
+            for (int i = 0; i < tutorailStages[tutorialStageID].objectives.Count; i++)
             {
-                TutorialObjective objective = tutorailStages[tutorialStyID].objectives[i];
+                TutorialObjective objective = tutorailStages[tutorialStageID].objectives[i];
                 if (objective.tutorialType == TutorialObjective.TutorialObjectiveTypes.OpenMenu)
                 {
-                    if (tutorailStages[tutorialStyID].buildingType == buildingType)
+                    if (tutorailStages[tutorialStageID].buildingType == buildingType)
                     {
                         CompleteStageObjective(TutorialObjective.TutorialObjectiveTypes.OpenMenu);
                     }
@@ -426,16 +426,16 @@ public class TutorialManager : MonoBehaviour {
 
     public void CloseMenuEvent(MapController.ObjectTypes buildingType)
     {
-        int tutorialStyID = currentTutorialStage;
+        int tutorialStageID = currentTutorialStage;
 
-        if (!isFinishedTutorial && tutorailStages[tutorialStyID].objectives.Count > 0)
+        if (!isFinishedTutorial && tutorailStages[tutorialStageID].objectives.Count > 0)
         {
-            for (int i = 0; i < tutorailStages[tutorialStyID].objectives.Count; i++)
+            for (int i = 0; i < tutorailStages[tutorialStageID].objectives.Count; i++)
             {
-                TutorialObjective objective = tutorailStages[tutorialStyID].objectives[i];
+                TutorialObjective objective = tutorailStages[tutorialStageID].objectives[i];
                 if (objective.tutorialType == TutorialObjective.TutorialObjectiveTypes.CloseMenu)
                 {
-                    if (tutorailStages[tutorialStyID].buildingType == buildingType)
+                    if (tutorailStages[tutorialStageID].buildingType == buildingType)
                     {
                         CompleteStageObjective(TutorialObjective.TutorialObjectiveTypes.CloseMenu);
                     }
@@ -449,13 +449,13 @@ public class TutorialManager : MonoBehaviour {
 
     public void FinishCameraEvent()
     {
-        int tutorialStyID = currentTutorialStage;
+        int tutorialStageID = currentTutorialStage;
 
-        if (!isFinishedTutorial && tutorailStages[tutorialStyID].objectives.Count > 0)
+        if (!isFinishedTutorial && tutorailStages[tutorialStageID].objectives.Count > 0)
         {
-            for (int i = 0; i < tutorailStages[tutorialStyID].objectives.Count; i++)
+            for (int i = 0; i < tutorailStages[tutorialStageID].objectives.Count; i++)
             {
-                TutorialObjective objective = tutorailStages[tutorialStyID].objectives[i];
+                TutorialObjective objective = tutorailStages[tutorialStageID].objectives[i];
                 if (objective.tutorialType == TutorialObjective.TutorialObjectiveTypes.CenterCamera)
                 {
                     CompleteStageObjective(TutorialObjective.TutorialObjectiveTypes.CenterCamera);
@@ -470,13 +470,13 @@ public class TutorialManager : MonoBehaviour {
     /// </summary>
     public void TutorialCompleteEvent(TutorialManager.TutorialType tutorialID)
     {
-        int tutorialStyID = currentTutorialStage;
+        int tutorialStageID = currentTutorialStage;
 
-        if (!isFinishedTutorial && tutorailStages[tutorialStyID].objectives.Count > 0)
+        if (!isFinishedTutorial && tutorailStages[tutorialStageID].objectives.Count > 0)
         {
-            for (int i = 0; i < tutorailStages[tutorialStyID].objectives.Count; i++)
+            for (int i = 0; i < tutorailStages[tutorialStageID].objectives.Count; i++)
             {
-                TutorialObjective objective = tutorailStages[tutorialStyID].objectives[i];
+                TutorialObjective objective = tutorailStages[tutorialStageID].objectives[i];
                 if (objective.tutorialType == TutorialObjective.TutorialObjectiveTypes.ShowTutorial)
                 {
                     if (objective.tutorialID == tutorialID)
@@ -490,13 +490,13 @@ public class TutorialManager : MonoBehaviour {
 
     public void MessageCompleteEvent(MessagesSheetLoader.MessageData messageData)
     {
-        int tutorialStyID = currentTutorialStage;
+        int tutorialStageID = currentTutorialStage;
 
-        if (!isFinishedTutorial && tutorailStages[tutorialStyID].objectives.Count > 0)
+        if (!isFinishedTutorial && tutorailStages[tutorialStageID].objectives.Count > 0)
         {
-            for (int i = 0; i < tutorailStages[tutorialStyID].objectives.Count; i++)
+            for (int i = 0; i < tutorailStages[tutorialStageID].objectives.Count; i++)
             {
-                TutorialObjective objective = tutorailStages[tutorialStyID].objectives[i];
+                TutorialObjective objective = tutorailStages[tutorialStageID].objectives[i];
                 if (objective.tutorialType == TutorialObjective.TutorialObjectiveTypes.ShowMessage)
                 {
                     MessagesSheetLoader.MessageData objectiveMessage = MessagesManager.Instance().GetMessageWithID(objective.messageID-2);
@@ -516,15 +516,15 @@ public class TutorialManager : MonoBehaviour {
     /// </summary>
     public void CompleteStageObjective(TutorialObjective.TutorialObjectiveTypes objectiveType)
     {
-        int tutorialStyID = currentTutorialStage;
+        int tutorialStageID = currentTutorialStage;
 
         if (!isFinishedTutorial)
         {
-            int objectiveID = tutorailStages[tutorialStyID].currentTypeID;
-            if (objectiveType == tutorailStages[tutorialStyID].objectives[objectiveID].tutorialType)
+            int objectiveID = tutorailStages[tutorialStageID].currentTypeID;
+            if (objectiveType == tutorailStages[tutorialStageID].objectives[objectiveID].tutorialType)
             {
-                tutorailStages[tutorialStyID].currentTypeID++;
-                if (objectiveID + 1 >= tutorailStages[tutorialStyID].objectives.Count)
+                tutorailStages[tutorialStageID].currentTypeID++;
+                if (objectiveID + 1 >= tutorailStages[tutorialStageID].objectives.Count)
                 {
                     currentTutorialStage++;
                     if (currentTutorialStage >= tutorailStages.Count)
