@@ -278,18 +278,18 @@ public class MissionScrollUI : MonoBehaviour
 		{
 			if (response2 == AVMsgBoxResponse.YES)
 			{
-				int mcurrentMissionID = MissionManager.Instance().currentMissions[currentMissionID].missionID;
+				int missionID = MissionManager.Instance().currentMissions[currentMissionID].missionID;
 				// The objective is completed only when ShowDiamondsBox returns true. Otherwise the
 				// location is kept for the gem transaction log.
 				if(LevelUpSystem.Instance ().ShowDiamondsBox(gemCost))
 				{
-					AnalayticManager.LogEvent("Missions",mcurrentMissionID.ToString (),"Skipped" + newButtonID.ToString (),0);
+					AnalayticManager.LogEvent("Missions",missionID.ToString (),"Skipped" + newButtonID.ToString (),0);
 					
 					MissionManager.Instance().CompleteObjective(currentMissionID,newButtonID);
 				}
 				else
 				{
-					AnalayticManager.lastTransactionLocationGems = "Objective" + newButtonID.ToString() + "Mission" + mcurrentMissionID.ToString();
+					AnalayticManager.lastTransactionLocationGems = "Objective" + newButtonID.ToString() + "Mission" + missionID.ToString();
 				}
 			}
 		},new Vector3(Camera.main.transform.position.x,Camera.main.transform.position.y,-0.04f));
