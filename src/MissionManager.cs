@@ -203,9 +203,8 @@ public class MissionManager : MonoBehaviour {
 	{
 
 		int incompleteMissions = 0;
-		for(int nextMission = 0; nextMission < allMissions.Count; nextMission++)
+		for(int allID = 0; allID < allMissions.Count; allID++)
 		{
-			int allID = nextMission;
 			if(!allMissions[allID].hasCompletedMission && !allMissions[allID].isLooping)
 			{
 				incompleteMissions ++;
