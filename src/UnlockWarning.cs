@@ -17,12 +17,11 @@ public class UnlockWarning : MonoBehaviour
 	public static void SpawnUnlockWarning(int unlockLevel){
 		
 		Vector3 touchLocation = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-		GameObject unlockWarningObj = unlockWarning;
 		
-		unlockWarningObj.SetActive(false);
-		unlockWarningObj.SetActive(true);
-		unlockWarningObj.transform.position = new Vector3(touchLocation.x,touchLocation.y, -DepthCalculator.NumberDepth(2500));
-		unlockWarningObj.GetComponent<tk2dTextMesh>().text = "Unlock At " + unlockLevel.ToString();
+		unlockWarning.SetActive(false);
+		unlockWarning.SetActive(true);
+		unlockWarning.transform.position = new Vector3(touchLocation.x,touchLocation.y, -DepthCalculator.NumberDepth(2500));
+		unlockWarning.GetComponent<tk2dTextMesh>().text = "Unlock At " + unlockLevel.ToString();
 		
 	}
 }
