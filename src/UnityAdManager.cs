@@ -151,7 +151,7 @@ public class UnityAdManager : MonoBehaviour {
 		}
 	}
 
-	public void ClaimReward(int buttonhandler){
+	public void ClaimReward(int buttonID){
 		claimRewardButton.gameObject.SetActive(false);
 		LevelUpSystem.Instance().addCoin(coinsRewarded);
 		coinParticles.Play();
