@@ -109,8 +109,8 @@ public class TutorialHand : MonoBehaviour {
                 // The divide is applied after reparenting under the map panel.
                 food.transform.localScale /= 400.0f;
                 food.transform.position = this.transform.position;
-                Vector3 forceKey = new Vector3(-1, (1), 0);
-                food.rigidbody.AddForce((new Vector3(forceKey.x, forceKey.y, 0)) * 150.0f);
+                Vector3 forceDirection = new Vector3(-1, (1), 0);
+                food.rigidbody.AddForce((new Vector3(forceDirection.x, forceDirection.y, 0)) * 150.0f);
             }
             if (dragSprite != null)
             {
