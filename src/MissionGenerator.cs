@@ -10,8 +10,8 @@ public class MissionGenerator
 {
 	private static MissionGenerator instance;
 
-	private const string loopMissionsURL = "GoogleSheets/LoopingMissions";
-	private const string loopObjectivesURL = "GoogleSheets/LoopingObj";
+	private const string loopMissionsPath = "GoogleSheets/LoopingMissions";
+	private const string loopObjectivesPath = "GoogleSheets/LoopingObj";
 	private const string missionID_key = "missionid";
 
 	private List<Mission> missionTypes;
@@ -135,7 +135,7 @@ public class MissionGenerator
 	{
 		missionTypes = new List<Mission>();
 
-		TextAsset txt = (TextAsset) Resources.Load(loopMissionsURL,typeof(TextAsset));
+		TextAsset txt = (TextAsset) Resources.Load(loopMissionsPath,typeof(TextAsset));
 
 		string[] line = txt.text.Split('\n');
 		string entry = string.Empty;
@@ -180,7 +180,7 @@ public class MissionGenerator
 	{
 		subMissionTypes = new List<SubMission>();
 
-		TextAsset txt = (TextAsset) Resources.Load(loopObjectivesURL,typeof(TextAsset));
+		TextAsset txt = (TextAsset) Resources.Load(loopObjectivesPath,typeof(TextAsset));
 		string[] line = txt.text.Split('\n');
 		string entry = string.Empty;
 
