@@ -127,7 +127,7 @@ public class AchivementList : MonoBehaviour
 	/// <summary>
 	/// Adds every achievement unlocked at the player's level that is not listed yet. achivementID
 	/// equals the index in allAchivements, so comparing it with i finds entries already present.
-	/// newAchivement true means already listed.
+	/// isListed true means already listed.
 	/// </summary>
 	public void UpdateAchivements()
 	{		
@@ -135,15 +135,15 @@ public class AchivementList : MonoBehaviour
 		{
 			if(LevelUpSystem.Instance().currentLevel >= allAchivements[i].levelUnlock)
 			{
-				bool newAchivement = false;
+				bool isListed = false;
 				for(int j = 0; j < currentAchivements.Count;j++)
 				{
 					if(i == currentAchivements[j].achivementID)
 					{
-						newAchivement = true;
+						isListed = true;
 					}
 				}
-				if(!newAchivement)
+				if(!isListed)
 				{
 					currentAchivements.Add(allAchivements[i]);
 					SpawnAchivement(i,currentAchivements.Count -1);
@@ -240,17 +240,17 @@ public class AchivementManager : MonoBehaviour {
 	/// </summary>
 	public void AddObjectToList(MapController.ObjectTypes objectType,AchivementTypes listID,int typeAmount)
 	{	
-		bool hasViewedMenu = false;
+		bool hasMatch = false;
 		for(int i = 0; i <  achivementLists[(int)listID].currentAchivements.Count;i++)
 		{
 			Achivement currentAchivement = achivementLists[(int)listID].currentAchivements[i];
 			if(objectType == currentAchivement.objectType)
 			{
-				hasViewedMenu = true;
+				hasMatch = true;
 				currentAchivement.objectsCollected += typeAmount;
 			}
 		}
-		if(hasViewedMenu) {
+		if(hasMatch) {
 			OpenMenu();
 		}
 	}
@@ -265,8 +265,8 @@ public class AchivementManager : MonoBehaviour {
 			XmlNodeList Objects= xmlDoc.GetElementsByTagName("aM" + i.ToString());
 			foreach (XmlNode aMNode in Objects)
 			{
-				XmlNodeList NodeTeam = aMNode.ChildNodes;
-				foreach (XmlNode node in NodeTeam)  
+				XmlNodeList childNodes = aMNode.ChildNodes;
+				foreach (XmlNode node in childNodes)  
 				{
 					if(node.Name == "aMA")
 					{

@@ -202,13 +202,12 @@ public class MissionManager : MonoBehaviour {
 	void NextMission()
 	{
 
-		int missionsCompleted = 0;
-		for(int nextMission = 0; nextMission < allMissions.Count; nextMission++)
+		int incompleteMissions = 0;
+		for(int allID = 0; allID < allMissions.Count; allID++)
 		{
-			int allID = nextMission;
 			if(!allMissions[allID].hasCompletedMission && !allMissions[allID].isLooping)
 			{
-				missionsCompleted ++;
+				incompleteMissions ++;
 				int unlockCriteria = allMissions[allID].missionRequirement;
 
 				//Mission unlocks at requirement level
