@@ -224,10 +224,8 @@ public class MapController : MonoBehaviour
 	// Grid System.
 	public Vector2 GetWorldToTile() {
 		
-		Vector3 tempPos;
-		
 		// Scales world units into the same units as gridSizeWidth and gridSizeHeight.
-		tempPos = Camera.main.ScreenToWorldPoint(Input.mousePosition) * scaleValue;
+		Vector3 tempPos = Camera.main.ScreenToWorldPoint(Input.mousePosition) * scaleValue;
 		
 		float tempWidth = zoomLevel* gridSizeWidth;
 		float tempHeight = zoomLevel* gridSizeHeight;
@@ -242,8 +240,7 @@ public class MapController : MonoBehaviour
 	
 	public Vector2 GetWorldToTile(Vector2 pos) {
 		
-		Vector3 tempPos;
-		tempPos = (Vector3)pos;
+		Vector3 tempPos = (Vector3)pos;
 		
 		float tempWidth = zoomLevel* gridSizeWidth;
 		float tempHeight = zoomLevel* gridSizeHeight;
@@ -388,9 +385,7 @@ public class MapController : MonoBehaviour
 			OpenApplicationQuit();			
 		}
 	
-		Vector3 tempPos;
-		
-		tempPos = Camera.main.ScreenToWorldPoint(Input.mousePosition) * scaleValue;
+		Vector3 tempPos = Camera.main.ScreenToWorldPoint(Input.mousePosition) * scaleValue;
 		
 		float tempWidth = zoomLevel* gridSizeWidth;
 		float tempHeight = zoomLevel* gridSizeHeight;
@@ -421,9 +416,7 @@ public class MapController : MonoBehaviour
 	
 	public bool isInGrid(){
 		
-		Vector3 tempPos;
-		
-		tempPos = Camera.main.ScreenToWorldPoint(Input.mousePosition) * scaleValue;
+		Vector3 tempPos = Camera.main.ScreenToWorldPoint(Input.mousePosition) * scaleValue;
 		
 		float tempWidth = zoomLevel* gridSizeWidth;
 		float tempHeight = zoomLevel* gridSizeHeight;
