@@ -71,8 +71,6 @@ public class BuildingPlacer : MonoBehaviour
 	/// </summary>
 	public bool CanPlaceBuilding(Vector3 worldPosition, bool isMoving, int newBuildSize)
 	{
-		Vector3 worldSpacePos = worldPosition;
-		
 		Vector2 buildingTilePos = mapController.GetWorldToTile(worldPosition);
 		bool isAllGrid = true;
 		
@@ -93,8 +91,8 @@ public class BuildingPlacer : MonoBehaviour
 
             // This is the full element size scaled by zoom and cast to int. The halving happens
             // per step in the loop below.
-            int halfGridElementSizeWidth = (int)((gridElementSize.x * MapController.GetScaleZoomRaw()));
-            int halfGridElementSizeHeight = (int)((gridElementSize.y * MapController.GetScaleZoomRaw()));
+            int scaledGridElementWidth = (int)((gridElementSize.x * MapController.GetScaleZoomRaw()));
+            int scaledGridElementHeight = (int)((gridElementSize.y * MapController.GetScaleZoomRaw()));
             
             for (int y = 0; y < newBuildSize; y++)
             {
@@ -104,8 +102,8 @@ public class BuildingPlacer : MonoBehaviour
                     // Each step moves (x+y)*w/2 across and (x-y)*h/2 up, in integer division. For
                     // example, with w=64 and h=32, tile (1,0) lands at (+32,+16) and tile (0,1)
                     // lands at (+32,-16).
-                    worldPositionNew.x = worldSpacePos.x + ((x + y)) * halfGridElementSizeWidth / 2;
-                    worldPositionNew.y = worldSpacePos.y + ((x -  y)) * halfGridElementSizeHeight / 2;
+                    worldPositionNew.x = worldPosition.x + ((x + y)) * scaledGridElementWidth / 2;
+                    worldPositionNew.y = worldPosition.y + ((x -  y)) * scaledGridElementHeight / 2;
                     
                     int mapInt = mapController.GetWorldToTileOffset(worldPositionNew);
 
@@ -148,11 +146,7 @@ public class BuildingPlacer : MonoBehaviour
 	{
 		
 		SaveSystem.Instance ().SaveGame ();
-		bool canPlace = true;
-		
-		Vector3 worldPos = worldPosition;
-		
-		canPlace = CanPlaceBuilding(worldPos, false, buildingSize);
+		bool canPlace = CanPlaceBuilding(worldPosition, false, buildingSize);
 		
 		string buildingFinalName;
 		
