@@ -20,8 +20,8 @@ public class MoveBuilding : MonoBehaviour
 
 	private void BuildingButton(int buttonID)
 	{
-		// IsMenusOpen is true only while no menu, popup, map drag or creation is active.
-		if (this.IsMenusOpen() && !TutorialManager.isTutorialBuildings)
+		// IsInputFree is true only while no menu, popup, map drag or creation is active.
+		if (this.IsInputFree() && !TutorialManager.isTutorialBuildings)
 		{
 			this.isMovingBuilding = true;
 		}
@@ -29,7 +29,7 @@ public class MoveBuilding : MonoBehaviour
 
 	private void BuildMoveOkButton(int buttonID)
 	{
-		if (this.IsMenusOpen() && !TutorialManager.isTutorialBuildings)
+		if (this.IsInputFree() && !TutorialManager.isTutorialBuildings)
 		{
 			this.PlaceBuilding(true);
 		}
@@ -37,7 +37,7 @@ public class MoveBuilding : MonoBehaviour
 
 	private void BuildMoveCancelButton(int buttonID)
 	{
-		if (this.IsMenusOpen() && !TutorialManager.isTutorialBuildings)
+		if (this.IsInputFree() && !TutorialManager.isTutorialBuildings)
 		{
 			this.PlaceBuilding(false);
 		}
@@ -45,7 +45,7 @@ public class MoveBuilding : MonoBehaviour
 
 	private void HUDMoveCancelButton(int buttonID)
 	{
-		if (this.IsMenusOpen() && !TutorialManager.isTutorialBuildings)
+		if (this.IsInputFree() && !TutorialManager.isTutorialBuildings)
 		{
 			this.PlaceBuilding(false);
 		}
@@ -73,14 +73,14 @@ public class MoveBuilding : MonoBehaviour
 	/// True only when nothing else owns input: no tile menu, map drag, creation, popup or
 	/// foreground menu, and isAllowedToMove is set.
 	/// </summary>
-	private bool IsMenusOpen()
+	private bool IsInputFree()
 	{
 		return !TileMenus.Instance().isInMenu && !MoveController.isMovingOnMap && !CreateBuilding.isInCreating && MoveBuilding.isAllowedToMove && !ForegroundMenus.Instance().isPopupOpen && !ForegroundMenus.Instance().isMenusOpen;
 	}
 
 	private void LateUpdate()
 	{
-		if (!this.IsMenusOpen())
+		if (!this.IsInputFree())
 		{
 			this.holdingBarObject.SetActive(false);
 		}
@@ -128,8 +128,8 @@ public class MoveBuilding : MonoBehaviour
 								{
 									if (!foundObject)
 									{
-										GameObject gameObject = GameObject.Find(this.mapController.buildingNames[i]);
-										if (gameObject != null && gameObject.name.Equals(RaycastManager.hitObject.transform.parent.parent.name))
+										GameObject namedObject = GameObject.Find(this.mapController.buildingNames[i]);
+										if (namedObject != null && namedObject.name.Equals(RaycastManager.hitObject.transform.parent.parent.name))
 										{
 											this.mapController.mapOffset = i;
 											objectType = this.mapController.mapGrid[this.mapController.mapOffset];
@@ -457,13 +457,13 @@ public class MoveBuilding : MonoBehaviour
 			{
 				if (this.buildingObject != null)
 				{
-					Transform transform = this.buildingObject.transform.FindChild("MapObjects");
-					if (transform != null)
+					Transform childTransform = this.buildingObject.transform.FindChild("MapObjects");
+					if (childTransform != null)
 					{
-						transform = transform.FindChild("MapSprite");
-						if (transform != null)
+						childTransform = childTransform.FindChild("MapSprite");
+						if (childTransform != null)
 						{
-							this.shadowBuilding = (UnityEngine.Object.Instantiate(transform.gameObject) as GameObject);
+							this.shadowBuilding = (UnityEngine.Object.Instantiate(childTransform.gameObject) as GameObject);
 						}
 					}
 				}
@@ -496,8 +496,8 @@ public class MoveBuilding : MonoBehaviour
 				{
 					mapObjectsTransform.localPosition = new Vector3(0f, 0f, 0f);
 				}
-				tk2dSprite[] componentsInChildren = this.shadowBuilding.GetComponentsInChildren<tk2dSprite>();
-				foreach (tk2dSprite sprite in componentsInChildren)
+				tk2dSprite[] shadowSprites = this.shadowBuilding.GetComponentsInChildren<tk2dSprite>();
+				foreach (tk2dSprite sprite in shadowSprites)
 				{
 					Color color = sprite.color;
 					color.a = 0.8f;
