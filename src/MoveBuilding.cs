@@ -348,12 +348,12 @@ public class MoveBuilding : MonoBehaviour
 							if (this.isBuilding)
 							{
 								// z is the negated depth of the target tile.
-								this.buildingObject.transform.Find("MapObjects").transform.position = new Vector3(placePos.x, placePos.y, -DepthCalculator.WorldDepth(worldToTile, (float)this.mapController.mapWidth));
+								this.buildingObject.transform.Find("MapObjects").transform.position = new Vector3(placePos.x, placePos.y, -DepthCalculator.WorldDepth(worldToTile, this.mapController.mapWidth));
 							}
 						}
 						else
 						{
-							this.buildingObject.transform.position = new Vector3(placePos.x, placePos.y, -DepthCalculator.WorldDepth(worldToTile, (float)this.mapController.mapWidth));
+							this.buildingObject.transform.position = new Vector3(placePos.x, placePos.y, -DepthCalculator.WorldDepth(worldToTile, this.mapController.mapWidth));
 							// Renamed to its new tile so a later pickup can find it.
 							this.buildingObject.transform.name = "Soil" + worldToTile.x + "_" + worldToTile.y;
 						}
