@@ -90,7 +90,7 @@ public class MoveBuilding : MonoBehaviour
 			{
 				if (Input.GetMouseButtonDown(0))
 				{
-					this.lastHoldTime = (double)Time.time;
+					this.lastHoldTime = Time.time;
 					this.lastMousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition) * this.mapController.scaleValue;
 				}
 				if (Input.GetMouseButton(0))
@@ -100,7 +100,7 @@ public class MoveBuilding : MonoBehaviour
 					if (this.mapOffset != this.mapController.mapOffset)
 					{
 						this.mapOffset = this.mapController.mapOffset;
-						this.lastHoldTime = (double)Time.time;
+						this.lastHoldTime = Time.time;
 					}
 					bool isOnObject = false;
 					if (this.mapOffset < this.mapController.mapGrid.Count && this.mapOffset >= 0)
@@ -234,7 +234,7 @@ public class MoveBuilding : MonoBehaviour
 		this.buildModeLabel.SetActive(true);
 		this.farmButton.SetActive(false);
 		this.holdingBarObject.SetActive(false);
-		this.mapLocation = new Vector2((float)this.mapController.roundedX, (float)this.mapController.roundedY);
+		this.mapLocation = new Vector2(this.mapController.roundedX, this.mapController.roundedY);
 		this.mapOffset = this.mapController.mapOffset;
 		this.mapBuildingType = this.mapController.mapGrid[this.mapOffset];
 		this.mapBuildingName = this.mapController.buildingNames[this.mapOffset];
@@ -264,15 +264,15 @@ public class MoveBuilding : MonoBehaviour
 		this.buildingPlacer.buildingSize = this.buildingMapSize;
 		Transform moveTransform = this.buildingMoveObject.transform.FindChild("BuildingMove");
 		// The ghost is scaled to 1.5 times the footprint, so a size-2 building gives 3.
-		moveTransform.localScale = new Vector3((float)this.buildingMapSize, (float)this.buildingMapSize, (float)this.buildingMapSize) * 1.5f;
+		moveTransform.localScale = new Vector3(this.buildingMapSize, this.buildingMapSize, this.buildingMapSize) * 1.5f;
 		Transform okButtonTransform = this.buildingMoveObject.transform.FindChild("BuildMoveOkButton");
 		Transform cancelButtonTransform = this.buildingMoveObject.transform.FindChild("BuildMoveCancelButton");
 		// The button offset grows with size and zoom: size 2 at zoom 1 gives 0.48. Size 1 and
 		// below use 0.45 so the buttons clear a single tile.
-		float buttonOffset = 0.24f * (float)this.buildingMapSize * MapController.GetScaleZoomRaw();
+		float buttonOffset = 0.24f * this.buildingMapSize * MapController.GetScaleZoomRaw();
 		if (this.buildingMapSize <= 1)
 		{
-			buttonOffset = 0.45f * (float)this.buildingMapSize * MapController.GetScaleZoomRaw();
+			buttonOffset = 0.45f * this.buildingMapSize * MapController.GetScaleZoomRaw();
 		}
 		okButtonTransform.position = moveTransform.position + new Vector3(1f, 1f, 0f) * buttonOffset;
 		cancelButtonTransform.position = moveTransform.position + new Vector3(-1f, 1f, 0f) * buttonOffset;
@@ -434,7 +434,7 @@ public class MoveBuilding : MonoBehaviour
 			for (int j = 0; j < this.buildingMapSize; j++)
 			{
 				int tileIndex = ((int)this.originalMapPos.y + i) * (int)this.mapController.mapWidth + ((int)this.originalMapPos.x + j);
-				if (tileIndex >= 0 && (float)tileIndex < mapSize)
+				if (tileIndex >= 0 && tileIndex < mapSize)
 				{
 					this.mapController.mapGrid[tileIndex] = MapController.ObjectTypes.Netural;
 					this.mapController.buildingNames[tileIndex] = string.Empty;

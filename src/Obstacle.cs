@@ -19,7 +19,7 @@ public class Obstacle : MonoBehaviour
 			{
 				int tileIndex = ((int)worldToTile.y + i) * (int)this.mapController.mapWidth + ((int)worldToTile.x + j);
 				// Tiles outside width*height, or past the map's right edge, are skipped.
-				if (tileIndex >= 0 && (float)tileIndex < mapSize && (int)worldToTile.x + j < (int)this.mapController.mapWidth)
+				if (tileIndex >= 0 && tileIndex < mapSize && (int)worldToTile.x + j < (int)this.mapController.mapWidth)
 				{
 					this.mapController.mapGrid[tileIndex] = MapController.ObjectTypes.MapObstacle;
 					this.mapController.buildingNames[tileIndex] = base.transform.name;
