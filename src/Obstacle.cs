@@ -10,7 +10,7 @@ public class Obstacle : MonoBehaviour
 		this.mapController = MapController.Instance();
 		float scaleValue = this.mapController.scaleValue;
 		Vector2 scaledPos = new Vector2(base.transform.position.x * scaleValue, base.transform.position.y * scaleValue);
-		Vector2 worldPos = this.mapController.GetPivotWorldPos(new Vector2(scaledPos.x, scaledPos.y), this.buildingSize);
+		Vector2 worldPos = this.mapController.GetPivotWorldPos(scaledPos, this.buildingSize);
 		Vector2 worldToTile = this.mapController.GetWorldToTile(worldPos);
 		float mapSize = this.mapController.mapWidth * this.mapController.mapHeight;
 		for (int i = 0; i < this.buildingSize; i++)
