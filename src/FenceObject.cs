@@ -15,12 +15,12 @@ public class FenceObject : MonoBehaviour {
 	private string initalName = string.Empty;
 
 	private MapController.ObjectTypes GetFenceType(int xOffset, int yOffset, Vector2 cellOffset){
-		float travelDistance = mapController.mapWidth * mapController.mapHeight;
+		float mapSize = mapController.mapWidth * mapController.mapHeight;
 		// Row-major flat index. Example: width 20, cell (3,2), offset (1,0) gives 2*20+4 = 44. An
 		// index outside the grid, or a column past either edge of the row, reads as Netural.
 		int column = (int)cellOffset.x + xOffset;
 		int placeInGrid = ((int)cellOffset.y + yOffset) * (int)mapController.mapWidth + column;
-		if (placeInGrid >= 0 && placeInGrid < travelDistance && column >= 0 && column < (int)mapController.mapWidth) {
+		if (placeInGrid >= 0 && placeInGrid < mapSize && column >= 0 && column < (int)mapController.mapWidth) {
 			return mapController.mapGrid [placeInGrid];
 		} else {
 			return MapController.ObjectTypes.Netural;
@@ -55,20 +55,20 @@ public class FenceObject : MonoBehaviour {
 			isNeighbours [2] = GetFenceType (1, 0, cellOffset) == fenceType;
 			isNeighbours [3] = GetFenceType (-1, 0, cellOffset) == fenceType;
 
-			Transform fanceScale = fence.transform.FindChild ("MapObjects");
-			GameObject corner1 = fanceScale.FindChild ("Right").gameObject;
-			GameObject corner2 = fanceScale.FindChild ("Left").gameObject;
-			GameObject corner3 = fanceScale.FindChild ("Bottom").gameObject;
-			GameObject corner4 = fanceScale.FindChild ("Top").gameObject;
-			GameObject single = fanceScale.FindChild ("Single").gameObject;
-			GameObject straight = fanceScale.FindChild ("Straight").gameObject;
+			Transform fenceMapObjects = fence.transform.FindChild ("MapObjects");
+			GameObject cornerRight = fenceMapObjects.FindChild ("Right").gameObject;
+			GameObject cornerLeft = fenceMapObjects.FindChild ("Left").gameObject;
+			GameObject cornerBottom = fenceMapObjects.FindChild ("Bottom").gameObject;
+			GameObject cornerTop = fenceMapObjects.FindChild ("Top").gameObject;
+			GameObject single = fenceMapObjects.FindChild ("Single").gameObject;
+			GameObject straight = fenceMapObjects.FindChild ("Straight").gameObject;
 			tk2dSprite straightsprite = straight.GetComponent<tk2dSprite> ();
 
 			// Every piece is hidden first, so only the ones chosen below remain.
-			corner1.SetActive (false);
-			corner2.SetActive (false);
-			corner3.SetActive (false);
-			corner4.SetActive (false);
+			cornerRight.SetActive (false);
+			cornerLeft.SetActive (false);
+			cornerBottom.SetActive (false);
+			cornerTop.SetActive (false);
 			single.SetActive (false);
 			straight.SetActive (false);
 
@@ -94,46 +94,46 @@ public class FenceObject : MonoBehaviour {
 					}
 				} else {
 					if (isNeighbours [3] && isNeighbours [0]) {
-						corner1.SetActive (true);
-						corner3.SetActive (true);
+						cornerRight.SetActive (true);
+						cornerBottom.SetActive (true);
 					}
 					if (isNeighbours [0] && isNeighbours [2]) {
-						corner4.SetActive (true);
-						corner1.SetActive (true);
-						Vector3 placement = corner1.transform.localPosition;
-						corner1.transform.localPosition = new Vector3(placement.x,placement.y,-0.54f);
+						cornerTop.SetActive (true);
+						cornerRight.SetActive (true);
+						Vector3 placement = cornerRight.transform.localPosition;
+						cornerRight.transform.localPosition = new Vector3(placement.x,placement.y,-0.54f);
 					}
 					if (isNeighbours [2] && isNeighbours [1]) {
-						corner2.SetActive (true);
-						corner4.SetActive (true);
+						cornerLeft.SetActive (true);
+						cornerTop.SetActive (true);
 					}
 					if (isNeighbours [1] && isNeighbours [3]) {
-						corner3.SetActive (true);
-						corner2.SetActive (true);
-						Vector3 placement = corner3.transform.localPosition;
-						corner3.transform.localPosition = new Vector3(placement.x,placement.y,-0.54f);
+						cornerBottom.SetActive (true);
+						cornerLeft.SetActive (true);
+						Vector3 placement = cornerBottom.transform.localPosition;
+						cornerBottom.transform.localPosition = new Vector3(placement.x,placement.y,-0.54f);
 					}
 				}
 			} else {
 				if (isNeighbours [3] && isNeighbours [0]) {	
-					corner1.SetActive (true);
-					corner3.SetActive (true);
+					cornerRight.SetActive (true);
+					cornerBottom.SetActive (true);
 				}
 				if (isNeighbours [0] && isNeighbours [2]) {
-					corner4.SetActive (true);
-					corner1.gameObject.SetActive (true);
-					Vector3 placement = corner1.transform.localPosition;
-					corner1.transform.localPosition = new Vector3(placement.x,placement.y,-0.54f);
+					cornerTop.SetActive (true);
+					cornerRight.gameObject.SetActive (true);
+					Vector3 placement = cornerRight.transform.localPosition;
+					cornerRight.transform.localPosition = new Vector3(placement.x,placement.y,-0.54f);
 				}
 				if (isNeighbours [2] && isNeighbours [1]) {
-					corner2.SetActive (true);
-					corner4.SetActive (true);
+					cornerLeft.SetActive (true);
+					cornerTop.SetActive (true);
 				}
 				if (isNeighbours [1] && isNeighbours [3]) {
-					corner3.SetActive (true);
-					corner2.SetActive (true);
-					Vector3 placement = corner3.transform.localPosition;
-					corner3.transform.localPosition = new Vector3(placement.x,placement.y,-0.54f);
+					cornerBottom.SetActive (true);
+					cornerLeft.SetActive (true);
+					Vector3 placement = cornerBottom.transform.localPosition;
+					cornerBottom.transform.localPosition = new Vector3(placement.x,placement.y,-0.54f);
 				}
 			}
 		}
