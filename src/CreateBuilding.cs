@@ -10,7 +10,7 @@ public class CreateBuilding : MonoBehaviour
     public ButtonHandler   buildingButton;
     public ButtonHandler   buildOkButton;
     public ButtonHandler   buildCancelButton;
-    public ButtonHandler   buildCancelButton02;
+    public ButtonHandler   hudCancelButton;
     public GameObject[]    buildingSprites;
 
 	public MapController.ObjectTypes[] buildingSpriteTypes;
@@ -58,7 +58,7 @@ public class CreateBuilding : MonoBehaviour
         buildingButton.buttonClickEventCustom += BuildingButton;
         buildOkButton.buttonReleaseEventCustom += BuildOkButton;
         buildCancelButton.buttonReleaseEventCustom += BuildCancelButton;
-        buildCancelButton02.buttonReleaseEventCustom += BuildCancelButton;
+        hudCancelButton.buttonReleaseEventCustom += BuildCancelButton;
     }
 
     void BuildingButton (int buttonID)
@@ -236,19 +236,19 @@ public class CreateBuilding : MonoBehaviour
 
         // Hides the previous preview and shows the one matching objectType. No preview is shown
         // when the type is not listed.
-        int topIndex = IsTypeInList();
+        int previewIndex = GetPreviewIndex();
 
-        if (topIndex != -1)
+        if (previewIndex != -1)
         {
-            buildingSprites[topIndex].SetActive(true);
-            lastBuilding = buildingSprites[topIndex];
+            buildingSprites[previewIndex].SetActive(true);
+            lastBuilding = buildingSprites[previewIndex];
         }
     }
 
 	/// <summary>
 	/// Returns the index of the first match, or -1.
 	/// </summary>
-	int IsTypeInList ()
+	int GetPreviewIndex ()
 	{
 		for (int i=0; i < buildingSpriteTypes.Length; i++)
 		{
@@ -372,9 +372,9 @@ public class CreateBuilding : MonoBehaviour
 			// 0.003125 is 1/320, which matches the ×320 factor used above.
 			buildingUnderConstruct.transform.localScale = new Vector3(0.003125f, 0.003125f, 0.003125f);
 
-            Vector2 worldSpaceCenter02 = mapController.GetTileToWorld(worldSpace, buildingSize);
+            Vector2 constructionCenter = mapController.GetTileToWorld(worldSpace, buildingSize);
 
-            buildingUnderConstruct.transform.FindChild("MapObjects").transform.position = new Vector3(worldSpaceCenter02.x, worldSpaceCenter02.y, 0) / mapController.scaleValue;
+            buildingUnderConstruct.transform.FindChild("MapObjects").transform.position = new Vector3(constructionCenter.x, constructionCenter.y, 0) / mapController.scaleValue;
 			
 			BuildingConstruction buildingConstruct = buildingUnderConstruct.transform.FindChild ("MapObjects").GetComponent<BuildingConstruction>();
 

@@ -450,7 +450,7 @@ public class SceneMap
 		create.buildCancelButton.transform.localPosition += new Vector3(0f, 0f, -0.5f);
 		create.okButton = create.buildOkButton.gameObject;
 		create.cancelButton = create.buildCancelButton.gameObject;
-		create.buildCancelButton02 = SceneHud.buildCancelButton.GetComponent<ButtonHandler>();
+		create.hudCancelButton = SceneHud.buildCancelButton.GetComponent<ButtonHandler>();
 		create.buildMenuButton = SceneHud.buildButton;
 		create.buildCancelMenuButton = SceneHud.buildCancelButton;
 		create.buildModeLabel = SceneHud.buildModeLabel;
