@@ -30,7 +30,7 @@ public class TileMenus : MonoBehaviour
 	[HideInInspector]
 	public bool isInMenu = false;
 	private bool mousePressed = false;
-	private double timeSinceTouch;
+	private double lastTouchTime;
 	private int currentOpenMenuID = 0;
 	public MapController.ObjectTypes currentObjectType = MapController.ObjectTypes.Netural;
 	private bool isMenuDisabled = false;
@@ -52,7 +52,7 @@ public class TileMenus : MonoBehaviour
 	}
 	
 	void Start () {
-		timeSinceTouch = Time.time;
+		lastTouchTime = Time.time;
 		target = Camera.main.transform.position;
 	}
 	
@@ -97,7 +97,7 @@ public class TileMenus : MonoBehaviour
 		if(!isMenuDisabled && !CreateBuilding.isInCreating && !MoveBuilding.isInMoving && !TileMenus.isHoldingDragButton && !MoveController.isMovingOnMap){
 			if(Input.GetMouseButtonDown(0)){
 				mousePressed = true;
-				timeSinceTouch = Time.time;
+				lastTouchTime = Time.time;
 			}
 			
 			// A tap counts only if the press was also seen while handling was enabled. A release
@@ -349,7 +349,7 @@ public class TileMenus : MonoBehaviour
 			
 			// Opens only if called within touchOpenTime seconds of the last press. Calls that did
 			// not come from a tap are timed from that press as well.
-			if(canOpenMenu && Time.time - timeSinceTouch <= touchOpenTime){
+			if(canOpenMenu && Time.time - lastTouchTime <= touchOpenTime){
 				
 				TutorialManager.Instance().OpenMenuEvent(currentType);
 				
@@ -424,13 +424,13 @@ public class TileMenus : MonoBehaviour
 			title = "Silo Full!";
 			desc = "Upgrade the Silo Building?";
 		}
-		AVMsgBox.Show(title, desc, AVMsgBoxType.YES_NO, delegate(AVMsgBoxResponse response2) 
+		AVMsgBox.Show(title, desc, AVMsgBoxType.YES_NO, delegate(AVMsgBoxResponse response) 
 		{
 			// RIGHT_BUTTON is the Yes answer. It opens the first Barn or Silo entry, timed from
 			// this answer rather than from the last press on the map.
-			if (response2 == AVMsgBoxResponse.RIGHT_BUTTON) 
+			if (response == AVMsgBoxResponse.RIGHT_BUTTON) 
 			{
-				timeSinceTouch = Time.time;
+				lastTouchTime = Time.time;
 				MapController.ObjectTypes checkObject;
 				if(isBarn){
 					checkObject = MapController.ObjectTypes.Barn;
