@@ -103,9 +103,9 @@ public class BuildMenu : MonoBehaviour
 						if(isGemCost == false)
 						{
 							AnalayticManager.lastTransactionLocationCoins = "BuildMenu" + buildingTypes[i].ToString();
-							AVMsgBox.Show("No Coins", "Would You Like to Buy More?", AVMsgBoxType.YES_NO, delegate(AVMsgBoxResponse response2)
+							AVMsgBox.Show("No Coins", "Would You Like to Buy More?", AVMsgBoxType.YES_NO, delegate(AVMsgBoxResponse response)
 							{
-								if(response2 == AVMsgBoxResponse.AVMSG_BOX_RESPONSE_YES)
+								if(response == AVMsgBoxResponse.AVMSG_BOX_RESPONSE_YES)
 								{
 									ForegroundMenus.Instance().ShowMenu(0);
 								}
@@ -114,9 +114,9 @@ public class BuildMenu : MonoBehaviour
 						else
 						{
 							AnalayticManager.lastTransactionLocationGems = "BuildMenu" + buildingTypes[i].ToString();
-							AVMsgBox.Show("No Gems", "Would You Like to Buy More?", AVMsgBoxType.YES_NO, delegate(AVMsgBoxResponse response2)
+							AVMsgBox.Show("No Gems", "Would You Like to Buy More?", AVMsgBoxType.YES_NO, delegate(AVMsgBoxResponse response)
 							{
-								if(response2 == AVMsgBoxResponse.AVMSG_BOX_RESPONSE_YES)
+								if(response == AVMsgBoxResponse.AVMSG_BOX_RESPONSE_YES)
 								{
 									ForegroundMenus.Instance().ShowMenu(1);
 								}
@@ -137,10 +137,10 @@ public class BuildMenu : MonoBehaviour
 				{
 					// The item alert is cleared here. The tab alert goes off only if this click
 					// actually turned an item alert from on to off.
-					BuildUpdate tempScript = scrollListButtons[i].GetComponent<BuildUpdate>();
-					bool before = tempScript.isAlertActive();
-					tempScript.SetAlert(false);
-					bool after = tempScript.isAlertActive();
+					BuildUpdate buildUpdate = scrollListButtons[i].GetComponent<BuildUpdate>();
+					bool before = buildUpdate.isAlertActive();
+					buildUpdate.SetAlert(false);
+					bool after = buildUpdate.isAlertActive();
 					
 					if(tabAlerts[currentOpenedTab].activeSelf == true)
 					{							
@@ -196,32 +196,32 @@ public class BuildMenu : MonoBehaviour
 	/// </summary>
 	int CalculateRemainingCost(int i, bool isGem)
 	{
-		int temp = 0;
+		int remainingCost = 0;
 		
 		if(isGem == false)
 		{
 			if(objectValues.GetCostAmount(buildingTypes[i]) - levelUpSystem.coinsAmount >= 0)
 			{
-				temp = objectValues.GetCostAmount(buildingTypes[i]) - levelUpSystem.coinsAmount;
+				remainingCost = objectValues.GetCostAmount(buildingTypes[i]) - levelUpSystem.coinsAmount;
 			}
 			else
 			{
-				temp = objectValues.GetCostAmount(buildingTypes[i]);
+				remainingCost = objectValues.GetCostAmount(buildingTypes[i]);
 			}
 		}
 		else
 		{
 			if(objectValues.GetCostAmount(buildingTypes[i]) - levelUpSystem.diamondsAmount >= 0)
 			{
-				temp = objectValues.GetCostAmount(buildingTypes[i]) - levelUpSystem.diamondsAmount;
+				remainingCost = objectValues.GetCostAmount(buildingTypes[i]) - levelUpSystem.diamondsAmount;
 			}
 			else
 			{
-				temp = objectValues.GetCostAmount(buildingTypes[i]);
+				remainingCost = objectValues.GetCostAmount(buildingTypes[i]);
 			}
 		}
 		
-		return temp;
+		return remainingCost;
 	}
 	
 	void Update()
@@ -246,8 +246,8 @@ public class BuildMenu : MonoBehaviour
 			if(ObjectValues.Instance().GetUnlockLevel(buildingTypes[i]) <= newLevel &&
 				ObjectAmounts.Instance().GetObject(buildingTypes[i]) != ObjectValues.Instance().GetBuildingPlaceAmount(buildingTypes[i]))
 			{
-				BuildUpdate tempScript = scrollListButtons[i].GetComponent<BuildUpdate>();
-				tempScript.SetAlert(true);
+				BuildUpdate buildUpdate = scrollListButtons[i].GetComponent<BuildUpdate>();
+				buildUpdate.SetAlert(true);
 			
 				int tabID = GlobalConstants.GetTabIndex(buildingTypes[i]);
 				tabAlerts[tabID].SetActive(true);
