@@ -223,7 +223,7 @@ public class SceneMap
 		select.objectTypeLabel = SceneBuilder.Text(select.transform, "ItemName", "", 0.8f, 0.2f);
 		select.objectAmountLabel = SceneBuilder.Text(select.transform, "Amount", "", 0.8f, 0f);
 		select.objectMoneyLabel = SceneBuilder.Text(select.transform, "Price", "", 0.8f, -0.2f);
-		select.averageWalletLabel = SceneBuilder.Text(select.transform, "Visitors", "", 0.8f, 0.6f);
+		select.visitorsLabel = SceneBuilder.Text(select.transform, "Visitors", "", 0.8f, 0.6f);
 		select.minusAmountButton = SceneBuilder.Button(select.transform, "MinusAmount", 0.55f, 0f, 0.12f, 0.12f);
 		select.addAmountButton = SceneBuilder.Button(select.transform, "AddAmount", 1.05f, 0f, 0.12f, 0.12f);
 		select.minusMoneyButton = SceneBuilder.Button(select.transform, "MinusPrice", 0.55f, -0.2f, 0.12f, 0.12f);

@@ -46,7 +46,7 @@ public class ShopSelectBuilding : MonoBehaviour {
 
     public tk2dSprite objectTypeSprite;
 
-    public tk2dTextMesh averageWalletLabel;
+    public tk2dTextMesh visitorsLabel;
 
     private MapController.ObjectTypes objectType;
 
@@ -108,7 +108,7 @@ public class ShopSelectBuilding : MonoBehaviour {
         objectName = "Wheat";
         objectAmount = 0;
         objectCost = objectValues.GetShopMinCost(objectType);
-        UpdateCharacterCoinLabel();
+        UpdateVisitorsLabel();
         UpdateHUD();
     }
 
@@ -116,7 +116,7 @@ public class ShopSelectBuilding : MonoBehaviour {
     /// Shows how many characters are active. The label keeps its old text when there are no
     /// characters.
     /// </summary>
-    public void UpdateCharacterCoinLabel() {
+    public void UpdateVisitorsLabel() {
         if (SaveSystem.Instance().characters.Count > 0) {
             int enabledChars = 0;
             Character[] charactersArray = SaveSystem.Instance().characters.ToArray();
@@ -125,7 +125,7 @@ public class ShopSelectBuilding : MonoBehaviour {
                     enabledChars++;
                 }
             }
-            averageWalletLabel.text = enabledChars.ToString();
+            visitorsLabel.text = enabledChars.ToString();
         }
     }
 
@@ -298,13 +298,13 @@ public class ShopSelectBuilding : MonoBehaviour {
         }
         if (Input.GetMouseButtonUp (0)) {
             if (RaycastManager.didHit) {
-                GameObject objLook = RaycastManager.hitObject;
-                string objType = objLook.transform.name;
+                GameObject tappedObject = RaycastManager.hitObject;
+                string tappedName = tappedObject.transform.name;
 
                 // The tapped object is a tile made by ShopStorageList. Its ItemShop collider is
                 // only on for this one ray and is turned off again below.
-                if (objType == "BarnSiloItemShop(Clone)") {
-                    objLook.transform.FindChild ("ItemShop").GetComponent<BoxCollider> ().enabled = true;
+                if (tappedName == "BarnSiloItemShop(Clone)") {
+                    tappedObject.transform.FindChild ("ItemShop").GetComponent<BoxCollider> ().enabled = true;
                     Ray ray = Camera.main.ScreenPointToRay (Input.mousePosition);
                     RaycastHit hit;
                     if (Physics.Raycast (ray, out hit, 10f)) {
@@ -323,7 +323,7 @@ public class ShopSelectBuilding : MonoBehaviour {
                             UpdateHUD ();
                         }
                     }
-                    objLook.transform.FindChild ("ItemShop").GetComponent<BoxCollider> ().enabled = false;
+                    tappedObject.transform.FindChild ("ItemShop").GetComponent<BoxCollider> ().enabled = false;
                 }
             } else {
                 // Releasing over nothing closes the screen back to the front store.
