@@ -61,7 +61,7 @@ public class SceneryDestroy : DragButton
         {
             float scaleValue = mapController.scaleValue;
             Vector3 touchPos = dragSprite.transform.position;
-            Vector3 mapPos = mapSprite.gameObject.transform.position;
+            Vector3 spritePos = mapSprite.gameObject.transform.position;
             Vector3 mapSize = mapSprite.scale / (mapController.scaleValue) / 2;
 
             // The sprite may be mirrored with a negative x scale. For example, scale.x -8 with
@@ -69,8 +69,8 @@ public class SceneryDestroy : DragButton
             if (mapSize.x < 0)
                 mapSize = new Vector3(-mapSize.x, mapSize.y, mapSize.z);
 
-            if (touchPos.x >= mapPos.x - mapSize.x / 2 && touchPos.x <= mapPos.x + mapSize.x / 2 &&
-                touchPos.y >= mapPos.y - mapSize.y / 2 && touchPos.y <= mapPos.y + mapSize.y / 2)
+            if (touchPos.x >= spritePos.x - mapSize.x / 2 && touchPos.x <= spritePos.x + mapSize.x / 2 &&
+                touchPos.y >= spritePos.y - mapSize.y / 2 && touchPos.y <= spritePos.y + mapSize.y / 2)
             {
                 // Clears as soon as the drag sprite enters the box, then ends the drag.
                 DestroyBuilding(false);
@@ -89,14 +89,14 @@ public class SceneryDestroy : DragButton
         {
             float scaleValue = mapController.scaleValue;
             Vector3 touchPos = dragSprite.transform.position;
-            Vector3 mapPos = mapSprite.gameObject.transform.position;
+            Vector3 spritePos = mapSprite.gameObject.transform.position;
             Vector3 mapSize = mapSprite.scale / (mapController.scaleValue) / 2;
 
             if (mapSize.x < 0)
                 mapSize = new Vector3(-mapSize.x, mapSize.y, mapSize.z);
 
-            if (touchPos.x >= mapPos.x - mapSize.x / 2 && touchPos.x <= mapPos.x + mapSize.x / 2 &&
-                touchPos.y >= mapPos.y - mapSize.y / 2 && touchPos.y <= mapPos.y + mapSize.y / 2)
+            if (touchPos.x >= spritePos.x - mapSize.x / 2 && touchPos.x <= spritePos.x + mapSize.x / 2 &&
+                touchPos.y >= spritePos.y - mapSize.y / 2 && touchPos.y <= spritePos.y + mapSize.y / 2)
             {
                 DestroyBuilding(false);
                 dragSprite.gameObject.SetActive(false);
