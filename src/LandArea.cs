@@ -155,7 +155,6 @@ public class LandArea : MonoBehaviour
     public bool isLocationInArea(int pos)
     {
         MapController mapController = MapController.Instance();
-        float mapMax = mapController.mapWidth * mapController.mapHeight;
         int x = pos % (int)mapController.mapWidth;
         int y = pos / (int)mapController.mapWidth;
         Vector2 currentPos = new Vector2(x, y);

@@ -59,7 +59,6 @@ public class SceneryDestroy : DragButton
 
 		if (!isDisabled)
         {
-            float scaleValue = mapController.scaleValue;
             Vector3 touchPos = dragSprite.transform.position;
             Vector3 spritePos = mapSprite.gameObject.transform.position;
             Vector3 mapSize = mapSprite.scale / (mapController.scaleValue) / 2;
@@ -87,7 +86,6 @@ public class SceneryDestroy : DragButton
 
         if (!isDisabled)
         {
-            float scaleValue = mapController.scaleValue;
             Vector3 touchPos = dragSprite.transform.position;
             Vector3 spritePos = mapSprite.gameObject.transform.position;
             Vector3 mapSize = mapSprite.scale / (mapController.scaleValue) / 2;
