@@ -67,10 +67,10 @@ public class ObjectFlySpawner : MonoBehaviour
 		
 		newObject.GetComponent<tk2dSprite>().SetSprite(ObjectValues.Instance().GetSpriteName(objectType));
 
-		FinishedObject tempFinishedObject = newObject.GetComponent<FinishedObject>();
+		FinishedObject finishedObject = newObject.GetComponent<FinishedObject>();
 
-		tempFinishedObject.SetScaleOverTime(scaleTo);
-		tempFinishedObject.SetSpeed(0.5f);
+		finishedObject.SetScaleOverTime(scaleTo);
+		finishedObject.SetSpeed(0.5f);
 
 		if(objectType == MapController.ObjectTypes.Coin)
 		{
