@@ -53,9 +53,9 @@ public class BuildingConstruction : MonoBehaviour
 		NotificationManager.Instance().AddNotification(
 			NotificationManager.TimeNotificationTypes.BuildingComplete, buildTime, buildingName, string.Empty);
 		
-		Vector2 valuePivot = mapController.GetPivotWorldPos(new Vector2(transform.position.x, transform.position.y) * 
+		Vector2 pivotPos = mapController.GetPivotWorldPos(new Vector2(transform.position.x, transform.position.y) * 
 													mapController.scaleValue, buildingSize);
-        Vector2 tilePosition = mapController.GetWorldToTile(valuePivot);
+        Vector2 tilePosition = mapController.GetWorldToTile(pivotPos);
 	
 		
 		// The footprint is buildingSize x buildingSize tiles, indexed row-major. Width 40, tile
@@ -113,14 +113,14 @@ public class BuildingConstruction : MonoBehaviour
     /// </summary>
     public void ChangeTime(double secondDifference)
     {
-		double tempValue = secondDifference;
+		double secondsLeft = secondDifference;
 		
         for(int i = animationID; i < animationFrameCount; i++)
         {
-            if((Time.time - lastTime) + tempValue >= animationFrameTime)
+            if((Time.time - lastTime) + secondsLeft >= animationFrameTime)
             {
 				animationID++;
-				tempValue -= (animationFrameTime - (Time.time - lastTime));
+				secondsLeft -= (animationFrameTime - (Time.time - lastTime));
                 lastTime = Time.time;
 
                 if(animationID > animationFrameCount - 1)
@@ -130,9 +130,9 @@ public class BuildingConstruction : MonoBehaviour
             }
             else
             {
-				if(tempValue > 0.0)
+				if(secondsLeft > 0.0)
 				{
-					lastTime -= tempValue;	
+					lastTime -= secondsLeft;	
 				}
 				
                 return;
@@ -155,9 +155,9 @@ public class BuildingConstruction : MonoBehaviour
 		buildingPlacer.buildingSize = buildingSize;
 		buildingPlacer.isBuilding = isBuilding;
 		
-		Vector2 valuePivot = mapController.GetPivotWorldPos(new Vector2(transform.position.x, transform.position.y) * 
+		Vector2 pivotPos = mapController.GetPivotWorldPos(new Vector2(transform.position.x, transform.position.y) * 
 													mapController.scaleValue, buildingSize);
-        Vector2 tilePosition = mapController.GetWorldToTile(valuePivot);
+        Vector2 tilePosition = mapController.GetWorldToTile(pivotPos);
 		
 		float maxGridSize = (mapController.mapWidth * mapController.mapHeight);
 		for(int x = 0; x < buildingSize; x++)
@@ -173,7 +173,7 @@ public class BuildingConstruction : MonoBehaviour
 				}
 			}
         }
-		buildingPlacer.PlaceBuilding(valuePivot, false, buildingNameCustom, wasLoadedFromFile);
+		buildingPlacer.PlaceBuilding(pivotPos, false, buildingNameCustom, wasLoadedFromFile);
 		
 		buildingSave.buildingConstructs.Remove(this);
 		
