@@ -54,9 +54,9 @@ public class MovePoints : MonoBehaviour {
 		
 		if(Time.time-lastTime <moveTime)
 		{
-			// temp runs from 0 to 1 over moveTime.
-			float temp =(Time.time-(float)lastTime)/(float)moveTime;
-			transform.localPosition = Vector3.Lerp(localPosition0, localPosition1,temp);
+			// progress runs from 0 to 1 over moveTime.
+			float progress =(Time.time-(float)lastTime)/(float)moveTime;
+			transform.localPosition = Vector3.Lerp(localPosition0, localPosition1,progress);
 			
 		}
 		else if(isMoving)
