@@ -225,30 +225,30 @@ public class MapController : MonoBehaviour
 	public Vector2 GetWorldToTile() {
 		
 		// Scales world units into the same units as gridSizeWidth and gridSizeHeight.
-		Vector3 tempPos = Camera.main.ScreenToWorldPoint(Input.mousePosition) * scaleValue;
+		Vector3 worldPos = Camera.main.ScreenToWorldPoint(Input.mousePosition) * scaleValue;
 		
-		float tempWidth = zoomLevel* gridSizeWidth;
-		float tempHeight = zoomLevel* gridSizeHeight;
+		float tileWidth = zoomLevel* gridSizeWidth;
+		float tileHeight = zoomLevel* gridSizeHeight;
 		
-		// Inverse isometric projection. With a 64x32 tile at zoom 1, the point (64, 0) gives tempX
-		// = (2 + 0) / 2 = 1 and tempY = -(0 - 2) / 2 = 1, which is tile (1,1).
-		float tempX = ((tempPos.x / (tempWidth/2)) + (tempPos.y / (tempHeight/2))) / 2;
-		float tempY = -((tempPos.y / (tempHeight/2)) - (tempPos.x / (tempWidth/2))) / 2;
+		// Inverse isometric projection. With a 64x32 tile at zoom 1, the point (64, 0) gives tileX
+		// = (2 + 0) / 2 = 1 and tileY = -(0 - 2) / 2 = 1, which is tile (1,1).
+		float tileX = ((worldPos.x / (tileWidth/2)) + (worldPos.y / (tileHeight/2))) / 2;
+		float tileY = -((worldPos.y / (tileHeight/2)) - (worldPos.x / (tileWidth/2))) / 2;
 		
-		return new Vector2(Mathf.Round(tempX), Mathf.Round(tempY));		
+		return new Vector2(Mathf.Round(tileX), Mathf.Round(tileY));		
 	}
 	
 	public Vector2 GetWorldToTile(Vector2 pos) {
 		
-		Vector3 tempPos = (Vector3)pos;
+		Vector3 worldPos = (Vector3)pos;
 		
-		float tempWidth = zoomLevel* gridSizeWidth;
-		float tempHeight = zoomLevel* gridSizeHeight;
+		float tileWidth = zoomLevel* gridSizeWidth;
+		float tileHeight = zoomLevel* gridSizeHeight;
 		
-		float tempX = ((tempPos.x / (tempWidth/2)) + (tempPos.y / (tempHeight/2))) / 2;
-		float tempY = -((tempPos.y / (tempHeight/2)) - (tempPos.x / (tempWidth/2))) / 2;
+		float tileX = ((worldPos.x / (tileWidth/2)) + (worldPos.y / (tileHeight/2))) / 2;
+		float tileY = -((worldPos.y / (tileHeight/2)) - (worldPos.x / (tileWidth/2))) / 2;
 		
-		return new Vector2(Mathf.Round(tempX), Mathf.Round(tempY));		
+		return new Vector2(Mathf.Round(tileX), Mathf.Round(tileY));		
 	}
 	
 	/// <summary>
@@ -257,14 +257,14 @@ public class MapController : MonoBehaviour
 	/// </summary>
 	public int GetWorldToTileOffset(Vector2 pos) {
 		
-		float tempWidth = zoomLevel* gridSizeWidth;
-		float tempHeight = zoomLevel* gridSizeHeight;
+		float tileWidth = zoomLevel* gridSizeWidth;
+		float tileHeight = zoomLevel* gridSizeHeight;
 		
-		float tempX = ((pos.x / (tempWidth/2)) + (pos.y / (tempHeight/2))) / 2;
-		float tempY = -((pos.y / (tempHeight/2)) - (pos.x / (tempWidth/2))) / 2;
+		float tileX = ((pos.x / (tileWidth/2)) + (pos.y / (tileHeight/2))) / 2;
+		float tileY = -((pos.y / (tileHeight/2)) - (pos.x / (tileWidth/2))) / 2;
 		
-		roundedX = (int)Mathf.Round(tempX);
-		roundedY = (int)Mathf.Round(tempY);
+		roundedX = (int)Mathf.Round(tileX);
+		roundedY = (int)Mathf.Round(tileY);
 
 		return roundedY * (int)mapWidth + roundedX;
 	}
@@ -275,16 +275,16 @@ public class MapController : MonoBehaviour
 	/// </summary>
 	public Vector2 GetTileToWorld(int objectScale) {
 		
-		Vector2 tempPos = GetWorldToTile(Camera.main.ScreenToWorldPoint(Input.mousePosition) * scaleValue);
+		Vector2 tilePos = GetWorldToTile(Camera.main.ScreenToWorldPoint(Input.mousePosition) * scaleValue);
 
-		float tempWidth = zoomLevel* gridSizeWidth;
-		float tempHeight = zoomLevel* gridSizeHeight;
+		float tileWidth = zoomLevel* gridSizeWidth;
+		float tileHeight = zoomLevel* gridSizeHeight;
 		
 		Vector2 newPos;	
-		newPos.x = (tempPos.x + tempPos.y) * tempWidth/2;
-		newPos.y = (tempPos.x - tempPos.y) * tempHeight/2;
+		newPos.x = (tilePos.x + tilePos.y) * tileWidth/2;
+		newPos.y = (tilePos.x - tilePos.y) * tileHeight/2;
 		
-		newPos.x += (objectScale-1)*(tempWidth/2);
+		newPos.x += (objectScale-1)*(tileWidth/2);
 		
 		return newPos;
 	}
@@ -295,16 +295,16 @@ public class MapController : MonoBehaviour
 	/// </summary>
 	public Vector2 GetTileToWorld(Vector3 tilePosition, int objectScale) {
 		
-		Vector2 tempPos = GetWorldToTile((Vector2)tilePosition);
+		Vector2 tilePos = GetWorldToTile((Vector2)tilePosition);
 
-		float tempWidth = zoomLevel* gridSizeWidth ;
-		float tempHeight = zoomLevel* gridSizeHeight;
+		float tileWidth = zoomLevel* gridSizeWidth ;
+		float tileHeight = zoomLevel* gridSizeHeight;
 		
 		Vector2 newPos;	
-		newPos.x = (tempPos.x + tempPos.y) * tempWidth/2;
-		newPos.y = (tempPos.x - tempPos.y) * tempHeight/2;
+		newPos.x = (tilePos.x + tilePos.y) * tileWidth/2;
+		newPos.y = (tilePos.x - tilePos.y) * tileHeight/2;
 		
-		newPos.x += (objectScale-1)*(tempWidth/2);
+		newPos.x += (objectScale-1)*(tileWidth/2);
 		
 		return newPos;
 	}
@@ -314,16 +314,16 @@ public class MapController : MonoBehaviour
 	/// (64, 0).
 	/// </summary>
 	public Vector2 GetTilePosToWorld(Vector3 tilePosition, int objectScale) {		
-		Vector2 tempPos = (Vector2)tilePosition;
+		Vector2 tilePos = (Vector2)tilePosition;
 		
-		float tempWidth = zoomLevel* gridSizeWidth;
-		float tempHeight = zoomLevel* gridSizeHeight;
+		float tileWidth = zoomLevel* gridSizeWidth;
+		float tileHeight = zoomLevel* gridSizeHeight;
 		
 		Vector2 newPos;	
-		newPos.x = (tempPos.x + tempPos.y) * tempWidth/2;
-		newPos.y = (tempPos.x - tempPos.y) * tempHeight/2;
+		newPos.x = (tilePos.x + tilePos.y) * tileWidth/2;
+		newPos.y = (tilePos.x - tilePos.y) * tileHeight/2;
 		
-		newPos.x += (objectScale-1)*(tempWidth/2);
+		newPos.x += (objectScale-1)*(tileWidth/2);
 		
 		return newPos;
 	}
@@ -385,16 +385,16 @@ public class MapController : MonoBehaviour
 			OpenApplicationQuit();			
 		}
 	
-		Vector3 tempPos = Camera.main.ScreenToWorldPoint(Input.mousePosition) * scaleValue;
+		Vector3 worldPos = Camera.main.ScreenToWorldPoint(Input.mousePosition) * scaleValue;
 		
-		float tempWidth = zoomLevel* gridSizeWidth;
-		float tempHeight = zoomLevel* gridSizeHeight;
+		float tileWidth = zoomLevel* gridSizeWidth;
+		float tileHeight = zoomLevel* gridSizeHeight;
 		
-		float tempX = ((tempPos.x / (tempWidth/2)) + (tempPos.y / (tempHeight/2))) / 2;
-		float tempY = -((tempPos.y / (tempHeight/2)) - (tempPos.x / (tempWidth/2))) / 2;
+		float tileX = ((worldPos.x / (tileWidth/2)) + (worldPos.y / (tileHeight/2))) / 2;
+		float tileY = -((worldPos.y / (tileHeight/2)) - (worldPos.x / (tileWidth/2))) / 2;
 		
-		roundedX = (int)Mathf.Round(tempX);
-		roundedY = (int)Mathf.Round(tempY);
+		roundedX = (int)Mathf.Round(tileX);
+		roundedY = (int)Mathf.Round(tileY);
 		
 		mapOffset = (roundedY * (int)mapWidth) + roundedX;
 		
@@ -416,16 +416,16 @@ public class MapController : MonoBehaviour
 	
 	public bool isInGrid(){
 		
-		Vector3 tempPos = Camera.main.ScreenToWorldPoint(Input.mousePosition) * scaleValue;
+		Vector3 worldPos = Camera.main.ScreenToWorldPoint(Input.mousePosition) * scaleValue;
 		
-		float tempWidth = zoomLevel* gridSizeWidth;
-		float tempHeight = zoomLevel* gridSizeHeight;
+		float tileWidth = zoomLevel* gridSizeWidth;
+		float tileHeight = zoomLevel* gridSizeHeight;
 		
-		float tempX = ((tempPos.x / (tempWidth/2)) + (tempPos.y / (tempHeight/2))) / 2;
-		float tempY = -((tempPos.y / (tempHeight/2)) - (tempPos.x / (tempWidth/2))) / 2;
+		float tileX = ((worldPos.x / (tileWidth/2)) + (worldPos.y / (tileHeight/2))) / 2;
+		float tileY = -((worldPos.y / (tileHeight/2)) - (worldPos.x / (tileWidth/2))) / 2;
 		
-		roundedX = (int)Mathf.Round(tempX);
-		roundedY = (int)Mathf.Round(tempY);
+		roundedX = (int)Mathf.Round(tileX);
+		roundedY = (int)Mathf.Round(tileY);
 						
 		// Checks each axis separately against the map size in whole tiles, as Awake made the grid.
 		return ((roundedX >= 0 && roundedX < (int)mapWidth) && (roundedY >= 0 && roundedY < (int)mapHeight));
