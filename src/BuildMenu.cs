@@ -107,7 +107,7 @@ public class BuildMenu : MonoBehaviour
 							{
 								if(response == AVMsgBoxResponse.AVMSG_BOX_RESPONSE_YES)
 								{
-									ForegroundMenus.Instance().ShowMenu(0);
+									ForegroundMenus.Instance().ShowMenu((int)ForegroundMenus.MenuTypes.IAPCoin);
 								}
 							}, new Vector3(Camera.main.transform.position.x, Camera.main.transform.position.y, -0.04f));
 						}
@@ -118,7 +118,7 @@ public class BuildMenu : MonoBehaviour
 							{
 								if(response == AVMsgBoxResponse.AVMSG_BOX_RESPONSE_YES)
 								{
-									ForegroundMenus.Instance().ShowMenu(1);
+									ForegroundMenus.Instance().ShowMenu((int)ForegroundMenus.MenuTypes.IAPGems);
 								}
 							}, new Vector3(Camera.main.transform.position.x, Camera.main.transform.position.y, -0.04f));
 						}
