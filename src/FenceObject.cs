@@ -14,12 +14,12 @@ public class FenceObject : MonoBehaviour {
 	private bool hasBeenInilized = false;
 	private string initalName = string.Empty;
 
-	private MapController.ObjectTypes GetFenceType(int xOffset, int yOffset, Vector2 cellOffset){
+	private MapController.ObjectTypes GetFenceType(int xOffset, int yOffset, Vector2 cell){
 		float mapSize = mapController.mapWidth * mapController.mapHeight;
 		// Row-major flat index. Example: width 20, cell (3,2), offset (1,0) gives 2*20+4 = 44. An
 		// index outside the grid, or a column past either edge of the row, reads as Netural.
-		int column = (int)cellOffset.x + xOffset;
-		int placeInGrid = ((int)cellOffset.y + yOffset) * (int)mapController.mapWidth + column;
+		int column = (int)cell.x + xOffset;
+		int placeInGrid = ((int)cell.y + yOffset) * (int)mapController.mapWidth + column;
 		if (placeInGrid >= 0 && placeInGrid < mapSize && column >= 0 && column < (int)mapController.mapWidth) {
 			return mapController.mapGrid [placeInGrid];
 		} else {
@@ -27,33 +27,33 @@ public class FenceObject : MonoBehaviour {
 		}
 	}
 
-	private int GetNeighbourCount(Vector2 neighbourOffset){
+	private int GetNeighbourCount(Vector2 cell){
 		int count = 0;
-		if (GetFenceType (1, 0, neighbourOffset) == fenceType) {
+		if (GetFenceType (1, 0, cell) == fenceType) {
 			count++;
 		}
-		if (GetFenceType (-1, 0, neighbourOffset) == fenceType) {
+		if (GetFenceType (-1, 0, cell) == fenceType) {
 			count++;
 		}
-		if (GetFenceType (0, 1, neighbourOffset) == fenceType) {
+		if (GetFenceType (0, 1, cell) == fenceType) {
 			count++;
 		}
-		if (GetFenceType (0, -1, neighbourOffset) == fenceType) {
+		if (GetFenceType (0, -1, cell) == fenceType) {
 			count++;
 		}
 		return count;
 	}
 
-	private void SetFence(int neighbourCount, Vector2 cellOffset){
+	private void SetFence(int neighbourCount, Vector2 cell){
 		// Fences are found by base name plus x, "_" and y, the same form OnEnable gives its parent.
-		GameObject fence = GameObject.Find (initalName + cellOffset.x.ToString () + "_" + cellOffset.y.ToString ());
+		GameObject fence = GameObject.Find (initalName + cell.x.ToString () + "_" + cell.y.ToString ());
 		if (fence != null) {
 			// Neighbour order: 0 is +y, 1 is -y, 2 is +x, 3 is -x.
 			bool[] isNeighbours = new bool[4];
-			isNeighbours [0] = GetFenceType (0, 1, cellOffset) == fenceType;
-			isNeighbours [1] = GetFenceType (0, -1, cellOffset) == fenceType;
-			isNeighbours [2] = GetFenceType (1, 0, cellOffset) == fenceType;
-			isNeighbours [3] = GetFenceType (-1, 0, cellOffset) == fenceType;
+			isNeighbours [0] = GetFenceType (0, 1, cell) == fenceType;
+			isNeighbours [1] = GetFenceType (0, -1, cell) == fenceType;
+			isNeighbours [2] = GetFenceType (1, 0, cell) == fenceType;
+			isNeighbours [3] = GetFenceType (-1, 0, cell) == fenceType;
 
 			Transform fenceMapObjects = fence.transform.FindChild ("MapObjects");
 			GameObject cornerRight = fenceMapObjects.FindChild ("Right").gameObject;
@@ -165,23 +165,23 @@ public class FenceObject : MonoBehaviour {
 			// changes it; then this cell.
 			if (GetFenceType (1, 0, cell) == fenceType) {
 				neighbourCount++;
-				Vector2 cellOffset = cell + new Vector2 (1, 0);
-				SetFence (GetNeighbourCount (cellOffset), cellOffset);
+				Vector2 neighbourCell = cell + new Vector2 (1, 0);
+				SetFence (GetNeighbourCount (neighbourCell), neighbourCell);
 			}
 			if (GetFenceType (-1, 0, cell) == fenceType) {
 				neighbourCount++;
-				Vector2 cellOffset = cell + new Vector2 (-1, 0);
-				SetFence (GetNeighbourCount (cellOffset), cellOffset);
+				Vector2 neighbourCell = cell + new Vector2 (-1, 0);
+				SetFence (GetNeighbourCount (neighbourCell), neighbourCell);
 			}
 			if (GetFenceType (0, 1, cell) == fenceType) {
 				neighbourCount++;
-				Vector2 cellOffset = cell + new Vector2 (0, 1);
-				SetFence (GetNeighbourCount (cellOffset), cellOffset);
+				Vector2 neighbourCell = cell + new Vector2 (0, 1);
+				SetFence (GetNeighbourCount (neighbourCell), neighbourCell);
 			}
 			if (GetFenceType (0, -1, cell) == fenceType) {
 				neighbourCount++;
-				Vector2 cellOffset = cell + new Vector2 (0, -1);
-				SetFence (GetNeighbourCount (cellOffset), cellOffset);
+				Vector2 neighbourCell = cell + new Vector2 (0, -1);
+				SetFence (GetNeighbourCount (neighbourCell), neighbourCell);
 			}
 			SetFence (neighbourCount, cell);
 		}
