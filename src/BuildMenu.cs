@@ -68,9 +68,9 @@ public class BuildMenu : MonoBehaviour
 	{
 		// This is how far the list moved since the last mouse-down recorded in Update. Only a
 		// release within 0.0015 units counts as a tap; anything larger was a drag and is ignored.
-		float value = previousScrollY - scrollContentObjects[scrollObjectID].transform.position.y;
+		float scrollDelta = previousScrollY - scrollContentObjects[scrollObjectID].transform.position.y;
 		
-		if(value < 0.0015f && value > -0.0015f)
+		if(scrollDelta < 0.0015f && scrollDelta > -0.0015f)
 		{
 			int i = buttonID;
 			// Locked entries do nothing when tapped.
