@@ -68,9 +68,9 @@ public class BuildMenu : MonoBehaviour
 	{
 		// This is how far the list moved since the last mouse-down recorded in Update. Only a
 		// release within 0.0015 units counts as a tap; anything larger was a drag and is ignored.
-		float value = previousScrollY - scrollContentObjects[scrollObjectID].transform.position.y;
+		float scrollDelta = previousScrollY - scrollContentObjects[scrollObjectID].transform.position.y;
 		
-		if(value < 0.0015f && value > -0.0015f)
+		if(scrollDelta < 0.0015f && scrollDelta > -0.0015f)
 		{
 			int i = buttonID;
 			// Locked entries do nothing when tapped.
@@ -103,22 +103,22 @@ public class BuildMenu : MonoBehaviour
 						if(isGemCost == false)
 						{
 							AnalayticManager.lastTransactionLocationCoins = "BuildMenu" + buildingTypes[i].ToString();
-							AVMsgBox.Show("No Coins", "Would You Like to Buy More?", AVMsgBoxType.YES_NO, delegate(AVMsgBoxResponse response2)
+							AVMsgBox.Show("No Coins", "Would You Like to Buy More?", AVMsgBoxType.YES_NO, delegate(AVMsgBoxResponse response)
 							{
-								if(response2 == AVMsgBoxResponse.AVMSG_BOX_RESPONSE_YES)
+								if(response == AVMsgBoxResponse.AVMSG_BOX_RESPONSE_YES)
 								{
-									ForegroundMenus.Instance().ShowMenu(0);
+									ForegroundMenus.Instance().ShowMenu((int)ForegroundMenus.MenuTypes.IAPCoin);
 								}
 							}, new Vector3(Camera.main.transform.position.x, Camera.main.transform.position.y, -0.04f));
 						}
 						else
 						{
 							AnalayticManager.lastTransactionLocationGems = "BuildMenu" + buildingTypes[i].ToString();
-							AVMsgBox.Show("No Gems", "Would You Like to Buy More?", AVMsgBoxType.YES_NO, delegate(AVMsgBoxResponse response2)
+							AVMsgBox.Show("No Gems", "Would You Like to Buy More?", AVMsgBoxType.YES_NO, delegate(AVMsgBoxResponse response)
 							{
-								if(response2 == AVMsgBoxResponse.AVMSG_BOX_RESPONSE_YES)
+								if(response == AVMsgBoxResponse.AVMSG_BOX_RESPONSE_YES)
 								{
-									ForegroundMenus.Instance().ShowMenu(1);
+									ForegroundMenus.Instance().ShowMenu((int)ForegroundMenus.MenuTypes.IAPGems);
 								}
 							}, new Vector3(Camera.main.transform.position.x, Camera.main.transform.position.y, -0.04f));
 						}
@@ -137,10 +137,10 @@ public class BuildMenu : MonoBehaviour
 				{
 					// The item alert is cleared here. The tab alert goes off only if this click
 					// actually turned an item alert from on to off.
-					BuildUpdate tempScript = scrollListButtons[i].GetComponent<BuildUpdate>();
-					bool before = tempScript.isAlertActive();
-					tempScript.SetAlert(false);
-					bool after = tempScript.isAlertActive();
+					BuildUpdate buildUpdate = scrollListButtons[i].GetComponent<BuildUpdate>();
+					bool before = buildUpdate.isAlertActive();
+					buildUpdate.SetAlert(false);
+					bool after = buildUpdate.isAlertActive();
 					
 					if(tabAlerts[currentOpenedTab].activeSelf == true)
 					{							
@@ -196,32 +196,32 @@ public class BuildMenu : MonoBehaviour
 	/// </summary>
 	int CalculateRemainingCost(int i, bool isGem)
 	{
-		int temp = 0;
+		int remainingCost = 0;
 		
 		if(isGem == false)
 		{
 			if(objectValues.GetCostAmount(buildingTypes[i]) - levelUpSystem.coinsAmount >= 0)
 			{
-				temp = objectValues.GetCostAmount(buildingTypes[i]) - levelUpSystem.coinsAmount;
+				remainingCost = objectValues.GetCostAmount(buildingTypes[i]) - levelUpSystem.coinsAmount;
 			}
 			else
 			{
-				temp = objectValues.GetCostAmount(buildingTypes[i]);
+				remainingCost = objectValues.GetCostAmount(buildingTypes[i]);
 			}
 		}
 		else
 		{
 			if(objectValues.GetCostAmount(buildingTypes[i]) - levelUpSystem.diamondsAmount >= 0)
 			{
-				temp = objectValues.GetCostAmount(buildingTypes[i]) - levelUpSystem.diamondsAmount;
+				remainingCost = objectValues.GetCostAmount(buildingTypes[i]) - levelUpSystem.diamondsAmount;
 			}
 			else
 			{
-				temp = objectValues.GetCostAmount(buildingTypes[i]);
+				remainingCost = objectValues.GetCostAmount(buildingTypes[i]);
 			}
 		}
 		
-		return temp;
+		return remainingCost;
 	}
 	
 	void Update()
@@ -246,8 +246,8 @@ public class BuildMenu : MonoBehaviour
 			if(ObjectValues.Instance().GetUnlockLevel(buildingTypes[i]) <= newLevel &&
 				ObjectAmounts.Instance().GetObject(buildingTypes[i]) != ObjectValues.Instance().GetBuildingPlaceAmount(buildingTypes[i]))
 			{
-				BuildUpdate tempScript = scrollListButtons[i].GetComponent<BuildUpdate>();
-				tempScript.SetAlert(true);
+				BuildUpdate buildUpdate = scrollListButtons[i].GetComponent<BuildUpdate>();
+				buildUpdate.SetAlert(true);
 			
 				int tabID = GlobalConstants.GetTabIndex(buildingTypes[i]);
 				tabAlerts[tabID].SetActive(true);

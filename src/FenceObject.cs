@@ -14,61 +14,61 @@ public class FenceObject : MonoBehaviour {
 	private bool hasBeenInilized = false;
 	private string initalName = string.Empty;
 
-	private MapController.ObjectTypes GetFenceType(int xOffset, int yOffset, Vector2 cellOffset){
-		float travelDistance = mapController.mapWidth * mapController.mapHeight;
+	private MapController.ObjectTypes GetFenceType(int xOffset, int yOffset, Vector2 cell){
+		float mapSize = mapController.mapWidth * mapController.mapHeight;
 		// Row-major flat index. Example: width 20, cell (3,2), offset (1,0) gives 2*20+4 = 44. An
 		// index outside the grid, or a column past either edge of the row, reads as Netural.
-		int column = (int)cellOffset.x + xOffset;
-		int placeInGrid = ((int)cellOffset.y + yOffset) * (int)mapController.mapWidth + column;
-		if (placeInGrid >= 0 && placeInGrid < travelDistance && column >= 0 && column < (int)mapController.mapWidth) {
+		int column = (int)cell.x + xOffset;
+		int placeInGrid = ((int)cell.y + yOffset) * (int)mapController.mapWidth + column;
+		if (placeInGrid >= 0 && placeInGrid < mapSize && column >= 0 && column < (int)mapController.mapWidth) {
 			return mapController.mapGrid [placeInGrid];
 		} else {
 			return MapController.ObjectTypes.Netural;
 		}
 	}
 
-	private int GetNeighbourCount(Vector2 neighbourOffset){
+	private int GetNeighbourCount(Vector2 cell){
 		int count = 0;
-		if (GetFenceType (1, 0, neighbourOffset) == fenceType) {
+		if (GetFenceType (1, 0, cell) == fenceType) {
 			count++;
 		}
-		if (GetFenceType (-1, 0, neighbourOffset) == fenceType) {
+		if (GetFenceType (-1, 0, cell) == fenceType) {
 			count++;
 		}
-		if (GetFenceType (0, 1, neighbourOffset) == fenceType) {
+		if (GetFenceType (0, 1, cell) == fenceType) {
 			count++;
 		}
-		if (GetFenceType (0, -1, neighbourOffset) == fenceType) {
+		if (GetFenceType (0, -1, cell) == fenceType) {
 			count++;
 		}
 		return count;
 	}
 
-	private void SetFence(int neighbourCount, Vector2 cellOffset){
+	private void SetFence(int neighbourCount, Vector2 cell){
 		// Fences are found by base name plus x, "_" and y, the same form OnEnable gives its parent.
-		GameObject fence = GameObject.Find (initalName + cellOffset.x.ToString () + "_" + cellOffset.y.ToString ());
+		GameObject fence = GameObject.Find (initalName + cell.x.ToString () + "_" + cell.y.ToString ());
 		if (fence != null) {
 			// Neighbour order: 0 is +y, 1 is -y, 2 is +x, 3 is -x.
 			bool[] isNeighbours = new bool[4];
-			isNeighbours [0] = GetFenceType (0, 1, cellOffset) == fenceType;
-			isNeighbours [1] = GetFenceType (0, -1, cellOffset) == fenceType;
-			isNeighbours [2] = GetFenceType (1, 0, cellOffset) == fenceType;
-			isNeighbours [3] = GetFenceType (-1, 0, cellOffset) == fenceType;
+			isNeighbours [0] = GetFenceType (0, 1, cell) == fenceType;
+			isNeighbours [1] = GetFenceType (0, -1, cell) == fenceType;
+			isNeighbours [2] = GetFenceType (1, 0, cell) == fenceType;
+			isNeighbours [3] = GetFenceType (-1, 0, cell) == fenceType;
 
-			Transform fanceScale = fence.transform.FindChild ("MapObjects");
-			GameObject corner1 = fanceScale.FindChild ("Right").gameObject;
-			GameObject corner2 = fanceScale.FindChild ("Left").gameObject;
-			GameObject corner3 = fanceScale.FindChild ("Bottom").gameObject;
-			GameObject corner4 = fanceScale.FindChild ("Top").gameObject;
-			GameObject single = fanceScale.FindChild ("Single").gameObject;
-			GameObject straight = fanceScale.FindChild ("Straight").gameObject;
+			Transform fenceMapObjects = fence.transform.FindChild ("MapObjects");
+			GameObject cornerRight = fenceMapObjects.FindChild ("Right").gameObject;
+			GameObject cornerLeft = fenceMapObjects.FindChild ("Left").gameObject;
+			GameObject cornerBottom = fenceMapObjects.FindChild ("Bottom").gameObject;
+			GameObject cornerTop = fenceMapObjects.FindChild ("Top").gameObject;
+			GameObject single = fenceMapObjects.FindChild ("Single").gameObject;
+			GameObject straight = fenceMapObjects.FindChild ("Straight").gameObject;
 			tk2dSprite straightsprite = straight.GetComponent<tk2dSprite> ();
 
 			// Every piece is hidden first, so only the ones chosen below remain.
-			corner1.SetActive (false);
-			corner2.SetActive (false);
-			corner3.SetActive (false);
-			corner4.SetActive (false);
+			cornerRight.SetActive (false);
+			cornerLeft.SetActive (false);
+			cornerBottom.SetActive (false);
+			cornerTop.SetActive (false);
 			single.SetActive (false);
 			straight.SetActive (false);
 
@@ -94,46 +94,46 @@ public class FenceObject : MonoBehaviour {
 					}
 				} else {
 					if (isNeighbours [3] && isNeighbours [0]) {
-						corner1.SetActive (true);
-						corner3.SetActive (true);
+						cornerRight.SetActive (true);
+						cornerBottom.SetActive (true);
 					}
 					if (isNeighbours [0] && isNeighbours [2]) {
-						corner4.SetActive (true);
-						corner1.SetActive (true);
-						Vector3 placement = corner1.transform.localPosition;
-						corner1.transform.localPosition = new Vector3(placement.x,placement.y,-0.54f);
+						cornerTop.SetActive (true);
+						cornerRight.SetActive (true);
+						Vector3 placement = cornerRight.transform.localPosition;
+						cornerRight.transform.localPosition = new Vector3(placement.x,placement.y,-0.54f);
 					}
 					if (isNeighbours [2] && isNeighbours [1]) {
-						corner2.SetActive (true);
-						corner4.SetActive (true);
+						cornerLeft.SetActive (true);
+						cornerTop.SetActive (true);
 					}
 					if (isNeighbours [1] && isNeighbours [3]) {
-						corner3.SetActive (true);
-						corner2.SetActive (true);
-						Vector3 placement = corner3.transform.localPosition;
-						corner3.transform.localPosition = new Vector3(placement.x,placement.y,-0.54f);
+						cornerBottom.SetActive (true);
+						cornerLeft.SetActive (true);
+						Vector3 placement = cornerBottom.transform.localPosition;
+						cornerBottom.transform.localPosition = new Vector3(placement.x,placement.y,-0.54f);
 					}
 				}
 			} else {
 				if (isNeighbours [3] && isNeighbours [0]) {	
-					corner1.SetActive (true);
-					corner3.SetActive (true);
+					cornerRight.SetActive (true);
+					cornerBottom.SetActive (true);
 				}
 				if (isNeighbours [0] && isNeighbours [2]) {
-					corner4.SetActive (true);
-					corner1.gameObject.SetActive (true);
-					Vector3 placement = corner1.transform.localPosition;
-					corner1.transform.localPosition = new Vector3(placement.x,placement.y,-0.54f);
+					cornerTop.SetActive (true);
+					cornerRight.gameObject.SetActive (true);
+					Vector3 placement = cornerRight.transform.localPosition;
+					cornerRight.transform.localPosition = new Vector3(placement.x,placement.y,-0.54f);
 				}
 				if (isNeighbours [2] && isNeighbours [1]) {
-					corner2.SetActive (true);
-					corner4.SetActive (true);
+					cornerLeft.SetActive (true);
+					cornerTop.SetActive (true);
 				}
 				if (isNeighbours [1] && isNeighbours [3]) {
-					corner3.SetActive (true);
-					corner2.SetActive (true);
-					Vector3 placement = corner3.transform.localPosition;
-					corner3.transform.localPosition = new Vector3(placement.x,placement.y,-0.54f);
+					cornerBottom.SetActive (true);
+					cornerLeft.SetActive (true);
+					Vector3 placement = cornerBottom.transform.localPosition;
+					cornerBottom.transform.localPosition = new Vector3(placement.x,placement.y,-0.54f);
 				}
 			}
 		}
@@ -165,23 +165,23 @@ public class FenceObject : MonoBehaviour {
 			// changes it; then this cell.
 			if (GetFenceType (1, 0, cell) == fenceType) {
 				neighbourCount++;
-				Vector2 cellOffset = cell + new Vector2 (1, 0);
-				SetFence (GetNeighbourCount (cellOffset), cellOffset);
+				Vector2 neighbourCell = cell + new Vector2 (1, 0);
+				SetFence (GetNeighbourCount (neighbourCell), neighbourCell);
 			}
 			if (GetFenceType (-1, 0, cell) == fenceType) {
 				neighbourCount++;
-				Vector2 cellOffset = cell + new Vector2 (-1, 0);
-				SetFence (GetNeighbourCount (cellOffset), cellOffset);
+				Vector2 neighbourCell = cell + new Vector2 (-1, 0);
+				SetFence (GetNeighbourCount (neighbourCell), neighbourCell);
 			}
 			if (GetFenceType (0, 1, cell) == fenceType) {
 				neighbourCount++;
-				Vector2 cellOffset = cell + new Vector2 (0, 1);
-				SetFence (GetNeighbourCount (cellOffset), cellOffset);
+				Vector2 neighbourCell = cell + new Vector2 (0, 1);
+				SetFence (GetNeighbourCount (neighbourCell), neighbourCell);
 			}
 			if (GetFenceType (0, -1, cell) == fenceType) {
 				neighbourCount++;
-				Vector2 cellOffset = cell + new Vector2 (0, -1);
-				SetFence (GetNeighbourCount (cellOffset), cellOffset);
+				Vector2 neighbourCell = cell + new Vector2 (0, -1);
+				SetFence (GetNeighbourCount (neighbourCell), neighbourCell);
 			}
 			SetFence (neighbourCount, cell);
 		}

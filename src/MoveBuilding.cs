@@ -20,8 +20,8 @@ public class MoveBuilding : MonoBehaviour
 
 	private void BuildingButton(int buttonID)
 	{
-		// IsMenusOpen is true only while no menu, popup, map drag or creation is active.
-		if (this.IsMenusOpen() && !TutorialManager.isTutorialBuildings)
+		// IsInputFree is true only while no menu, popup, map drag or creation is active.
+		if (this.IsInputFree() && !TutorialManager.isTutorialBuildings)
 		{
 			this.isMovingBuilding = true;
 		}
@@ -29,7 +29,7 @@ public class MoveBuilding : MonoBehaviour
 
 	private void BuildMoveOkButton(int buttonID)
 	{
-		if (this.IsMenusOpen() && !TutorialManager.isTutorialBuildings)
+		if (this.IsInputFree() && !TutorialManager.isTutorialBuildings)
 		{
 			this.PlaceBuilding(true);
 		}
@@ -37,7 +37,7 @@ public class MoveBuilding : MonoBehaviour
 
 	private void BuildMoveCancelButton(int buttonID)
 	{
-		if (this.IsMenusOpen() && !TutorialManager.isTutorialBuildings)
+		if (this.IsInputFree() && !TutorialManager.isTutorialBuildings)
 		{
 			this.PlaceBuilding(false);
 		}
@@ -45,7 +45,7 @@ public class MoveBuilding : MonoBehaviour
 
 	private void HUDMoveCancelButton(int buttonID)
 	{
-		if (this.IsMenusOpen() && !TutorialManager.isTutorialBuildings)
+		if (this.IsInputFree() && !TutorialManager.isTutorialBuildings)
 		{
 			this.PlaceBuilding(false);
 		}
@@ -73,14 +73,14 @@ public class MoveBuilding : MonoBehaviour
 	/// True only when nothing else owns input: no tile menu, map drag, creation, popup or
 	/// foreground menu, and isAllowedToMove is set.
 	/// </summary>
-	private bool IsMenusOpen()
+	private bool IsInputFree()
 	{
 		return !TileMenus.Instance().isInMenu && !MoveController.isMovingOnMap && !CreateBuilding.isInCreating && MoveBuilding.isAllowedToMove && !ForegroundMenus.Instance().isPopupOpen && !ForegroundMenus.Instance().isMenusOpen;
 	}
 
 	private void LateUpdate()
 	{
-		if (!this.IsMenusOpen())
+		if (!this.IsInputFree())
 		{
 			this.holdingBarObject.SetActive(false);
 		}
@@ -90,7 +90,7 @@ public class MoveBuilding : MonoBehaviour
 			{
 				if (Input.GetMouseButtonDown(0))
 				{
-					this.lastHoldTime = (double)Time.time;
+					this.lastHoldTime = Time.time;
 					this.lastMousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition) * this.mapController.scaleValue;
 				}
 				if (Input.GetMouseButton(0))
@@ -100,7 +100,7 @@ public class MoveBuilding : MonoBehaviour
 					if (this.mapOffset != this.mapController.mapOffset)
 					{
 						this.mapOffset = this.mapController.mapOffset;
-						this.lastHoldTime = (double)Time.time;
+						this.lastHoldTime = Time.time;
 					}
 					bool isOnObject = false;
 					if (this.mapOffset < this.mapController.mapGrid.Count && this.mapOffset >= 0)
@@ -128,8 +128,8 @@ public class MoveBuilding : MonoBehaviour
 								{
 									if (!foundObject)
 									{
-										GameObject gameObject = GameObject.Find(this.mapController.buildingNames[i]);
-										if (gameObject != null && gameObject.name.Equals(RaycastManager.hitObject.transform.parent.parent.name))
+										GameObject namedObject = GameObject.Find(this.mapController.buildingNames[i]);
+										if (namedObject != null && namedObject.name.Equals(RaycastManager.hitObject.transform.parent.parent.name))
 										{
 											this.mapController.mapOffset = i;
 											objectType = this.mapController.mapGrid[this.mapController.mapOffset];
@@ -234,7 +234,7 @@ public class MoveBuilding : MonoBehaviour
 		this.buildModeLabel.SetActive(true);
 		this.farmButton.SetActive(false);
 		this.holdingBarObject.SetActive(false);
-		this.mapLocation = new Vector2((float)this.mapController.roundedX, (float)this.mapController.roundedY);
+		this.mapLocation = new Vector2(this.mapController.roundedX, this.mapController.roundedY);
 		this.mapOffset = this.mapController.mapOffset;
 		this.mapBuildingType = this.mapController.mapGrid[this.mapOffset];
 		this.mapBuildingName = this.mapController.buildingNames[this.mapOffset];
@@ -264,15 +264,15 @@ public class MoveBuilding : MonoBehaviour
 		this.buildingPlacer.buildingSize = this.buildingMapSize;
 		Transform moveTransform = this.buildingMoveObject.transform.FindChild("BuildingMove");
 		// The ghost is scaled to 1.5 times the footprint, so a size-2 building gives 3.
-		moveTransform.localScale = new Vector3((float)this.buildingMapSize, (float)this.buildingMapSize, (float)this.buildingMapSize) * 1.5f;
+		moveTransform.localScale = new Vector3(this.buildingMapSize, this.buildingMapSize, this.buildingMapSize) * 1.5f;
 		Transform okButtonTransform = this.buildingMoveObject.transform.FindChild("BuildMoveOkButton");
 		Transform cancelButtonTransform = this.buildingMoveObject.transform.FindChild("BuildMoveCancelButton");
 		// The button offset grows with size and zoom: size 2 at zoom 1 gives 0.48. Size 1 and
 		// below use 0.45 so the buttons clear a single tile.
-		float buttonOffset = 0.24f * (float)this.buildingMapSize * MapController.GetScaleZoomRaw();
+		float buttonOffset = 0.24f * this.buildingMapSize * MapController.GetScaleZoomRaw();
 		if (this.buildingMapSize <= 1)
 		{
-			buttonOffset = 0.45f * (float)this.buildingMapSize * MapController.GetScaleZoomRaw();
+			buttonOffset = 0.45f * this.buildingMapSize * MapController.GetScaleZoomRaw();
 		}
 		okButtonTransform.position = moveTransform.position + new Vector3(1f, 1f, 0f) * buttonOffset;
 		cancelButtonTransform.position = moveTransform.position + new Vector3(-1f, 1f, 0f) * buttonOffset;
@@ -348,12 +348,12 @@ public class MoveBuilding : MonoBehaviour
 							if (this.isBuilding)
 							{
 								// z is the negated depth of the target tile.
-								this.buildingObject.transform.Find("MapObjects").transform.position = new Vector3(placePos.x, placePos.y, -DepthCalculator.WorldDepth(worldToTile, (float)this.mapController.mapWidth));
+								this.buildingObject.transform.Find("MapObjects").transform.position = new Vector3(placePos.x, placePos.y, -DepthCalculator.WorldDepth(worldToTile, this.mapController.mapWidth));
 							}
 						}
 						else
 						{
-							this.buildingObject.transform.position = new Vector3(placePos.x, placePos.y, -DepthCalculator.WorldDepth(worldToTile, (float)this.mapController.mapWidth));
+							this.buildingObject.transform.position = new Vector3(placePos.x, placePos.y, -DepthCalculator.WorldDepth(worldToTile, this.mapController.mapWidth));
 							// Renamed to its new tile so a later pickup can find it.
 							this.buildingObject.transform.name = "Soil" + worldToTile.x + "_" + worldToTile.y;
 						}
@@ -434,7 +434,7 @@ public class MoveBuilding : MonoBehaviour
 			for (int j = 0; j < this.buildingMapSize; j++)
 			{
 				int tileIndex = ((int)this.originalMapPos.y + i) * (int)this.mapController.mapWidth + ((int)this.originalMapPos.x + j);
-				if (tileIndex >= 0 && (float)tileIndex < mapSize)
+				if (tileIndex >= 0 && tileIndex < mapSize)
 				{
 					this.mapController.mapGrid[tileIndex] = MapController.ObjectTypes.Netural;
 					this.mapController.buildingNames[tileIndex] = string.Empty;
@@ -457,13 +457,13 @@ public class MoveBuilding : MonoBehaviour
 			{
 				if (this.buildingObject != null)
 				{
-					Transform transform = this.buildingObject.transform.FindChild("MapObjects");
-					if (transform != null)
+					Transform childTransform = this.buildingObject.transform.FindChild("MapObjects");
+					if (childTransform != null)
 					{
-						transform = transform.FindChild("MapSprite");
-						if (transform != null)
+						childTransform = childTransform.FindChild("MapSprite");
+						if (childTransform != null)
 						{
-							this.shadowBuilding = (UnityEngine.Object.Instantiate(transform.gameObject) as GameObject);
+							this.shadowBuilding = (UnityEngine.Object.Instantiate(childTransform.gameObject) as GameObject);
 						}
 					}
 				}
@@ -496,8 +496,8 @@ public class MoveBuilding : MonoBehaviour
 				{
 					mapObjectsTransform.localPosition = new Vector3(0f, 0f, 0f);
 				}
-				tk2dSprite[] componentsInChildren = this.shadowBuilding.GetComponentsInChildren<tk2dSprite>();
-				foreach (tk2dSprite sprite in componentsInChildren)
+				tk2dSprite[] shadowSprites = this.shadowBuilding.GetComponentsInChildren<tk2dSprite>();
+				foreach (tk2dSprite sprite in shadowSprites)
 				{
 					Color color = sprite.color;
 					color.a = 0.8f;
