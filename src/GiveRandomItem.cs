@@ -74,28 +74,28 @@ public class GiveRandomItem : MonoBehaviour
     {
         if (level <= 4)
         {
-            return 100.5f;
+            return GlobalConstants.chanceCropBelowLevel4;
         }
         else if (level <= 6)
         {
-            return 100.5f;
+            return GlobalConstants.chanceCropBelowLevel6;
         }
 
-        return 100.2f;
+        return GlobalConstants.chanceCropHigherThanLevel6;
     }
 
     public float GetTreeDropChanceForLevel(int level)
     {
         if (level <= 4)
         {
-            return 100.5f;
+            return GlobalConstants.chanceTreeBelowLevel4;
         }
         else if (level <= 6)
         {
-            return 100.5f;
+            return GlobalConstants.chanceTreeBelowLevel6;
         }
        
-        return 100.2f;
+        return GlobalConstants.chanceTreeHigherThanLevel6;
     }
 
 	public void GiveItem(float toolChance, bool isTool, Vector3 flyPosition)
