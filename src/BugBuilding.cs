@@ -332,10 +332,10 @@ public class BugBuilding : MonoBehaviour {
 			levelUpSystem.addCoin (rewardAmount);
 		} else if (rewardType == 1) {
 			levelUpSystem.addDiamond (rewardAmount);
-		} else if (rewardType == 81) {
+		} else if (rewardType == (int)MapController.ObjectTypes.Gem) {
 			LevelUpSystem.Instance ().addDiamond (rewardAmount);
 			SoundManager.Instance.PlayOnShotClip(SoundManager.SoundClips.GEM_REWARD);
-		} else if (rewardType == 2) {
+		} else if (rewardType == (int)MapController.ObjectTypes.Coin) {
 			LevelUpSystem.Instance ().addCoin (rewardAmount);
 			SoundManager.Instance.PlayOnShotClip(SoundManager.SoundClips.COIN_REWARD);
 		} else {
