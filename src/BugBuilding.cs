@@ -457,36 +457,36 @@ public class BugBuilding : MonoBehaviour {
 	/// exceed the array lengths. The scalar elements keep the last value read.
 	/// </summary>
 	public void LoadObject(XmlDocument xmlDoc) {
-		XmlNodeList biomeNodeList = xmlDoc.GetElementsByTagName("bB");
-		int t = 0;
-		int tt = 0;
-		int ttt = 0;
+		XmlNodeList bugNodeList = xmlDoc.GetElementsByTagName("bB");
+		int capacityIndex = 0;
+		int levelIndex = 0;
+		int lockedIndex = 0;
 		
-		foreach (XmlNode biomeInfo in biomeNodeList) {
-			XmlNodeList biomeContent = biomeInfo.ChildNodes;
+		foreach (XmlNode bugNode in bugNodeList) {
+			XmlNodeList bugNodeContent = bugNode.ChildNodes;
 			
-			foreach(XmlNode biomeItens in biomeContent) {
-				if(biomeItens.Name == "bBc") {
-					bugCapacity[t] = int.Parse(biomeItens.InnerText);
-					t++;
-				} else if(biomeItens.Name == "bBl"){
-					bugLevel[tt] = int.Parse(biomeItens.InnerText);
-					tt++;
-				} else if (biomeItens.Name == "bBlO"){
-					bugLocked[ttt] = bool.Parse(biomeItens.InnerText);
-					ttt++;
-				} else if (biomeItens.Name == "bBrID"){
-					currentResearchBugID = int.Parse(biomeItens.InnerText);	
-				} else if (biomeItens.Name == "bBrT"){
-					currentResearchType = (MapController.ObjectTypes)int.Parse(biomeItens.InnerText);
-				} else if (biomeItens.Name == "bBrS"){
-					currentResearchState = (BugBuilding.ResearchState)int.Parse(biomeItens.InnerText);
-				} else if (biomeItens.Name == "bBlT"){
+			foreach(XmlNode bugItem in bugNodeContent) {
+				if(bugItem.Name == "bBc") {
+					bugCapacity[capacityIndex] = int.Parse(bugItem.InnerText);
+					capacityIndex++;
+				} else if(bugItem.Name == "bBl"){
+					bugLevel[levelIndex] = int.Parse(bugItem.InnerText);
+					levelIndex++;
+				} else if (bugItem.Name == "bBlO"){
+					bugLocked[lockedIndex] = bool.Parse(bugItem.InnerText);
+					lockedIndex++;
+				} else if (bugItem.Name == "bBrID"){
+					currentResearchBugID = int.Parse(bugItem.InnerText);	
+				} else if (bugItem.Name == "bBrT"){
+					currentResearchType = (MapController.ObjectTypes)int.Parse(bugItem.InnerText);
+				} else if (bugItem.Name == "bBrS"){
+					currentResearchState = (BugBuilding.ResearchState)int.Parse(bugItem.InnerText);
+				} else if (bugItem.Name == "bBlT"){
 					// The save holds elapsed seconds, not a clock value, so the start is rebuilt
 					// relative to the current Time.time.
-					lastTime = Time.time - double.Parse(biomeItens.InnerText);
-				} else if (biomeItens.Name == "bBtM"){
-					researchTimeMax = double.Parse(biomeItens.InnerText);
+					lastTime = Time.time - double.Parse(bugItem.InnerText);
+				} else if (bugItem.Name == "bBtM"){
+					researchTimeMax = double.Parse(bugItem.InnerText);
 				}
 			}
 		}
@@ -519,46 +519,46 @@ public class BugBuilding : MonoBehaviour {
 		try{
 			XmlElement root = xmlDoc.DocumentElement;
 			
-			XmlElement biomeRoot = xmlDoc.CreateElement("bB");
+			XmlElement bugRoot = xmlDoc.CreateElement("bB");
 			
 			for(int i = 0;i < bugCapacity.Length;i++){
 				XmlElement bugCapacityIDElement = xmlDoc.CreateElement("bBc");
 				bugCapacityIDElement.InnerText = bugCapacity[i].ToString();
-				biomeRoot.AppendChild(bugCapacityIDElement);	
+				bugRoot.AppendChild(bugCapacityIDElement);	
 			}
 			for(int i = 0; i < bugLevel.Length;i++){
-				XmlElement productionIDElement = xmlDoc.CreateElement("bBl");
-				productionIDElement.InnerText = bugLevel[i].ToString();
-				biomeRoot.AppendChild(productionIDElement);	
+				XmlElement bugLevelElement = xmlDoc.CreateElement("bBl");
+				bugLevelElement.InnerText = bugLevel[i].ToString();
+				bugRoot.AppendChild(bugLevelElement);	
 			}
 			for(int i = 0; i < bugLocked.Length;i++){
-				XmlElement lastAmountIDElemenet = xmlDoc.CreateElement("bBlO");
-				lastAmountIDElemenet.InnerText = bugLocked[i].ToString();
-				biomeRoot.AppendChild(lastAmountIDElemenet);	
+				XmlElement bugLockedElement = xmlDoc.CreateElement("bBlO");
+				bugLockedElement.InnerText = bugLocked[i].ToString();
+				bugRoot.AppendChild(bugLockedElement);	
 			}
 
 			XmlElement bugID = xmlDoc.CreateElement("bBrID");
 			bugID.InnerText = currentResearchBugID.ToString ();
-			biomeRoot.AppendChild (bugID);
+			bugRoot.AppendChild (bugID);
 
 			XmlElement type = xmlDoc.CreateElement ("bBrT");
 			type.InnerText = ((int)currentResearchType).ToString ();
-			biomeRoot.AppendChild (type);
+			bugRoot.AppendChild (type);
 
 			XmlElement state = xmlDoc.CreateElement ("bBrS");
 			state.InnerText = ((int)currentResearchState).ToString ();
-			biomeRoot.AppendChild (state);
+			bugRoot.AppendChild (state);
 
 			XmlElement time = xmlDoc.CreateElement ("bBlT");
 			// Elapsed time is truncated to whole seconds. Example: 12.7 is saved as 12.
 			time.InnerText = ((int)(Time.time - lastTime)).ToString ();
-			biomeRoot.AppendChild (time);
+			bugRoot.AppendChild (time);
 
 			XmlElement timeMax = xmlDoc.CreateElement ("bBtM");
 			timeMax.InnerText = researchTimeMax.ToString();
-			biomeRoot.AppendChild (timeMax);
+			bugRoot.AppendChild (timeMax);
 
-			root.AppendChild(biomeRoot);
+			root.AppendChild(bugRoot);
 		}catch {
 			print ("Unable to Save");
 		}
