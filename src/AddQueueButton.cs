@@ -33,9 +33,7 @@ public class AddQueueButton : MonoBehaviour
 	public void AddNextButton(bool isLoadedFromFile)
 	{
 		LevelUpSystem levelUpSystem = LevelUpSystem.Instance();
-		int buildCost = 0;
-		
-		buildCost = GetGemCost();
+		int buildCost = GetGemCost();
 		
 		if(isLoadedFromFile)
 		{
