@@ -75,7 +75,7 @@ public class AddQueueButton : MonoBehaviour
 					AVMsgBox.Show("You Need: " + (buildCost - levelUpSystem.diamondsAmount) + " Gems", "Do You Want To Buy More?", AVMsgBoxType.YES_NO, delegate (AVMsgBoxResponse response) {
 						if(response == AVMsgBoxResponse.YES)
 						{
-							ForegroundMenus.Instance().ShowMenu(1);
+							ForegroundMenus.Instance().ShowMenu((int)ForegroundMenus.MenuTypes.IAPGems);
 						}else if(response == AVMsgBoxResponse.NO)
 						{
 							TileMenus.Instance().HideMenus();
