@@ -210,7 +210,7 @@ public class LevelUpSystem : MonoBehaviour
         xpAmountLabel.text = stringB.ToString();
         levelAmountLabel.text = currentLevel.ToString();
         // For example, 45 / 150 gives 0.3.
-        xpProgressBar.Value = (float)((float)xpAmount / (float)levelTotalXp);
+        xpProgressBar.Value = (float)xpAmount / (float)levelTotalXp;
     }
 
     /// <summary>
