@@ -16,14 +16,14 @@ public class NetButton : DragButton
     private BugBuilding bugBuilding;
     [HideInInspector]
     public List<tk2dSprite> insects = new List<tk2dSprite>();
-    private List<NetButton> allInsects = new List<NetButton>();
+    private List<NetButton> allNets = new List<NetButton>();
 
 	protected override void OnButtonClick()
     {
         TileMenus.Instance().HideMenus();
         // Rebuilt on every press, so one drag can catch insects that belong to other nets of the
         // same `bugType`.
-        allInsects.Clear();
+        allNets.Clear();
         // Every object tagged FlowerNets must carry a `NetButton`; otherwise `GetComponent` yields
         // null and the loop throws.
         GameObject[] netObjects = GameObject.FindGameObjectsWithTag("FlowerNets");
@@ -32,7 +32,7 @@ public class NetButton : DragButton
         {
             NetButton currentButton = netObjects[i].GetComponent<NetButton>();
             if (currentButton.bugType == bugType)
-                allInsects.Add(currentButton);
+                allNets.Add(currentButton);
         }
 	}
 
@@ -48,23 +48,23 @@ public class NetButton : DragButton
 	
 	protected override void OnButtonHold()
     {
-        for (int i = 0; i < allInsects.Count; i++)
+        for (int i = 0; i < allNets.Count; i++)
         {
-            for (int j = 0; j < allInsects[i].insects.Count; j++)
+            for (int j = 0; j < allNets[i].insects.Count; j++)
             {
                 Vector3 touchPos = netPos.position;
-                Vector3 insectPos = allInsects[i].insects[j].transform.position;
+                Vector3 insectPos = allNets[i].insects[j].transform.position;
                 // Halved here and halved again in the test below, so the hit box is a quarter of
                 // scale/scaleValue. For example, scale 4 with scaleValue 1 gives insectSize 2, a
                 // box 2 wide.
-                Vector3 insectSize = allInsects[i].insects[j].scale / (MapController.Instance().scaleValue) / 2;
+                Vector3 insectSize = allNets[i].insects[j].scale / (MapController.Instance().scaleValue) / 2;
 
                 if (touchPos.x >= insectPos.x - insectSize.x / 2 && touchPos.x <= insectPos.x + insectSize.x / 2 &&
                     touchPos.y >= insectPos.y - insectSize.y / 2 && touchPos.y <= insectPos.y + insectSize.y / 2)
                 {
                     // Uses the `bugBuilding` of the net that owns the insect, which is set in that
                     // net's `Start`. A catch happens only when this call returns true.
-                    if (allInsects[i].bugBuilding.IsBugCapacityFull(bugType))
+                    if (allNets[i].bugBuilding.IsBugCapacityFull(bugType))
                     {
                         ObjectFlySpawner.Instance().SpawnObject(dragSprite.transform.position, bugType);
                         ObjectAmounts.Instance().AddObject(bugType, 1, false);
@@ -72,11 +72,11 @@ public class NetButton : DragButton
 
                         GiveSpecialBugItem();
 
-                        allInsects[i].UpdateProgress();
+                        allNets[i].UpdateProgress();
                         // `Destroy` takes effect at the end of the frame, but `RemoveAt` drops the
                         // sprite from the list at once, so it cannot be caught twice.
-                        Destroy(allInsects[i].insects[j].gameObject);
-                        allInsects[i].insects.RemoveAt(j);
+                        Destroy(allNets[i].insects[j].gameObject);
+                        allNets[i].insects.RemoveAt(j);
                     }
                     else
                     {
