@@ -57,10 +57,10 @@ public class StorageUpdate : MonoBehaviour
 	
 	public void UpdateStoredItems()
 	{
-		int tempGridPosition = 0;
+		int gridColumn = 0;
 		int maxSize = 3;
 		int tempAmount = 0;
-		float tempGridPositionInt = 0;
+		float gridRow = 0;
 		float maxX = 2.1f;
 		// Three columns, so gridAdjust is 0.7. Columns 1–3 sit at x = -0.7, 0 and 0.7, and each
 		// row steps down 0.4.
@@ -96,18 +96,18 @@ public class StorageUpdate : MonoBehaviour
 					
 					if(tempAmount > 0)
 					{
-						tempGridPosition++;
-						if(tempGridPosition > maxSize)
+						gridColumn++;
+						if(gridColumn > maxSize)
 						{
-							tempGridPosition = 1;
-							tempGridPositionInt++;
+							gridColumn = 1;
+							gridRow++;
 						}
 						
 						if(foundObject != null)
 						{
 							foundObject.transform.parent = gridListObject.transform;
 							foundObject.transform.localScale = new Vector3(1,1,1);
-							foundObject.transform.localPosition = new Vector3(tempGridPosition*gridAdjust-(gridAdjust*2),-tempGridPositionInt*0.4f,0);
+							foundObject.transform.localPosition = new Vector3(gridColumn*gridAdjust-(gridAdjust*2),-gridRow*0.4f,0);
 							foundObject.transform.FindChild("Label").GetComponent<tk2dTextMesh>().text = ObjectAmounts.Instance().GetObject(objectTypes[i]).ToString();
 						}
 						else
@@ -115,7 +115,7 @@ public class StorageUpdate : MonoBehaviour
 							GameObject newObject = (GameObject)Instantiate(Resources.Load("Buildings/BarnSiloItem"));
 							newObject.transform.parent = gridListObject.transform;
 							newObject.transform.localScale = new Vector3(1,1,1);
-							newObject.transform.localPosition = new Vector3(tempGridPosition*gridAdjust-(gridAdjust*2),-tempGridPositionInt*0.4f,0);
+							newObject.transform.localPosition = new Vector3(gridColumn*gridAdjust-(gridAdjust*2),-gridRow*0.4f,0);
 							newObject.transform.FindChild("Label").GetComponent<tk2dTextMesh>().text = ObjectAmounts.Instance().GetObject(objectTypes[i]).ToString();
 							newObject.transform.FindChild("Background").GetComponent<tk2dSprite>().SetSprite(objectSpriteName[i]);
 
