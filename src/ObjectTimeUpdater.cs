@@ -85,11 +85,11 @@ public class ObjectTimeUpdater : MonoBehaviour
 	
 	private void UpdateQueueBuilding(double timeDifferenceSec)
 	{
-		BuildQueue[] tempSoils = SaveSystem.Instance().buildingSave.buildingQueues.ToArray();
+		BuildQueue[] buildQueues = SaveSystem.Instance().buildingSave.buildingQueues.ToArray();
 		
-		for(int i = 0; i < tempSoils.Length; i++)
+		for(int i = 0; i < buildQueues.Length; i++)
 		{
-			tempSoils[i].ChangeTime(timeDifferenceSec);
+			buildQueues[i].ChangeTime(timeDifferenceSec);
 		}
 		
 	}
@@ -143,11 +143,11 @@ public class ObjectTimeUpdater : MonoBehaviour
 
 	private void UpdateBuildingConstruction(double timeDifferenceSec)
 	{
-		BuildingConstruction[] tempAnimal = SaveSystem.Instance().buildingSave.buildingConstructs.ToArray();
+		BuildingConstruction[] constructions = SaveSystem.Instance().buildingSave.buildingConstructs.ToArray();
 		
-		for(int i = 0; i < tempAnimal.Length; i++)
+		for(int i = 0; i < constructions.Length; i++)
 		{
-			tempAnimal[i].ChangeTime(timeDifferenceSec);
+			constructions[i].ChangeTime(timeDifferenceSec);
 			
 		}
 	}
