@@ -30,8 +30,8 @@ public class BuildingSave : MonoBehaviour {
 
 	public void LoadObject(XmlDocument xmlDoc) {
 		XmlNodeList elemListBuilding = xmlDoc.GetElementsByTagName("b");
-		foreach (XmlNode customer in elemListBuilding) {
-			XmlNodeList cl = customer.ChildNodes;
+		foreach (XmlNode buildingsNode in elemListBuilding) {
+			XmlNodeList cl = buildingsNode.ChildNodes;
 			foreach (XmlNode c in cl) {
 				XmlNodeList el = c.ChildNodes;
 
@@ -293,10 +293,10 @@ public class BuildingSave : MonoBehaviour {
 			XmlElement posElement = xmlDoc.CreateElement("bP");
 			posElement.InnerText += GetBuildingSave(flowerBuildings[i].transform.parent.name, flowerBuildings[i].gameObject, false);
 			// Save Animal Stuff
-			XmlElement animalFlower = xmlDoc.CreateElement("bFBa");
+			XmlElement flowerElement = xmlDoc.CreateElement("bFBa");
 			// Elapsed time since lastTime is stored as whole seconds.
-			animalFlower.InnerText += flowerBuildings[i].bugCount.ToString ()+","+((int)(Time.time - flowerBuildings[i].lastTime)).ToString ();
-			posElement.AppendChild(animalFlower);
+			flowerElement.InnerText += flowerBuildings[i].bugCount.ToString ()+","+((int)(Time.time - flowerBuildings[i].lastTime)).ToString ();
+			posElement.AppendChild(flowerElement);
 			
 			buildingElement.AppendChild(posElement);
 		}
@@ -308,7 +308,7 @@ public class BuildingSave : MonoBehaviour {
 			TreeBuilding currentBuilding = treeBuildings[i].GetComponent<TreeBuilding>();
 			posElement.InnerText += GetBuildingSave(treeBuildings[i].transform.parent.name, treeBuildings[i].gameObject, false);
 			// Save Animal Stuff
-			XmlElement animalWorm = xmlDoc.CreateElement("bTS");
+			XmlElement treeElement = xmlDoc.CreateElement("bTS");
 			string dataString = string.Empty;
 			dataString += currentBuilding.isReadyToCollect.ToString()+",";
 			dataString += ((int)(Time.time - currentBuilding.timeSinceFinished)).ToString()+",";
@@ -318,9 +318,9 @@ public class BuildingSave : MonoBehaviour {
 			// This removes the trailing comma. With no catch objects, it removes the comma after
 			// the time field instead.
 			dataString = dataString.Substring(0, dataString.Length - 1);
-			animalWorm.InnerText = dataString;
+			treeElement.InnerText = dataString;
 
-			posElement.AppendChild(animalWorm);
+			posElement.AppendChild(treeElement);
 			buildingElement.AppendChild(posElement);
 		}
 	}
