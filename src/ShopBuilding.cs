@@ -406,15 +406,15 @@ public class ShopBuilding : MonoBehaviour
 			for(int i = 0; i < shopQueueButtons.Length; i++)
 			{
 				ShopQueueUI shopQueueUI = shopQueueButtons[i];
-				int isSpeedUp = 1;
+				int isUnlocked = 1;
 				if(shopQueueUI.isSpeedUp)
-					isSpeedUp = 0;
+					isUnlocked = 0;
 				
 				XmlElement shopElement2 = xmlDoc.CreateElement("sHQ");
 
 				// Format is "type,amount,cost,unlocked", where unlocked is 1 when isSpeedUp is
 				// false.
-				shopElement2.InnerText = ((int)shopQueueUI.objectTypesQueue).ToString()+","+shopQueueUI.objectTypeAmount.ToString()+","+shopQueueUI.objectTypeCost.ToString()+","+isSpeedUp.ToString();
+				shopElement2.InnerText = ((int)shopQueueUI.objectTypesQueue).ToString()+","+shopQueueUI.objectTypeAmount.ToString()+","+shopQueueUI.objectTypeCost.ToString()+","+isUnlocked.ToString();
 				shopElement.AppendChild(shopElement2);
 			}
 
