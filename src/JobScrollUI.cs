@@ -22,7 +22,7 @@ public class JobScrollUI : MonoBehaviour
 	
 	public tk2dTextMesh rewardValueText0;
 	public tk2dTextMesh rewardValueText1;
-	public tk2dTextMesh rewardAmount;
+	public tk2dTextMesh speedupCost;
 	
 	public tk2dTextMesh timeLeft;
 
@@ -267,7 +267,7 @@ public class JobScrollUI : MonoBehaviour
 			float timeSpent = (float)(Time.time - currentJob.lastTime);
 			if( timeSpent < GlobalConstants.jobWaitTime)
 			{
-				rewardAmount.text = ObjectValues.Instance().GetDiamondSpeedUpCost((float)GlobalConstants.jobWaitTime-timeSpent).ToString();
+				speedupCost.text = ObjectValues.Instance().GetDiamondSpeedUpCost((float)GlobalConstants.jobWaitTime-timeSpent).ToString();
 				timeLeft.text = TimeCalculator.GetDayHourSecTime((float)GlobalConstants.jobWaitTime-timeSpent);
 			}else
 			{

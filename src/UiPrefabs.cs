@@ -155,7 +155,7 @@ public class UiPrefabs
 		Transform waiting = ui.waitingObject.transform;
 		ui.timeLeft = SceneBuilder.Text(waiting, "TimeLeft", "", -0.2f, 0f, -0.01f);
 		ui.speedupButton = Button(waiting, "SpeedupButton", 0.35f, 0f, 0.3f, 0.12f);
-		ui.rewardAmount = SceneBuilder.Text(ui.speedupButton.transform, "Cost", "", 0f, 0f, -0.01f);
+		ui.speedupCost = SceneBuilder.Text(ui.speedupButton.transform, "Cost", "", 0f, 0f, -0.01f);
 		return root;
 	}
 
