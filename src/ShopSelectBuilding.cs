@@ -310,7 +310,7 @@ public class ShopSelectBuilding : MonoBehaviour {
                     if (Physics.Raycast (ray, out hit, 10f)) {
                         if (hit.transform.name == "ItemShop") {
                             itemSet = true;
-                            MapController.ObjectTypes type = hit.transform.parent.GetComponent<ShopStoragePrefab> ().objectType0;
+                            MapController.ObjectTypes type = hit.transform.parent.GetComponent<ShopStoragePrefab> ().objectType;
                             objectType = type;
                             objectName = objectValues.GetObjectName (type);
                             // Picking an item starts the quantity at 1 if any is stored, else 0.

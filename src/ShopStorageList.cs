@@ -113,7 +113,7 @@ public class ShopStorageList : MonoBehaviour {
                                 tempObj.transform.parent = gridListObject.transform;
                                 tempObj.transform.localScale = new Vector3(1, 1, 1);
                                 tempObj.transform.localPosition = new Vector3(itemsPerRow * offSet - offSet * 2, currentLinePosition * -0.4f, 0);
-                                tempObj.GetComponent<ShopStoragePrefab>().objectType0 = objectTypes[e];
+                                tempObj.GetComponent<ShopStoragePrefab>().objectType = objectTypes[e];
 								tempObj.transform.FindChild("Label").GetComponent<tk2dTextMesh>().text = objectAmounts.GetObject(objectTypes[e]).ToString();
                                 tempObj.transform.FindChild("ItemShop").GetComponent<tk2dSprite>().SetSprite(this.objectSpriteName[e]);
                                 storeObjects.Add(tempObj);

@@ -4,5 +4,5 @@ using UnityEngine;
 /// Tells ShopSelectBuilding which type a tapped storage tile stands for.
 /// </summary>
 public class ShopStoragePrefab : MonoBehaviour {
-    public MapController.ObjectTypes objectType0;
+    public MapController.ObjectTypes objectType;
 }
