@@ -147,7 +147,7 @@ public class ObjectValues : MonoBehaviour {
 				string[] ingredientsToCost = columnData[5].Split('-');
 				string[] requirementsToUnlock = columnData[6].Split('-');
 				
-				string[] buildingPlaceData = columnData[10].Split('=');
+				string[] jobData = columnData[10].Split('=');
 		
 				
 				List<MapController.ObjectTypes> tempIngredientTypes = new List<MapController.ObjectTypes>();
@@ -188,9 +188,9 @@ public class ObjectValues : MonoBehaviour {
 				List<int> tempMaxAmounts = new List<int>();
 				List<int> tempJobPlaceLevel = new List<int>();
 				
-				if(buildingPlaceData[0] != string.Empty) {
-					for(int j = 0; j < buildingPlaceData.Length; j++){
-						string[] dataNumbers = buildingPlaceData[j].Split('-');
+				if(jobData[0] != string.Empty) {
+					for(int j = 0; j < jobData.Length; j++){
+						string[] dataNumbers = jobData[j].Split('-');
 						tempJobPlaceLevel.Add(int.Parse(dataNumbers[0]));
 						tempMinAmounts.Add(int.Parse(dataNumbers[1]));
 						tempMaxAmounts.Add(int.Parse(dataNumbers[2]));
