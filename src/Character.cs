@@ -426,12 +426,12 @@ public class Character : MonoBehaviour
 	public void SaveObject(XmlDocument xmlDoc)
 	{
 		XmlElement rootElement = xmlDoc.DocumentElement;
-		XmlElement shopElement = xmlDoc.CreateElement("cH"+characterID);
+		XmlElement characterElement = xmlDoc.CreateElement("cH"+characterID);
 		
 		// Saves elapsed seconds, because Time.time restarts each session. Text is "seconds,coins",
 		// with seconds truncated.
-		shopElement.InnerText = ((int)(Time.time-lastMoneyGiven)).ToString()+","+coinsAmount.ToString();
-		rootElement.AppendChild(shopElement);
+		characterElement.InnerText = ((int)(Time.time-lastMoneyGiven)).ToString()+","+coinsAmount.ToString();
+		rootElement.AppendChild(characterElement);
 	}
 
 
