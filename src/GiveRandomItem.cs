@@ -31,9 +31,9 @@ public class GiveRandomItem : MonoBehaviour
 
     public void LoadObject(XmlDocument xmlDoc)
     {
-        XmlNodeList levelNode = xmlDoc.GetElementsByTagName("gI");
+        XmlNodeList giveItemNodes = xmlDoc.GetElementsByTagName("gI");
 
-        foreach (XmlNode node in levelNode)
+        foreach (XmlNode node in giveItemNodes)
         {
             if (node.Name == "gI")
             {
@@ -60,10 +60,10 @@ public class GiveRandomItem : MonoBehaviour
     public void SaveObject(XmlDocument xmlDoc)
     {
         XmlElement root = xmlDoc.DocumentElement;
-        XmlElement playerLevelSave = xmlDoc.CreateElement("gI");
+        XmlElement giveItemSave = xmlDoc.CreateElement("gI");
         // Elapsed seconds are truncated to whole numbers.
-        playerLevelSave.InnerText = ((int)(Time.time - lastTime)).ToString() + "," + ((int)(Time.time - lastCropTime)).ToString();
-        root.AppendChild(playerLevelSave);
+        giveItemSave.InnerText = ((int)(Time.time - lastTime)).ToString() + "," + ((int)(Time.time - lastCropTime)).ToString();
+        root.AppendChild(giveItemSave);
     }
 
     /// <summary>
