@@ -360,9 +360,7 @@ public class JobManager : MonoBehaviour
 			for(int i=0;i<currentJobs.Count;i++)
 			{
 				XmlElement jobNode = xmlDoc.CreateElement("jMA");
-				string nodeValue = string.Empty;
-					
-				nodeValue += (int)currentJobs[i].objectType0 + "," + (int)currentJobs[i].objectType1
+				string nodeValue = (int)currentJobs[i].objectType0 + "," + (int)currentJobs[i].objectType1
 					+ "," + currentJobs[i].objectType0Max + "," + currentJobs[i].objectType1Max
 					+ "," + currentJobs[i].coinRewardAmount + "," + currentJobs[i].xpRewardAmount;
 					
