@@ -51,8 +51,8 @@ public class UpgradeSiloBarn : MonoBehaviour {
 		// At GlobalConstants.maxLevel a press does nothing.
 		if(buildingLevel < GlobalConstants.maxLevel)
 		{
-			int hammerValue = objectAmounts.GetObject(upgradeItem);
-			int remainder = hammerValue-levelCost;
+			int upgradeItemAmount = objectAmounts.GetObject(upgradeItem);
+			int remainder = upgradeItemAmount-levelCost;
 			// With enough items, exactly levelCost items are spent.
 			if(remainder >= 0)
 			{
@@ -75,15 +75,15 @@ public class UpgradeSiloBarn : MonoBehaviour {
 					// Gem shortfall is the upgrade amount times the gem cost per item, minus the
 					// owned items at that rate: needing 5, owning 3 at 2 gems each gives 10 - 6 =
 					// 4 gems.
-					int hammerCost = levelCost*ObjectValues.Instance().GetGemCost(upgradeItem);
+					int gemCost = levelCost*ObjectValues.Instance().GetGemCost(upgradeItem);
 					int amountOfUpgradeItems = objectAmounts.GetObject(upgradeItem);
-					int amountOfValidHammerAmount = ObjectValues.Instance().GetGemCost(upgradeItem)*amountOfUpgradeItems;
-					hammerCost = hammerCost - amountOfValidHammerAmount;
+					int upgradeItemsGemValue = ObjectValues.Instance().GetGemCost(upgradeItem)*amountOfUpgradeItems;
+					gemCost = gemCost - upgradeItemsGemValue;
 					// If the owned items already cover that gem value, all of them are spent and
 					// the upgrade happens without a prompt.
-					if(hammerCost <= 0)
+					if(gemCost <= 0)
 					{
-						Debug.Log("Gem cost and upgrade cost do not match "+hammerCost +" Gem Cost of upgrade items "+amountOfValidHammerAmount);
+						Debug.Log("Gem cost and upgrade cost do not match "+gemCost +" Gem Cost of upgrade items "+upgradeItemsGemValue);
 
 						objectAmounts.RemoveObject(upgradeItem,amountOfUpgradeItems);
 						if(isBarn)
@@ -99,13 +99,13 @@ public class UpgradeSiloBarn : MonoBehaviour {
 					{
 
 						// The box sits at the camera's x and y with z at -0.14.
-						AVMsgBox.Show("No "+upgradeName+"!", "Buy More for "+hammerCost+" Gems", AVMsgBoxType.YES_NO, (response) =>
+						AVMsgBox.Show("No "+upgradeName+"!", "Buy More for "+gemCost+" Gems", AVMsgBoxType.YES_NO, (response) =>
 						                  {
 							if(response == AVMsgBoxResponse.YES)
 							{
 								// A successful gem purchase spends every owned item, not
 								// levelCost.
-								if(LevelUpSystem.Instance().ShowDiamondsBox(hammerCost))
+								if(LevelUpSystem.Instance().ShowDiamondsBox(gemCost))
 								{
 									if(isBarn)
 									{
