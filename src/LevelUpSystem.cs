@@ -77,11 +77,11 @@ public class LevelUpSystem : MonoBehaviour
         // charactersAmount reveals one more.
         for (int i = 0; i < GlobalConstants.charactersAmount; i++)
         {
-            GameObject Character = (GameObject)Instantiate(Resources.Load("Scenery/Character"));
-            Character.transform.parent = GameObject.Find("AI Characters").transform;
-            Character.transform.position = spawnPoint.position;
-            Character.transform.localScale /= 320.0f;
-            SaveSystem.Instance().characters.Add(Character.GetComponent<Character>());
+            GameObject character = (GameObject)Instantiate(Resources.Load("Scenery/Character"));
+            character.transform.parent = GameObject.Find("AI Characters").transform;
+            character.transform.position = spawnPoint.position;
+            character.transform.localScale /= 320.0f;
+            SaveSystem.Instance().characters.Add(character.GetComponent<Character>());
         }
     }
 
