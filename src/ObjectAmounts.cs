@@ -118,30 +118,30 @@ public class ObjectAmounts : MonoBehaviour {
 	/// only because SaveObject writes them after oAO.
 	/// </summary>
 	public void LoadObject(XmlDocument xmlDoc) {
-		XmlNodeList posList = xmlDoc.GetElementsByTagName("oA");
+		XmlNodeList amountNodes = xmlDoc.GetElementsByTagName("oA");
 		
-		foreach(XmlNode x in posList) {			
-			XmlNodeList posChildNodes = x.ChildNodes;
+		foreach(XmlNode amountNode in amountNodes) {			
+			XmlNodeList amountChildNodes = amountNode.ChildNodes;
 			
-			foreach(XmlNode y in posChildNodes) {
-				if(y.Name == "oAO") {
+			foreach(XmlNode childNode in amountChildNodes) {
+				if(childNode.Name == "oAO") {
 					// Throws if the text holds fewer than enumSize numbers or a value is not an
 					// integer.
-					string[] valueList = y.InnerText.Split(","[0]);
+					string[] valueList = childNode.InnerText.Split(","[0]);
 					for(int i = 0; i < enumSize; i++){
 						if(objectValues.GetObjectGroup((MapController.ObjectTypes)i) != ObjectValues.ObjectGroupType.Building){				
 							AddObject((MapController.ObjectTypes)i, int.Parse(valueList[i]), true);
 						}
 					}
-				} else if(y.Name == "oAOS") {
-					string[] valueList = y.InnerText.Split(","[0]);
+				} else if(childNode.Name == "oAOS") {
+					string[] valueList = childNode.InnerText.Split(","[0]);
 					// The field order must match the order SaveObject writes.
 					siloBuilding.totalCrops = int.Parse(valueList[0]);
 					siloBuilding.totalLimit =  int.Parse(valueList[1]);
 					siloBuilding.levelCost = int.Parse(valueList[2]);
 					siloBuilding.currentLevel = int.Parse(valueList[3]);
-				} else if(y.Name == "oAOB") {
-					string[] valueList = y.InnerText.Split(","[0]);
+				} else if(childNode.Name == "oAOB") {
+					string[] valueList = childNode.InnerText.Split(","[0]);
 					barnBuilding.totalProduce =  int.Parse(valueList[0]);
 					barnBuilding.totalLimit =  int.Parse(valueList[1]);
 					barnBuilding.levelCost =  int.Parse(valueList[2]);
