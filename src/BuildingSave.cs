@@ -30,20 +30,20 @@ public class BuildingSave : MonoBehaviour {
 
 	public void LoadObject(XmlDocument xmlDoc) {
 		XmlNodeList elemListBuilding = xmlDoc.GetElementsByTagName("b");
-		foreach (XmlNode buildingsNode in elemListBuilding) {
-			XmlNodeList cl = buildingsNode.ChildNodes;
-			foreach (XmlNode c in cl) {
-				XmlNodeList el = c.ChildNodes;
+		foreach (XmlNode buildingListNode in elemListBuilding) {
+			XmlNodeList buildingNodes = buildingListNode.ChildNodes;
+			foreach (XmlNode buildingNode in buildingNodes) {
+				XmlNodeList dataNodes = buildingNode.ChildNodes;
 
 				string buildingType = string.Empty;
 				Vector3 pos = Vector3.zero;
 				GameObject buildingObject = null;
 				// Only a "bP" node spawns a building. A "bPC" node leaves buildingObject null, and
 				// its "bCon" child takes its position from the earlier "bConPos" sibling instead.
-				if (c.Name == "bP") {
+				if (buildingNode.Name == "bP") {
 					// When a bP node has children, its InnerText also includes their text after
 					// the position. Only fields 0 to 2 are read as type and tile.
-					string[] posValue = c.InnerText.Split(","[0]);
+					string[] posValue = buildingNode.InnerText.Split(","[0]);
 					buildingType = posValue[0];
 					float gridSizeWidthMath = (MapController.GetScaleZoomRaw()*mapController.gridSizeWidth);
 					float gridSizeHeightMath = (MapController.GetScaleZoomRaw()*mapController.gridSizeHeight);
@@ -56,9 +56,9 @@ public class BuildingSave : MonoBehaviour {
 					buildingObject = BuildingPlacer.Instance().SpawnBuildingWithName (buildingType, pos, true);
 				}
 
-				foreach (XmlNode c1 in el) {
-					if (c1.Name == "bTS") { 
-						string[] xmlInfo = c1.InnerText.Split(","[0]);
+				foreach (XmlNode dataNode in dataNodes) {
+					if (dataNode.Name == "bTS") { 
+						string[] xmlInfo = dataNode.InnerText.Split(","[0]);
 						TreeBuilding currentBuilding = buildingObject.transform.FindChild("TreeBuilding").GetComponent<TreeBuilding>();
 						currentBuilding.isReadyToCollect = bool.Parse(xmlInfo[0]);
 						// The save stores seconds elapsed, truncated to int. Subtracting that from
@@ -75,8 +75,8 @@ public class BuildingSave : MonoBehaviour {
 							currentBuilding.catchObjects[i-2].gameObject.SetActive(bool.Parse(xmlInfo[i]));
 							currentBuilding.catchMapObjects[i-2].gameObject.SetActive(bool.Parse(xmlInfo[i]));
 						}
-					} else if (c1.Name == "bCR") {
-						string[] xmlInfo = c1.InnerText.Split(","[0]);
+					} else if (dataNode.Name == "bCR") {
+						string[] xmlInfo = dataNode.InnerText.Split(","[0]);
 						// pos comes from the bP text of this same node, so the soil tile is found
 						// from the saved position.
 						int newOffset = mapController.GetWorldToTileOffset(pos);
@@ -112,10 +112,10 @@ public class BuildingSave : MonoBehaviour {
 							soilBuilding.timer.lastTime = double.Parse(xmlInfo[3]);
 							soilBuilding.timer.Update();
 						}
-					} else if (c1.Name == "bAni") {
+					} else if (dataNode.Name == "bAni") {
 						// Animal data is ignored when no building was spawned for this node.
 						if (buildingObject != null) {
-							string[] xmlInfo = c1.InnerText.Split(new char[] {','}, 4);
+							string[] xmlInfo = dataNode.InnerText.Split(new char[] {','}, 4);
 							Animal currentBuilding = buildingObject.transform.FindChild("Animal").GetComponent<Animal>();
 							currentBuilding.animalState = (Animal.AnimalStates)(int.Parse(xmlInfo[0]));
 							currentBuilding.foodAmount = int.Parse(xmlInfo[1]);
@@ -133,8 +133,8 @@ public class BuildingSave : MonoBehaviour {
 							currentBuilding.animalNameInput.GetComponent<tk2dUITextInput>().emptyDisplayText = xmlInfo[3];
 							currentBuilding.animalNameInput.GetComponent<tk2dUITextInput>().inputLabel.text = xmlInfo[3];
 						}
-					} else if (c1.Name == "bFBa") {
-						string[] xmlInfo = c1.InnerText.Split(","[0]);
+					} else if (dataNode.Name == "bFBa") {
+						string[] xmlInfo = dataNode.InnerText.Split(","[0]);
 						FlowerBuilding currentBuilding = buildingObject.transform.FindChild("FlowerBuilding").GetComponent<FlowerBuilding>();
 						int bugCount = int.Parse(xmlInfo[0]);
 						currentBuilding.lastTime = Time.time - double.Parse(xmlInfo[1]);
@@ -142,17 +142,17 @@ public class BuildingSave : MonoBehaviour {
 						for (int i = 0; i < bugCount; i++) {
 							currentBuilding.SpawnBug(false);
 						}
-					} else if (c1.Name == "bConPos") {
-						string[] xmlInfo = c1.InnerText.Split(","[0]);
-						Debug.Log("bConPos Loaded Location: "+c1.InnerText);
+					} else if (dataNode.Name == "bConPos") {
+						string[] xmlInfo = dataNode.InnerText.Split(","[0]);
+						Debug.Log("bConPos Loaded Location: "+dataNode.InnerText);
 						float gridSizeWidthMath = (MapController.GetScaleZoomRaw()*mapController.gridSizeWidth);
 						float gridSizeHeightMath = (MapController.GetScaleZoomRaw()*mapController.gridSizeHeight);
 						Vector2 newWorldGrid;
 						newWorldGrid.x = ((int.Parse(xmlInfo[0])+int.Parse(xmlInfo[1])) * gridSizeWidthMath)/2;
 						newWorldGrid.y = ((int.Parse(xmlInfo[0])-int.Parse(xmlInfo[1])) * gridSizeHeightMath)/2;
 						pos = new Vector3(newWorldGrid.x, newWorldGrid.y, 0);
-					} else if (c1.Name == "bCon") {
-						string[] xmlInfo = c1.InnerText.Split(","[0]);
+					} else if (dataNode.Name == "bCon") {
+						string[] xmlInfo = dataNode.InnerText.Split(","[0]);
 						GameObject conObj = (GameObject)Instantiate(Resources.Load ("Other/BuildingConstruction"));
 						conObj.transform.parent = buildingPanelObject.transform;
 						conObj.transform.localScale *= MapController.GetScaleZoomRaw();
@@ -165,7 +165,7 @@ public class BuildingSave : MonoBehaviour {
 						// Dividing by scaleValue reverses the multiplication applied when the
 						// position was saved.
 						conObj.transform.FindChild("MapObjects").transform.position = new Vector3(pos.x/scaleVal, pos.y/scaleVal, 0);
-						Debug.Log("Loaded Location: "+c1.InnerText);
+						Debug.Log("Loaded Location: "+dataNode.InnerText);
 						Debug.Log("splitstring Location: "+xmlInfo[0]);
 						BuildingConstruction newCon = conObj.transform.FindChild("MapObjects").GetComponent<BuildingConstruction>();
 						newCon.buildingName = xmlInfo[0];
@@ -186,11 +186,11 @@ public class BuildingSave : MonoBehaviour {
 						newCon.SpawnConstruction();
 
 						buildingConstructs.Add(newCon);
-					} else if (c1.Name == "q") {
+					} else if (dataNode.Name == "q") {
 						// Load Queue Stats
 						if (buildingObject != null) {
 							BuildQueue currentBuilding = buildingObject.transform.FindChild("BuildQueue").GetComponent<BuildQueue>();
-							foreach (XmlNode q in c1) {
+							foreach (XmlNode q in dataNode) {
 								if (q.Name == "qB") {
 									// qB holds the total button count, so only the buttons beyond
 									// those the building already has are added. If the saved count
