@@ -219,10 +219,10 @@ public class BugBuilding : MonoBehaviour {
 			MapController.ObjectTypes newReseachRequirementType = (MapController.ObjectTypes)objectValues.GetBugRequirementTypes (newSelectedObject) [bugLevel [newSelectedObject]];
 			int newReserachRequirementAmount = objectValues.GetBugRequirementAmounts (newSelectedObject) [bugLevel [newSelectedObject]]; 
 			
-			string o = "- Requires ";
-			o += objectValues.GetObjectName(newReseachRequirementType) + " ";
-			o += newReserachRequirementAmount.ToString () + "x";
-			requirementLabel.text = o;
+			string requirementText = "- Requires ";
+			requirementText += objectValues.GetObjectName(newReseachRequirementType) + " ";
+			requirementText += newReserachRequirementAmount.ToString () + "x";
+			requirementLabel.text = requirementText;
 
 			// Tick i shows once level exceeds i. Example: level 2 lights ticks 0 and 1.
 			for(int i = 0; i < tickObjects.Length;i++){
