@@ -33,9 +33,7 @@ public class AddQueueButton : MonoBehaviour
 	public void AddNextButton(bool isLoadedFromFile)
 	{
 		LevelUpSystem levelUpSystem = LevelUpSystem.Instance();
-		int buildCost = 0;
-		
-		buildCost = GetGemCost();
+		int buildCost = GetGemCost();
 		
 		if(isLoadedFromFile)
 		{
@@ -77,7 +75,7 @@ public class AddQueueButton : MonoBehaviour
 					AVMsgBox.Show("You Need: " + (buildCost - levelUpSystem.diamondsAmount) + " Gems", "Do You Want To Buy More?", AVMsgBoxType.YES_NO, delegate (AVMsgBoxResponse response) {
 						if(response == AVMsgBoxResponse.YES)
 						{
-							ForegroundMenus.Instance().ShowMenu(1);
+							ForegroundMenus.Instance().ShowMenu((int)ForegroundMenus.MenuTypes.IAPGems);
 						}else if(response == AVMsgBoxResponse.NO)
 						{
 							TileMenus.Instance().HideMenus();

@@ -31,9 +31,9 @@ public class GiveRandomItem : MonoBehaviour
 
     public void LoadObject(XmlDocument xmlDoc)
     {
-        XmlNodeList levelNode = xmlDoc.GetElementsByTagName("gI");
+        XmlNodeList giveItemNodes = xmlDoc.GetElementsByTagName("gI");
 
-        foreach (XmlNode node in levelNode)
+        foreach (XmlNode node in giveItemNodes)
         {
             if (node.Name == "gI")
             {
@@ -60,10 +60,10 @@ public class GiveRandomItem : MonoBehaviour
     public void SaveObject(XmlDocument xmlDoc)
     {
         XmlElement root = xmlDoc.DocumentElement;
-        XmlElement playerLevelSave = xmlDoc.CreateElement("gI");
+        XmlElement giveItemSave = xmlDoc.CreateElement("gI");
         // Elapsed seconds are truncated to whole numbers.
-        playerLevelSave.InnerText = ((int)(Time.time - lastTime)).ToString() + "," + ((int)(Time.time - lastCropTime)).ToString();
-        root.AppendChild(playerLevelSave);
+        giveItemSave.InnerText = ((int)(Time.time - lastTime)).ToString() + "," + ((int)(Time.time - lastCropTime)).ToString();
+        root.AppendChild(giveItemSave);
     }
 
     /// <summary>
@@ -74,28 +74,28 @@ public class GiveRandomItem : MonoBehaviour
     {
         if (level <= 4)
         {
-            return 100.5f;
+            return GlobalConstants.chanceCropBelowLevel4;
         }
         else if (level <= 6)
         {
-            return 100.5f;
+            return GlobalConstants.chanceCropBelowLevel6;
         }
 
-        return 100.2f;
+        return GlobalConstants.chanceCropHigherThanLevel6;
     }
 
     public float GetTreeDropChanceForLevel(int level)
     {
         if (level <= 4)
         {
-            return 100.5f;
+            return GlobalConstants.chanceTreeBelowLevel4;
         }
         else if (level <= 6)
         {
-            return 100.5f;
+            return GlobalConstants.chanceTreeBelowLevel6;
         }
        
-        return 100.2f;
+        return GlobalConstants.chanceTreeHigherThanLevel6;
     }
 
 	public void GiveItem(float toolChance, bool isTool, Vector3 flyPosition)
