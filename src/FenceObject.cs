@@ -155,11 +155,11 @@ public class FenceObject : MonoBehaviour {
 			mapController = MapController.Instance ();
 
 			Vector3 worldPosition = transform.parent.FindChild("MapObjects").position * mapController.scaleValue;
-			Vector2 cell = mapController.GetWorldToTile ((Vector2)worldPosition);
+			Vector2 cell = mapController.GetWorldToTile (worldPosition);
 			int neighbourCount = 0;
 			transform.parent.name = initalName + cell.x.ToString () + "_" + cell.y.ToString ();
 			// Records this fence's name at its tile so it can be found later.
-			mapController.buildingNames[mapController.GetWorldToTileOffset((Vector2)worldPosition)] = transform.parent.name;
+			mapController.buildingNames[mapController.GetWorldToTileOffset(worldPosition)] = transform.parent.name;
 		
 			// Each matching neighbour is re-dressed with its own count first, since this fence
 			// changes it; then this cell.

@@ -240,7 +240,7 @@ public class MapController : MonoBehaviour
 	
 	public Vector2 GetWorldToTile(Vector2 pos) {
 		
-		Vector3 worldPos = (Vector3)pos;
+		Vector3 worldPos = pos;
 		
 		float tileWidth = zoomLevel* gridSizeWidth;
 		float tileHeight = zoomLevel* gridSizeHeight;
@@ -295,7 +295,7 @@ public class MapController : MonoBehaviour
 	/// </summary>
 	public Vector2 GetTileToWorld(Vector3 tilePosition, int objectScale) {
 		
-		Vector2 tilePos = GetWorldToTile((Vector2)tilePosition);
+		Vector2 tilePos = GetWorldToTile(tilePosition);
 
 		float tileWidth = zoomLevel* gridSizeWidth ;
 		float tileHeight = zoomLevel* gridSizeHeight;
@@ -314,7 +314,7 @@ public class MapController : MonoBehaviour
 	/// (64, 0).
 	/// </summary>
 	public Vector2 GetTilePosToWorld(Vector3 tilePosition, int objectScale) {		
-		Vector2 tilePos = (Vector2)tilePosition;
+		Vector2 tilePos = tilePosition;
 		
 		float tileWidth = zoomLevel* gridSizeWidth;
 		float tileHeight = zoomLevel* gridSizeHeight;

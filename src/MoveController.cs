@@ -82,18 +82,18 @@ public class MoveController : MonoBehaviour
 
 				// The first pinch frame records the baseline, so the first difference is zero.
 				if(!pinchDown) {
-					lastPinchDistance = Vector3.Distance((Vector3)touchPos1, (Vector3)touchPos2);
+					lastPinchDistance = Vector3.Distance(touchPos1, touchPos2);
 					pinchDown = true;
 					lastTouchPos = screenPos;
 					lastTouchMoveTime = Time.time;
 				}
 				
-				float pinchDiference = Vector3.Distance( (Vector3)touchPos1, (Vector3)touchPos2) - lastPinchDistance;
+				float pinchDiference = Vector3.Distance( touchPos1, touchPos2) - lastPinchDistance;
 
 				// Until the baseline refreshes, the whole difference from it is added again every
 				// frame, so a longer touchPinchTime zooms faster.
 				if(Time.time - lastPinchMoveTime >= touchPinchTime){
-					lastPinchDistance = Vector3.Distance((Vector3)touchPos1, (Vector3)touchPos2);
+					lastPinchDistance = Vector3.Distance(touchPos1, touchPos2);
 					lastPinchMoveTime = Time.time;
 				}														
 				// Snaps to minZoomLevel when the step would go below it, and to maxZoomLevel when
